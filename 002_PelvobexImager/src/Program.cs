@@ -40,6 +40,7 @@ namespace Pelvobex.Imager {
                     return;
                 }
                 else if (retcode == 3) {
+                    unLicense();
                     return;
                 }
                 else if (retcode == 1) {
@@ -191,7 +192,7 @@ namespace Pelvobex.Imager {
                 if (FilePaths.Length > 0 && false == string.IsNullOrEmpty(FilePaths[0])) {
                     // Only the first path is handed over. The name is written before the window
                     // message, so the master finds it when the message arrives.
-                    reg.WriteLocalProfileString("Command Line", "FileName", FilePaths[0]);
+                    reg.WriteLocalProfileString("Command Line", "Filename", FilePaths[0]);
                     SendMessage(masterId);
                 }
             }
