@@ -112,7 +112,7 @@ namespace Pelvobex.Imager
                 // and accumulates, rows are appended in visiting order.
                 if (isBmp)
                 {
-                    for (int currentLine = this.numberOfLines - 1; currentLine > 0; currentLine--)
+                    for (int currentLine = this.numberOfLines - 1; currentLine >= 0; currentLine--)
                     {
                         rasterImage.GetRowCompressed(image, comp, currentLine, 1);
 
