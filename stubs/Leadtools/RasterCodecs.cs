@@ -33,24 +33,26 @@ namespace Leadtools.Codecs
             using (FileStream fs = File.OpenRead(fileName))
             {
                 Array.Resize(ref head, fs.Read(head, 0, head.Length));
-                if (IsTiff(head))
+            }
+            if (IsTiff(head))
+            {
+                using (Tiff tif = OpenTiff(fileName, 1))
                 {
-                    using (Tiff tif = OpenTiff(fileName, 1))
-                    {
-                        Compression compression = (Compression)tif.GetFieldDefaulted(TiffTag.COMPRESSION)[0].ToInt();
-                        FieldValue[] subSampling = tif.GetFieldDefaulted(TiffTag.YCBCRSUBSAMPLING);
-                        FieldValue[] t4 = tif.GetField(TiffTag.T4OPTIONS);
-                        info.BitsPerPixel = TiffBits(tif);
-                        info.Compression = compression.ToString();
-                        info.ViewPerspective = (RasterViewPerspective)tif.GetFieldDefaulted(TiffTag.ORIENTATION)[0].ToInt();
-                        info.XResolution = TiffResolution(tif);
-                        info.Format = compression == BitMiracle.LibTiff.Classic.Compression.CCITTFAX3 && (t4 == null || (t4[0].ToInt() & 1) == 0) ? RasterImageFormat.CcittGroup31Dim
-                            : compression == BitMiracle.LibTiff.Classic.Compression.JPEG && subSampling[0].ToInt() == 2 && subSampling[1].ToInt() == 1 ? RasterImageFormat.TifJpeg422
-                            : RasterImageFormat.Tif;
-                    }
-                    return info;
+                    Compression compression = (Compression)tif.GetFieldDefaulted(TiffTag.COMPRESSION)[0].ToInt();
+                    FieldValue[] subSampling = tif.GetFieldDefaulted(TiffTag.YCBCRSUBSAMPLING);
+                    FieldValue[] t4 = tif.GetField(TiffTag.T4OPTIONS);
+                    info.BitsPerPixel = TiffBits(tif);
+                    info.Compression = compression.ToString();
+                    info.ViewPerspective = (RasterViewPerspective)tif.GetFieldDefaulted(TiffTag.ORIENTATION)[0].ToInt();
+                    info.XResolution = TiffResolution(tif);
+                    info.Format = compression == BitMiracle.LibTiff.Classic.Compression.CCITTFAX3 && (t4 == null || (t4[0].ToInt() & 1) == 0) ? RasterImageFormat.CcittGroup31Dim
+                        : compression == BitMiracle.LibTiff.Classic.Compression.JPEG && subSampling[0].ToInt() == 2 && subSampling[1].ToInt() == 1 ? RasterImageFormat.TifJpeg422
+                        : RasterImageFormat.Tif;
                 }
-                fs.Position = 0;
+                return info;
+            }
+            using (FileStream fs = File.OpenRead(fileName))
+            {
                 using (Image image = Image.FromStream(fs, false, false))
                 {
                     info.BitsPerPixel = Image.GetPixelFormatSize(image.PixelFormat);
