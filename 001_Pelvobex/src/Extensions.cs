@@ -152,6 +152,17 @@ namespace Pelvobex
         }
 
         /// <summary>
+        /// Formats this string with the given values in the library culture.
+        /// </summary>
+        /// <param name="format">This format string.</param>
+        /// <param name="args">The values to format.</param>
+        /// <returns>The formatted string.</returns>
+        public static string Format(this string format, params object[] args)
+        {
+            return string.Format(PelvobexBase.Culture, format, args);
+        }
+
+        /// <summary>
         /// Compares two characters and determines if they are the same.
         /// </summary>
         /// <param name="characterA">The first character to compare.</param>

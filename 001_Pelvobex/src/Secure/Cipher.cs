@@ -32,6 +32,14 @@ namespace Pelvobex.Secure
             _crytoService.Key = this.GetKey(values[0]);
         }
 
+        /// <summary>Initializes a new instance of the <see cref="Cipher"/> class.</summary>
+        /// <param name="salt">The encrypt salt.</param>
+        /// <param name="ivy">The ivy key.</param>
+        public Cipher(string salt, string ivy)
+            : this(new string[] { salt, ivy })
+        {
+        }
+
         /* Public Static methods */
         /// <summary>Creates the hash.</summary>
         /// <param name="text">The info to be hashed.</param>
