@@ -85,9 +85,9 @@ namespace Pelvobex
             // document handled through shell association. In that case no waiting happens.
             if (null != p)
             {
-                // Waits at most 500 ms for the application to become idle. This throws
-                // InvalidOperationException for a process that has no graphical interface.
-                p.WaitForInputIdle(500);
+                // Waits at most 500 ms for the application to become idle. A process that has no
+                // graphical interface throws InvalidOperationException, which is ignored.
+                try { p.WaitForInputIdle(500); } catch (InvalidOperationException) { }
                 // With wait set, this blocks the caller with no timeout until the process exits.
                 // On a UI thread, that freezes the interface.
                 if (wait)

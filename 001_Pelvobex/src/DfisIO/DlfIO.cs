@@ -235,7 +235,7 @@ namespace Pelvobex.DfisIO
             {
                 throw new ArgumentOutOfRangeException("start");
             }
-            if ((start + FieldsCount) < fields.Length)
+            if ((start + FieldsCount) > fields.Length)
             {
                 throw new IndexDataException(
                     Properties.Resources.ErrorFileCreationFields);

@@ -1,0 +1,224 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using Pelvobex;
+using Pelvobex.DfisIO;
+using Xunit;
+
+namespace Pelvobex.Tests
+{
+    public class LibraryTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "pelvobex-lib-" + Guid.NewGuid().ToString("N"));
+
+        public LibraryTests() { Directory.CreateDirectory(_dir); }
+
+        public void Dispose() { Directory.Delete(_dir, true); }
+
+        string Write(string name, string text)
+        {
+            string file = Path.Combine(_dir, name);
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        // A 57-field definition: ids F1..F57, DH texts D1..D57.
+        FieldDefInfo FieldDefs()
+        {
+            var xml = new StringBuilder("<FieldDef>");
+            for (int i = 1; i <= 57; i++)
+                xml.AppendFormat("<Field id=\"F{0}\" index=\"{0}\" dhtext=\"D{0}\" size=\"10\" minmaxlength=\"0,10\" allownull=\"true\" />", i);
+            return new FieldDefInfo(Write("fields.xml", xml.Append("</FieldDef>").ToString()));
+        }
+
+        static string[] Record()
+        {
+            string[] fields = Enumerable.Range(1, 57).Select(i => "v" + i).ToArray();
+            fields[12] = "1";       // file type
+            fields[19] = "scan01";  // image name
+            fields[21] = "sub";     // image path
+            return fields;
+        }
+
+        [Fact]
+        public void DlfRoundTripReportsBadRecords()
+        {
+            string file = Path.Combine(_dir, "load.dlf"), outFile = null;
+            using (var dlf = new DlfIO(file, 3, true))
+            {
+                dlf.Write(new[] { "a", "b", "c" }, ref outFile);
+                Assert.Throws<IndexDataException>(() => dlf.Write(new[] { "a", "b" }, ref outFile));
+            }
+            File.AppendAllText(file, "x|y|\nd|e|f|\n");
+
+            using (var dlf = new DlfIO(file, 3))
+            {
+                Assert.Equal(new[] { "a", "b", "c" }, dlf.Read());
+                Assert.Equal(new[] { "d", "e", "f" }, dlf.Read());
+                Assert.Equal(2, dlf.Errors.Single().LineNumber);
+
+                string report = Path.Combine(_dir, "errors.txt");
+                dlf.Errors.WriteToFile(report);
+                Assert.Contains("x|y", File.ReadAllText(report));
+            }
+        }
+
+        [Fact]
+        public void DhWritesIndexAndImageAndReadsThemBack()
+        {
+            FieldDefInfo info = FieldDefs();
+            string outDir = Path.Combine(_dir, "out"), outFile = null;
+            Directory.CreateDirectory(outDir);
+            var dh = new DhIO(outDir, info, new NoFilesCollection());
+            dh.ImageFile = Write("scan01.tif", "image");
+            dh.Write(Record(), 0, ref outFile);
+
+            Assert.Equal(Path.Combine(outDir, "sub", "scan01.dh"), outFile);
+            Assert.True(File.Exists(Path.Combine(outDir, "sub", "scan01.tif")));
+            Assert.Contains("D2:v2", File.ReadAllLines(outFile));
+
+            using (var reader = new DhIO(outFile, outDir, info, false))
+            {
+                string[] fields = reader.Read();
+                Assert.Equal("v2", fields[1]);
+                Assert.Equal("scan01", fields[19]);
+                Assert.Equal(".", fields[21]);
+            }
+
+            Assert.Throws<IndexDataException>(() => dh.Write(new string[20], 0, ref outFile));
+            var noFiles = new NoFilesCollection { 1 };
+            string[] bad = Record();
+            bad[12] = "100000";
+            Assert.Throws<FileTypeException>(() => new DhIO(outDir, info, noFiles).Write(bad, 0, ref outFile));
+        }
+
+        [Fact]
+        public void DfisXmlRoundTrip()
+        {
+            FieldDefInfo info = FieldDefs();
+            string file = Path.Combine(_dir, "load.xml"), outFile = null;
+            using (var xml = new DfisXmlIO(file, info, true))
+                xml.Write(Record(), ref outFile);
+
+            using (var xml = new DfisXmlIO(file, info))
+                Assert.Equal(Record(), xml.Read());
+        }
+
+        [Fact]
+        public void FieldDefInfoLoadsIniAndSavesXml()
+        {
+            string ini = Write("defs.ini", "[Field1]\nid=DocNo\nindex=1\ndhtext=DOCNO\nsize=20\nminmaxlength=1,20\nallownull=no\n" +
+                ";; comment\n[Field2]\nid=Title\nindex=2\ndhtext=TITLE\nsize=80\nminmaxlength=0,80\nallownull=yes\n");
+            var info = new FieldDefInfo(ini);
+            Assert.Equal(2, info.Count);
+            Assert.Equal(2, info.GetIndexFromDHText("TITLE"));
+            Assert.Equal("DOCNO", info.GetDHText("DocNo"));
+            Assert.False(info.GetAllowNull(1));
+            Assert.Throws<ArgumentException>(() => info.GetIndex("Nope"));
+
+            var saved = new FieldDefInfo(Path.ChangeExtension(ini, ".xml"));
+            Assert.Equal(80, saved.GetSize("Title"));
+        }
+
+        [Fact]
+        public void IniReaderFindsValuesAndSections()
+        {
+            using (var ini = new IniReader(Write("a.ini", "; note\n[Main]\nName=Viewer\nCount=5\n[Other]\nName=X\nKey=Y\n")))
+            {
+                Assert.Equal("Viewer", ini.GetPrivateProfileString("main", "NAME", "-"));
+                Assert.Equal("-", ini.GetPrivateProfileString("Main", "Missing", "-"));
+                Assert.Equal(5, ini.GetPrivateProfileInt("Main", "Count", 0));
+                Assert.Equal(new[] { "Name=X", "Key=Y" }, ini.GetProfileSection("Other"));
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, IniReader.GetIntParts("1, 2 ,3", ','));
+        }
+
+        [Fact]
+        public void LoggerFiltersByLevelAndMovesItsFile()
+        {
+            Logger log = Logger.CreateLogger("TestApp", "1.0", Path.Combine(_dir, "logs"), LogLevel.Warning);
+            log.LogMessage(LogLevel.Error, "first");
+            log.LogMessage(LogLevel.Info, "hidden");
+            string moved = Path.Combine(_dir, "moved.log");
+            log.MoveLogFile(moved);
+            log.LogMessage(LogLevel.Warning, "second");
+            log.Close();
+
+            Assert.False(Directory.Exists(Path.Combine(_dir, "logs")));
+            var doc = new XmlDocument();
+            doc.Load(moved);
+            Assert.Equal("TestApp", doc.DocumentElement.Name);
+            Assert.Equal(new[] { "first", "second" },
+                doc.SelectNodes("//Message").Cast<XmlNode>().Select(n => n.InnerText).ToArray());
+            Assert.Equal(LogLevel.Error, Logger.ToLogLevel("ERROR"));
+        }
+
+        [Fact]
+        public void FileAssistLineEndsPathsAndNames()
+        {
+            Assert.Equal(FileFormat.PC, FileAssist.GetFileFormat(Write("pc.txt", "a\r\nb\r\n")));
+            Assert.Equal(FileFormat.Mac, FileAssist.GetFileFormat(Write("mac.txt", "a\rb\r")));
+            string unix = Write("unix.txt", "a\nb\n");
+            Assert.Equal(FileFormat.Unix, FileAssist.GetFileFormat(unix));
+            string pc = Path.Combine(_dir, "conv.txt");
+            FileAssist.ToPCFormat(unix, pc);
+            Assert.Equal("a\r\nb\r\n", File.ReadAllText(pc));
+
+            char s = Path.DirectorySeparatorChar;
+            string root = "C:" + s + "data";
+            Assert.Equal(".\\" + "img" + s + "x", FileAssist.GetRelativePath(root, root + s + "img" + s + "x"));
+            Assert.Equal(".\\.." + s + "img", FileAssist.GetRelativePath(root + s + "in", root + s + "img"));
+            Assert.Equal("D:" + s + "x", FileAssist.GetRelativePath(root, "D:" + s + "x"));
+
+            Assert.Equal(Path.Combine(_dir, "pc0000.txt"), FileAssist.GetUniqueFileName(Path.Combine(_dir, "pc.txt")));
+            string temp = FileAssist.GetTempFileName("tif");
+            Assert.EndsWith(".tif", temp);
+            Assert.False(File.Exists(temp));
+        }
+
+        [Fact]
+        public void PelvobexBaseConvertsAndValidates()
+        {
+            Assert.Equal(1234, PelvobexBase.ToInt32("1,234"));
+            Assert.True(PelvobexBase.ToBool("Yes"));
+            Assert.Throws<ConversionException>(() => PelvobexBase.ToBool("maybe"));
+            Assert.Throws<ConversionException>(() => PelvobexBase.ToInt32("abc"));
+            Assert.Equal(LogLevel.Warning, PelvobexBase.ToEnum<LogLevel>("warning", true));
+            Assert.Throws<ArgumentException>(() => PelvobexBase.ValidateString("p", ""));
+            Assert.Throws<DirectoryNotFoundException>(() => PelvobexBase.ValidateDirectory("d", Path.Combine(_dir, "none"), true));
+        }
+
+        [Fact]
+        public void StringBuilderAndXmlExtensions()
+        {
+            Assert.True("abc".StartsWith('A', true));
+            Assert.True("ABC".EqualsString("abc", true));
+            Assert.Equal("1-2", "{0}-{1}".Format(1, 2));
+            Assert.Equal(new[] { "a", "b|c" }, "a|b|c".Split('|', 2));
+            Assert.Equal("x 1" + Environment.NewLine + Environment.NewLine,
+                new StringBuilder().AppendLines(2, "x {0}", 1).ToString());
+
+            var doc = new XmlDocument();
+            doc.LoadXml("<r n=\"42\" b=\"yes\" l=\"Warning\" />");
+            Assert.Equal(LogLevel.Warning, doc.DocumentElement.GetEnumAttribute<LogLevel>("l"));
+            Assert.Equal(7, doc.DocumentElement.GetInt32Attribute("none", 7));
+            using (var reader = XmlReader.Create(new StringReader(doc.OuterXml)))
+            {
+                reader.MoveToContent();
+                Assert.Equal(42, reader.GetInt32Attribute("n"));
+                Assert.True(reader.GetBoolAttribute("b"));
+                Assert.False(reader.HasAttribute("x"));
+            }
+        }
+
+        [Fact]
+        public void ExternalProcessRunsAProgram()
+        {
+            string file = Path.Combine(_dir, "ran.txt");
+            ExternalProcess.RunExternalApp("/bin/sh", "-c \"echo ran > " + file + "\"", true);
+            Assert.Equal("ran", File.ReadAllText(file).Trim());
+        }
+    }
+}
