@@ -81,6 +81,10 @@ namespace Pelvobex.Secure
             {
                 throw new VerifyException(Properties.Resources.DecryptError, ne);
             }
+            catch (FormatException fe)
+            {
+                throw new VerifyException(Properties.Resources.DecryptError, fe);
+            }
         }
 
         /// <summary>Encrypts the specified text.</summary>

@@ -112,7 +112,10 @@ namespace Pelvobex.Secure
             // A null class or null property list contributes nothing.
             if (wmiClass == null || null == wmiProperties) return string.Empty;
             StringBuilder result = new StringBuilder(100);
-            using (ManagementClass mc = new ManagementClass(wmiClass))
+            // Mono has no WMI: its ManagementClass throws NotImplementedException.
+            ManagementClass mc;
+            try { mc = new ManagementClass(wmiClass); } catch (NotImplementedException) { return "No Id found"; }
+            using (mc)
             {
                 // If the query fails, a fixed marker is appended, so a failed query gives a
                 // different result from an empty one.

@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Pelvobex.Secure;
+using Xunit;
+
+namespace Pelvobex.Tests
+{
+    public class LicenceTests
+    {
+        const string RegKey = @"Software\Pelvobex Tests\Licence";
+        readonly string _app = "LicenceTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Exception _failure;
+
+        Verifier NewVerifier()
+        {
+            return new Verifier(_app, "1.0", RegKey, "<LICENSE_VERIFIER_CODE>");
+        }
+
+        // Runs act on the form of the given type as soon as it is shown, inside its modal loop.
+        void WhenShown(string formType, Action<Form> act)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                try { act(form); }
+                catch (Exception ex) { _failure = ex; form.Close(); }
+            };
+            timer.Start();
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void SilentVerifyWithoutLicenceRefuses()
+        {
+            var ex = Assert.Throws<VerifyException>(() => NewVerifier().Verify(true));
+            Assert.Contains("not licensed", ex.Message);
+        }
+
+        [Fact]
+        public void LicenceDialogRefusesABadCode()
+        {
+            string error = null;
+            WhenShown("LicenseDlg", form =>
+            {
+                Find<TextBox>(form, "txtCode").Text = "BADCODE1";
+                Find<Button>(form, "btnOk").PerformClick();
+                error = Find<Label>(form, "lblError").Text;
+                Assert.True(form.Visible);
+                form.Close();
+            });
+
+            var ex = Assert.Throws<VerifyException>(() => NewVerifier().Verify(false));
+            Assert.Null(_failure);
+            Assert.False(string.IsNullOrEmpty(error));
+            Assert.Contains("cancelled", ex.Message);
+        }
+
+        [Fact]
+        public void OptionalRemoveAsksAndRemovesOnNo()
+        {
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pelvobex", _app);
+            Directory.CreateDirectory(path);
+            File.WriteAllText(Path.Combine(path, _app + ".license"), "code");
+
+            WhenShown("RetainLicenseDlg", form => form.DialogResult = DialogResult.Yes);
+            NewVerifier().OptionalRemove();
+            Assert.True(Directory.Exists(path));
+
+            WhenShown("RetainLicenseDlg", form => form.DialogResult = DialogResult.No);
+            NewVerifier().OptionalRemove();
+            Assert.Null(_failure);
+            Assert.False(Directory.Exists(path));
+        }
+
+        [Fact]
+        public void CipherRoundTripsAndRejectsGarbage()
+        {
+            using (var cipher = new Cipher(RegKey, "Test License"))
+            {
+                string encrypted = cipher.Encrypt("some text");
+                Assert.NotEqual("some text", encrypted);
+                Assert.Equal("some text", cipher.Decrypt(encrypted));
+                Assert.Throws<VerifyException>(() => cipher.Decrypt("not base64!"));
+            }
+        }
+    }
+}
