@@ -477,6 +477,8 @@ namespace Pelvobex.Controls
             this.cboFile.Name = "cboFile";
             this.cboFile.Size = new System.Drawing.Size(216, 21);
             this.cboFile.TabIndex = 1;
+            this.cboFile.DropDown += new System.EventHandler(this.cboFile_DropDown);
+            this.cboFile.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cboFile_KeyPress);
             this.cboFile.SelectedIndexChanged += new System.EventHandler(this.cboFile_SelectedIndexChanged);
             this.cboFile.Enter += new System.EventHandler(this.cboFile_Enter);
             this.cboFile.Validated += new System.EventHandler(this.cboFile_Validated);

@@ -318,8 +318,9 @@ namespace Pelvobex.Controls
                 var imageIndex = (int) FSImages.FixedDrive;
 
                 // DriveInfo and the WMI deviceid lookups take the form without the trailing
-                // separator, e.g. "C:\" becomes "C:". The node Tag keeps the original "C:\".
-                if (drive.EndsWith(Path.DirectorySeparatorChar))
+                // separator, e.g. "C:\" becomes "C:". The node Tag keeps the original "C:\". A
+                // Unix root "/" is kept whole.
+                if (drive.Length > 1 && drive.EndsWith(Path.DirectorySeparatorChar))
                 {
                     path = drive.Remove(drive.LastIndexOf(Path.DirectorySeparatorChar));
                 }
@@ -598,7 +599,8 @@ namespace Pelvobex.Controls
             string[] netParts = null;
             using (var driveMap = new ManagementObject(objPath))
             {
-                driveMap.Get();
+                // Mono has no WMI: Get throws NotImplementedException there.
+                try { driveMap.Get(); } catch (NotImplementedException) { return "Network Share ({0})".Format(drive); }
                 string map = driveMap["ProviderName"].ToString();
                 // ProviderName is a UNC path such as "\\server\share". Dropping the two leading
                 // backslashes gives ["server", "share"]. The label then reads "share on 'server/'
@@ -666,6 +668,10 @@ namespace Pelvobex.Controls
                 // tree.
                 driveType = string.Empty;
             }
+            catch (NotImplementedException)
+            {
+                driveType = string.Empty;
+            }
             finally
             {
                 if (null != collection)
@@ -693,7 +699,7 @@ namespace Pelvobex.Controls
             string descr = null;
             using (var driveMap = new ManagementObject(objPath))
             {
-                driveMap.Get();
+                try { driveMap.Get(); } catch (NotImplementedException) { return false; }
                 descr = driveMap["Description"].ToString();
             }
 
