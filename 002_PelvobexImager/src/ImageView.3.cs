@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO.Compression;
 using System.Text;
 using Leadtools;
-using Leadtools.Helpers;
 using Leadtools.WinForms;
 using Leadtools.Codecs;
 using Leadtools.ImageProcessing;

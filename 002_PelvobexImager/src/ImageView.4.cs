@@ -10,8 +10,6 @@ using Leadtools.ImageProcessing;
 using Leadtools.ImageProcessing.Color;
 using Leadtools.ImageProcessing.Effects;
 using Leadtools.WinForms;
-using Pelvobex.Services;
-using Pelvobex.BaseLib;
 using static Pelvobex.Imager.ImageHelper;
 
 namespace Pelvobex.Imager
@@ -980,9 +978,9 @@ namespace Pelvobex.Imager
             try
             {
                 // The help file is looked for beside the product path, with everything after the
-                // last backslash removed. A path without a backslash makes Substring throw, and
+                // last directory separator removed. A path without one makes Substring throw, and
                 // that exception is not caught here.
-                string helpPath = productPath.Substring(0, productPath.LastIndexOf('\\'));
+                string helpPath = productPath.Substring(0, productPath.LastIndexOf(Path.DirectorySeparatorChar));
                 string helpvar = helpPath + helpfile;///should be in \help folder subfolder of distribution
                 if (helpvar.Length == 0)
                 {

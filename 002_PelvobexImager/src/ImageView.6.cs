@@ -13,7 +13,6 @@ using System.Resources;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using PelvobexBaseLib;
 using System.IO.Pipes;
 using Leadtools.ImageProcessing.Effects;
 

@@ -11,7 +11,6 @@ namespace Pelvobex.Imager
     using System.Runtime.InteropServices;
     using System.Threading;
     using System.Windows.Forms;
-    using PelvobexBaseLib;
     using Pelvobex.Imager.Properties;
     using Leadtools;
     using Leadtools.Codecs;
@@ -784,6 +783,7 @@ namespace Pelvobex.Imager
             this.toolStripMenuItem1.Size = new System.Drawing.Size(36, 22);
             this.toolStripMenuItem1.Text = "File";
             this.toolStripMenuItem1.ToolTipText = "File menu options.";
+            this.toolStripMenuItem1.DropDownOpening += new EventHandler(this.OnfileDropDownCommand);
             this.openToolStripMenuItem.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.openToolStripMenuItem.Image = (System.Drawing.Image)Resources.openHS;
             this.openToolStripMenuItem.ImageTransparentColor = Color.Black;
@@ -910,6 +910,7 @@ namespace Pelvobex.Imager
             this.toolStripImageDropDownMenu.Size = new System.Drawing.Size(53, 22);
             this.toolStripImageDropDownMenu.Text = "Image";
             this.toolStripImageDropDownMenu.ToolTipText = "Image Options.";
+            this.toolStripImageDropDownMenu.DropDownOpening += new EventHandler(this.toolStripDropDownCommand_DropDownOpening);
             this.fitToolStripMenuItem.Image = (System.Drawing.Image)Resources.FitToWindow;
             this.fitToolStripMenuItem.Name = "fitToolStripMenuItem";
             this.fitToolStripMenuItem.ShortcutKeys = Keys.F | Keys.Control;
@@ -1041,6 +1042,7 @@ namespace Pelvobex.Imager
             this.ToolBoxDropDownMenu.Size = new System.Drawing.Size(63, 22);
             this.ToolBoxDropDownMenu.Text = "Toolbox";
             this.ToolBoxDropDownMenu.ToolTipText = "Text Related Options.";
+            this.ToolBoxDropDownMenu.DropDownOpening += new EventHandler(this.toolBoxMenu_DropDownOpening);
             this.toolBoxMenuLineOnOff.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.toolBoxMenuLineOnOff.Image = (System.Drawing.Image)Resources.ShowGuideLine;
             this.toolBoxMenuLineOnOff.Name = "toolBoxMenuLineOnOff";

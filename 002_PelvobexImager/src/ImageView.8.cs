@@ -8,7 +8,6 @@ using System.Windows.Forms.VisualStyles;
 using Leadtools;
 using Leadtools.Codecs;
 using Leadtools.ImageProcessing;
-using Leadtools.ImageProcessing.Channels;
 using Leadtools.ImageProcessing.Color;
 using Leadtools.ImageProcessing.Effects;
 using Leadtools.WinForms;
@@ -24,7 +23,7 @@ namespace Pelvobex.Imager {
         #region Nested Types
 
         /// <summary>
-        /// Each member carries an explicit value from 0 to 6, so reordering or inserting members
+        /// Each member carries an explicit value from 0 to 7, so reordering or inserting members
         /// does not shift the numbers that existing code compares against.
         /// </summary>
         internal enum ActionTypes {
@@ -34,7 +33,8 @@ namespace Pelvobex.Imager {
             RotateRight = 3,
             FlipHorizontal = 4,
             FlipVirtical = 5,
-            Invert = 6
+            Invert = 6,
+            NoAction = 7
         }
         #endregion
     }

@@ -307,7 +307,7 @@ namespace Pelvobex.Imager
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The folder of the first chosen file is remembered for the next dialog.
-                    lastDir = dlg.FileNames[0].Substring(0, dlg.FileNames[0].LastIndexOf('\\'));
+                    lastDir = dlg.FileNames[0].Substring(0, dlg.FileNames[0].LastIndexOf(Path.DirectorySeparatorChar));
                     filterIndex = dlg.FilterIndex;
                     string[] tempFileNames = dlg.FileNames;
                     // Names are sorted twice, first by Sort and then by SheetSort, so tabs open in

@@ -61,7 +61,7 @@ namespace Pelvobex.Imager
                 // Example: an assembly in C:\Apps\Viewer gives "\Viewer" here, with the backslash
                 // kept, so productPath becomes the common data folder plus "\Viewer" without
                 // adding a separator.
-                int iLastIndx = sPath.LastIndexOf('\\');
+                int iLastIndx = sPath.LastIndexOf(Path.DirectorySeparatorChar);
                 productPath = commonDataPath + sPath.Substring(iLastIndx);
                 if (!Directory.Exists(productPath))
                 {
