@@ -121,8 +121,8 @@ namespace Pelvobex.Imager
 			try
 			{
 				TabPage tp = new TabPage();
-				// A path with no backslash gives -1, so the whole name is used.
-				int loc = fileName.LastIndexOf('\\');
+				// A path with no separator gives -1, so the whole name is used.
+				int loc = fileName.LastIndexOf(Path.DirectorySeparatorChar);
 				tp.AutoScroll = true;
 				tp.Name = fileName.Substring(loc + 1);
 				tp.Text = fileName.Substring(loc + 1);

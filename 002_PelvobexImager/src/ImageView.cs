@@ -810,9 +810,9 @@ namespace Pelvobex.Imager
         {
             try
             {
-                // With no backslash LastIndexOf gives -1, so the whole name is used as the tab
+                // With no separator LastIndexOf gives -1, so the whole name is used as the tab
                 // title.
-                int i = fileName.LastIndexOf('\\');
+                int i = fileName.LastIndexOf(Path.DirectorySeparatorChar);
                 Raster CurrentRaster = findRasterObj(fileName, ref tabPage);
                 if (CurrentRaster == null)
                 {
