@@ -307,7 +307,7 @@ namespace Pelvobex.Imager
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The folder of the first chosen file is remembered for the next dialog.
-                    lastDir = dlg.FileNames[0].Substring(0, dlg.FileNames[0].LastIndexOf('\\'));
+                    lastDir = dlg.FileNames[0].Substring(0, dlg.FileNames[0].LastIndexOf(Path.DirectorySeparatorChar));
                     filterIndex = dlg.FilterIndex;
                     string[] tempFileNames = dlg.FileNames;
                     // Names are sorted twice, first by Sort and then by SheetSort, so tabs open in
@@ -810,9 +810,9 @@ namespace Pelvobex.Imager
         {
             try
             {
-                // With no backslash LastIndexOf gives -1, so the whole name is used as the tab
+                // With no separator LastIndexOf gives -1, so the whole name is used as the tab
                 // title.
-                int i = fileName.LastIndexOf('\\');
+                int i = fileName.LastIndexOf(Path.DirectorySeparatorChar);
                 Raster CurrentRaster = findRasterObj(fileName, ref tabPage);
                 if (CurrentRaster == null)
                 {
