@@ -4,6 +4,7 @@ using System.IO;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
+using Pelvobex.Imager;
 
 namespace PELVOBEX.PO.ImageViewInit
 {
@@ -143,7 +144,7 @@ namespace PELVOBEX.PO.ImageViewInit
       }
       else
       {
-        using (FileExtensionsDlg fileExt = new FileExtensionsDlg())
+        using (FileExtensionsDialog fileExt = new FileExtensionsDialog())
         {
           fileExt.BringToFront();
           fileExt.TopMost = true;

@@ -39,7 +39,7 @@ namespace PELVOBEX.PO.ImageViewInit
             // Each Write* call reopens and closes the keys, so the shared LocalRk/subkeyValue
             // fields hold only closed handles afterwards.
             WriteImagerProfileString("Locations", "PATH", this.strAppDir);
-            WriteImagerProfileString("Locations", "LASTDIR", "");
+            WriteImagerProfileString("Locations", "LastDir", "");
             WriteImagerProfileInt("Locations", "FILETYPE", 0);
         }
 
@@ -52,10 +52,10 @@ namespace PELVOBEX.PO.ImageViewInit
             subkeyValue.Close();
             LocalRk.Close();
 
-            WriteImagerProfileString("Locations", "LASTDIR", "");
+            WriteImagerProfileString("Locations", "LastDir", "");
             WriteImagerProfileInt("Locations", "FILETYPE", 0);
 
-            WriteImagerProfileString("Locations", "LASTDIR", "");
+            WriteImagerProfileString("Locations", "LastDir", "");
             WriteImagerProfileInt("Locations", "FILETYPE", 0);
             WriteImagerProfileString("Printer Settings", "Extra TimeStamp or text", "");
             WriteImagerProfileString("Printer Settings", "Extra Text", "");
