@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Pelvobex.Imager;
+
+// Mono's WinForms runs one message queue per process: the tests that show forms take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Pelvobex.Tests
+{
+    // Drives the program's forms from a test: an STA thread, a pumped message loop, modal dialogs.
+    static class Ui
+    {
+        // Runs body on its own STA thread, as WinForms wants, and rethrows what it threw.
+        public static void Run(Action body)
+        {
+            Exception failure = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception e) { failure = e; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null)
+                throw new Exception(failure.Message, failure);
+        }
+
+        // Pumps the message loop until done() holds or ms pass; returns done().
+        public static bool Pump(Func<bool> done, int ms = 10000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return done();
+        }
+
+        // Shows ImageView on the given files, as Program starts it, and waits for their tabs.
+        public static ImageView Open(params string[] files)
+        {
+            var view = new ImageView(files, false);
+            view.Show();
+            Pump(() => view.tabControl.TabCount >= files.Length);
+            return view;
+        }
+
+        // A private field of the form (the designer's controls, the view state).
+        public static T Get<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+        }
+
+        // Runs act on the first visible form of the given type once it is up (e.g. inside ShowDialog).
+        public static void WhenShown(string formType, Action<Form> act)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                act(form);
+            };
+            timer.Start();
+        }
+    }
+}
