@@ -72,6 +72,17 @@ namespace Pelvobex.Controls
         /// Sorts on the full stored Name, ignoring case, not on the displayed text, so the order
         /// does not change with Style. A null or non-FileData argument throws.
         /// </summary>
+        // Items equal by name, as CompareTo orders them, so the combo box finds an item again.
+        public override bool Equals(object obj)
+        {
+            return obj is FileData && CompareTo(obj) == 0;
+        }
+
+        public override int GetHashCode()
+        {
+            return Name == null ? 0 : Name.ToUpperInvariant().GetHashCode();
+        }
+
         public int CompareTo(object obj)
         {
             if (!(obj is FileData))

@@ -1,0 +1,146 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Pelvobex.Controls;
+using Pelvobex.DfisIO;
+using Xunit;
+
+namespace Pelvobex.Tests
+{
+    public class LibraryControlsTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "pelvobex-ctl-" + Guid.NewGuid().ToString("N"));
+
+        public LibraryControlsTests()
+        {
+            Directory.CreateDirectory(Path.Combine(_dir, "sub"));
+            File.WriteAllText(Path.Combine(_dir, "a.tif"), "");
+            File.WriteAllText(Path.Combine(_dir, "b.txt"), "");
+        }
+
+        public void Dispose() { Directory.Delete(_dir, true); }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        static Form Host(Control control)
+        {
+            var form = new Form { ClientSize = new Size(600, 400) };
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        [Fact]
+        public void FileSystemBrowserListsMaskedFilesAndReportsSelections()
+        {
+            var fsb = new FileSystemBrowser();
+            string changedTo = null;
+            int selections = 0;
+            fsb.DirectoryChanged += (s, e) => changedTo = e.Directory;
+            fsb.SelectionsChanged += (s, e) => selections++;
+            using (Host(fsb))
+            {
+                fsb.Filters.Add("*.tif");
+                fsb.InitDir = _dir;
+                Application.DoEvents();
+                Assert.Equal(_dir, fsb.SelectedDirectory);
+                Assert.Equal(_dir, changedTo);
+                Assert.Equal(1, fsb.FilesCount);
+                Assert.Contains("sub", Find<TreeView>(fsb, "tvFS").SelectedNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                fsb.ViewStyle = FileView.Detail;
+                ListView list = Find<ListView>(fsb, "lvFiles");
+                list.Items[0].Selected = true;
+                Application.DoEvents();
+                Assert.Equal(new[] { "a.tif" }, fsb.Files);
+                Assert.True(selections > 0);
+            }
+        }
+
+        [Fact]
+        public void BrowseDialogPicksAFileOrADirectory()
+        {
+            using (var dlg = new FSBrowseDlg(FileSystemBrowseStyle.SingleFile))
+            {
+                dlg.Filters.Add("*.txt");
+                dlg.InitDir = _dir;
+                dlg.Shown += (s, e) =>
+                {
+                    Find<ListView>(dlg, "lvFiles").Items[0].Selected = true;
+                    dlg.Recurse = true;
+                    Find<Button>(dlg, "btnOK").PerformClick();
+                };
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                Assert.Equal("b.txt", dlg.SelectedFile);
+                Assert.True(dlg.Recurse);
+            }
+            using (var dlg = new FSBrowseDlg(FileSystemBrowseStyle.Directory, _dir, false, true, true))
+            {
+                Assert.Equal(_dir, dlg.Directory);
+                Assert.Equal(string.Empty, dlg.SelectedFile);
+            }
+        }
+
+        [Fact]
+        public void FileTextBoxPaintsAMissingFile()
+        {
+            var box = new FileTextBox { CheckExists = true };
+            using (Host(box))
+            {
+                TextBox text = Find<TextBox>(box, "txtFile");
+                box.Text = Path.Combine(_dir, "a.tif");
+                Assert.NotEqual(Color.IndianRed, text.ForeColor);
+                box.Text = Path.Combine(_dir, "none.tif");
+                Assert.Equal(Color.IndianRed, text.ForeColor);
+            }
+        }
+
+        [Fact]
+        public void FileComboBoxKeepsItsListAndReportsTypedText()
+        {
+            var combo = new FileComboBox();
+            int changes = 0;
+            combo.TextDataChanged += (s, e) => changes++;
+            using (Form form = Host(combo))
+            {
+                string a = Path.Combine(_dir, "a.tif");
+                combo.Add(a);
+                combo.Add(Path.Combine(_dir, "b.txt"));
+                Assert.True(combo.Contains(a));
+                combo.SelectedItem = a;
+                Assert.Equal(a, combo.SelectedItem);
+                combo.Remove(a);
+                Assert.Equal(1, combo.Count);
+
+                ComboBox box = Find<ComboBox>(combo, "cboFile");
+                box.Text = Path.Combine(_dir, "typed.tif");
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(box, new object[] { new KeyPressEventArgs('x') });
+                form.ValidateChildren();
+                Assert.Equal(1, changes);
+                Assert.Equal(Path.Combine(_dir, "typed.tif"), combo.Text);
+            }
+        }
+
+        [Fact]
+        public void BadRecordsDialogListsTheErrors()
+        {
+            var errors = new ErrorRecordsCollection("load.dlf") { new ErrorRecord("too few fields", "x|y", 2) };
+            using (var dlg = new BadRecordsDlg(10, errors))
+            {
+                dlg.Show();
+                Application.DoEvents();
+                Assert.Contains("x|y", Find<RichTextBox>(dlg, "rtbData").Text);
+                Assert.Equal("load.dlf", Find<TextBox>(dlg, "txtFile").Text);
+            }
+        }
+    }
+}
