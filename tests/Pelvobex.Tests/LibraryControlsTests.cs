@@ -142,5 +142,59 @@ namespace Pelvobex.Tests
                 Assert.Equal("load.dlf", Find<TextBox>(dlg, "txtFile").Text);
             }
         }
+    
+        [Fact]
+        public void MessageBoxesAnswerAndBaseDlgLogsErrors()
+        {
+            var timer = new Timer { Interval = 100 };
+            string title = null;
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box == null) return;
+                timer.Stop();
+                title = box.Text;
+                box.DialogResult = DialogResult.No;
+            };
+            timer.Start();
+            Assert.Equal(DialogResult.No, DisplayMessage.AskQuestion("Continue?", "Step"));
+            Assert.Equal(DisplayMessage.PrepareTitle("Step"), title);
+
+            Logger log = Logger.CreateLogger("Dlg", "1.0", _dir, LogLevel.Warning);
+            PelvobexBase.PelvobexLogger = log;
+            BaseDlg.AppDisplaysUI = false;
+            try { BaseDlg.ShowError("disk full"); }
+            finally { PelvobexBase.PelvobexLogger = null; BaseDlg.AppDisplaysUI = true; log.Close(); }
+            Assert.Contains("disk full", File.ReadAllText(log.LogFile));
+            var button = new PelvobexButton { Text = PelvobexButton.YesButtonText };
+            typeof(Control).GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+            Assert.True(button.Font.Bold);
+            Assert.Equal("&Yes", button.Text);
+        }
+
+        class CountDlg : MultithreadedProgressBaseDlg
+        {
+            internal bool Fail;
+
+            protected override void OnLoad(object sender, EventArgs e) { Worker.RunWorkerAsync(); }
+
+            protected override void OnWorkerDoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+            {
+                Worker.ReportProgress(50);
+                if (Fail) throw new IOException("lost");
+            }
+        }
+
+        [Fact]
+        public void ProgressDialogRunsItsWorker()
+        {
+            using (var dlg = new CountDlg())
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+            using (var dlg = new CountDlg { Fail = true })
+            {
+                Assert.Equal(DialogResult.Abort, dlg.ShowDialog());
+                Assert.IsType<IOException>(dlg.WorkerThreadException);
+            }
+        }
     }
 }
