@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Pelvobex.Tests
 {
+    [Collection("WinForms")]
     public class LibraryControlsTests : IDisposable
     {
         readonly string _dir = Path.Combine(Path.GetTempPath(), "pelvobex-ctl-" + Guid.NewGuid().ToString("N"));

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Pelvobex.Tests
 {
+    [Collection("WinForms")]
     public class LicenceTests
     {
         const string RegKey = @"Software\Pelvobex Tests\Licence";
