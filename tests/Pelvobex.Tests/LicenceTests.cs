@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Pelvobex.Secure;
 using Xunit;
 
@@ -44,6 +46,25 @@ namespace Pelvobex.Tests
         {
             var ex = Assert.Throws<VerifyException>(() => NewVerifier().Verify(true));
             Assert.Contains("not licensed", ex.Message);
+        }
+
+        [Fact]
+        public void VerifyTracesWhenTheRegistryAsks()
+        {
+            string key = RegKey + "\\" + _app;
+            using (RegistryKey reg = Registry.LocalMachine.CreateSubKey(key))
+                reg.SetValue("trace", "1");
+            int listeners = Trace.Listeners.Count;
+            try
+            {
+                Assert.Throws<VerifyException>(() => new Verifier(_app, "1.0", key, "<LICENSE_VERIFIER_CODE>").Verify(true));
+            }
+            finally { Registry.LocalMachine.DeleteSubKeyTree(key); }
+
+            Assert.Equal(listeners, Trace.Listeners.Count);
+            string log = Directory.GetFiles(Path.GetTempPath(), _app + "-Verifier_*.log").Single();
+            Assert.Contains("is not licensed", File.ReadAllText(log));
+            File.Delete(log);
         }
 
         [Fact]
