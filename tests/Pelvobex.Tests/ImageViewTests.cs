@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Pelvobex.Imager;
@@ -7,6 +9,12 @@ namespace Pelvobex.Tests
 {
     public class ImageViewTests
     {
+        static void RunMain(params string[] args)
+        {
+            MethodInfo main = typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            main.Invoke(null, new object[] { args });
+        }
+
         [Fact]
         public void ProgramOpensTheMainWindowWithItsMenusAndClock()
         {
@@ -21,11 +29,24 @@ namespace Pelvobex.Tests
                     menus = Ui.Get<MenuStrip>(view, "menuStrip1").Items.Count;
                     f.Close();
                 });
-                MethodInfo main = typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                main.Invoke(null, new object[] { new string[0] });
+                RunMain();
                 Assert.False(string.IsNullOrEmpty(date));
                 Assert.Equal(4, menus);
             });
+        }
+
+        [Fact]
+        public void UninstallSwitchOffersToRemoveTheLicence()
+        {
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pelvobex", "ImageView");
+            Directory.CreateDirectory(path);
+            File.WriteAllText(Path.Combine(path, "ImageView.license"), "code");
+            Ui.Run(() =>
+            {
+                Ui.WhenShown("RetainLicenseDlg", f => f.DialogResult = DialogResult.No);
+                RunMain("/U");
+            });
+            Assert.False(Directory.Exists(path));
         }
     }
 }
