@@ -101,6 +101,29 @@ namespace Pelvobex.Tests
             NewVerifier().OptionalRemove();
             Assert.Null(_failure);
             Assert.False(Directory.Exists(path));
+
+            WhenShown("RetainLicenseDlg", form => form.DialogResult = DialogResult.Yes);
+            Assert.True(Verifier.RetainLicense(_app, "Uninstall"));
+        }
+
+        [Fact]
+        public void ExpirationWarningNamesTheRemainingDays()
+        {
+            var data = new AppData(_app, RegKey, "<LICENSE_VERIFIER_CODE>", "1.0", null) { RemainingDays = 7 };
+            using (var dlg = new ExpirationDlg(data))
+            {
+                dlg.Show();
+                Assert.Contains("7 days", Find<RichTextBox>(dlg, "rtbMsg").Text);
+                Assert.Contains(_app, dlg.Text);
+            }
+        }
+
+        [Fact]
+        public void FingerprintIsStableForTheMachineAndDiffersByApplication()
+        {
+            string value = Fingerprint.Value(_app, RegKey);
+            Assert.Equal(value, Fingerprint.Value(_app, RegKey));
+            Assert.NotEqual(value, Fingerprint.Value(_app + "2", RegKey));
         }
 
         [Fact]
