@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Pelvobex.Imager;
+using Xunit;
+
+namespace Pelvobex.Tests
+{
+    public class HandOverTests
+    {
+        [Fact]
+        public void ASecondLaunchHandsItsFileToTheRunningWindow()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string a = Path.Combine(dir, "a.cal"), b = Path.Combine(dir, "b.cal");
+            RasterFiles.WriteCal(a, new bool[8, 8]);
+            RasterFiles.WriteCal(b, new bool[8, 8]);
+            Process master = start(a), client = null;
+            try
+            {
+                // The master is up once it holds firstInstance and has freed the id cell.
+                Assert.True(wait(() => cell("firstInstance") == master.Id && cell("id") == 0));
+                client = start(b);
+                Assert.True(client.WaitForExit(30000));
+                // The master opens the handed file: it heads the master's recent-file list.
+                Assert.True(wait(() => b == recent()));
+                Assert.False(master.HasExited);
+            }
+            finally
+            {
+                foreach (Process p in new[] { client, master })
+                    if (p != null && !p.HasExited)
+                        p.Kill();
+                using (var reg = new ImageViewRegistry())
+                {
+                    reg.WriteLocalProfileInt("Command Line", "firstInstance", 0);
+                    reg.WriteLocalProfileInt("Command Line", "id", 0);
+                }
+            }
+        }
+
+        // ImageView.exe as built, beside its user32 stand-in, started on a file as the shell does.
+        static Process start(string file)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            string exe = Path.Combine(bin, "..", "..", "..", "..", "..", "002_PelvobexImager", "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", "ImageView.exe");
+            return Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false });
+        }
+
+        static int cell(string name)
+        {
+            using (var reg = new ImageViewRegistry())
+                return reg.ReadLocalProfileInt("Command Line", name, -1);
+        }
+
+        static string recent()
+        {
+            using (var reg = new ImageViewRegistry())
+                return reg.ReadLocalProfileString("Recent File List", "File0");
+        }
+
+        static bool wait(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+                Thread.Sleep(100);
+            return done();
+        }
+    }
+}
