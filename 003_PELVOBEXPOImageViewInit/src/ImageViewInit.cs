@@ -181,6 +181,8 @@ namespace PELVOBEX.PO.ImageViewInit
       }
       
       // Closing the main form ends Application.Run, so the process exits after either path.
+      // Mono ignores Close() on a disabled form.
+      Enabled = true;
       Close();
     }
 
