@@ -9,9 +9,16 @@ using Installer = PELVOBEX.PO.ImageViewInit.ImageViewRegistry;
 
 namespace Pelvobex.Tests
 {
-    public class InstallerTests
+    public class InstallerTests : System.IDisposable
     {
         const string Base = @"Software\US Army PELVOBEX PMO\Imageview";
+
+        // The settings written here (printer, rotation, AdminOnly) would steer the other tests.
+        public void Dispose()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(Base, false);
+            Registry.CurrentUser.DeleteSubKeyTree(Base, false);
+        }
 
         [Fact]
         public void InstallRegistersTheViewerForEveryType()
