@@ -839,6 +839,8 @@ namespace Pelvobex.Imager
                 tabPage.Tag = null;
                 tabPage.Dispose();
                 tabControl.TabPages.Remove(tabPage);
+                // Mono leaves the page that takes the closed one's place hidden.
+                tabControl.SelectedTab?.Show();
                 tabPage = null;
                 // When the last tab closes, file-specific controls are hidden and the status line
                 // is cleared.

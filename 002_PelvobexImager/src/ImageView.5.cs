@@ -29,7 +29,7 @@ namespace Pelvobex.Imager {
             // DefaultExt is appended.
             if (ext == null || ext.Length < 2)
                 cFilename = cFilename + saveFileDialog1.DefaultExt;
-            Raster Oldfilename = (Raster)tabControl.SelectedTab.Tag;
+            Raster Oldfilename = tabControl.SelectedTab.Tag as Raster;
             try {
                 // Any existing target is removed first because File.Copy without overwrite throws
                 // when the target exists. A failed delete is ignored, and the copy then reports
@@ -39,9 +39,11 @@ namespace Pelvobex.Imager {
             }
             catch { }
             try {
-                System.IO.File.Copy(Oldfilename.Filename, cFilename);
-                Oldfilename.Filename = cFilename;
-                tabControl.SelectedTab.Text = System.IO.Path.GetFileName(Oldfilename.Filename);
+                // A text tab carries no Raster: its file is the tab's ToolTipText.
+                System.IO.File.Copy(Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText, cFilename);
+                if (Oldfilename != null)
+                    Oldfilename.Filename = cFilename;
+                tabControl.SelectedTab.Text = System.IO.Path.GetFileName(cFilename);
             }
             catch {
                 MessageBox.Show("Error in Saving file", "File IO Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

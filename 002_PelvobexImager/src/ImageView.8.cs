@@ -18,7 +18,7 @@ namespace Pelvobex.Imager {
     /// </summary>
     public partial class ImageView : Form {
         internal static string AboutDialogMessage = "Not Licensed";
-        static readonly string helpfile = "\\help\\ImageView.chm";
+        static readonly string helpfile = "\\help\\ImageView.chm".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
         #region Nested Types
 

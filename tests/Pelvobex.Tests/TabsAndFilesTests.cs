@@ -1,0 +1,317 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Pelvobex.Imager;
+using Xunit;
+
+namespace Pelvobex.Tests
+{
+    // File and tab commands of the File menu, the tab strip and the Help menu.
+    public class TabsAndFilesTests
+    {
+        // Small CALS drawings named as given, in a fresh folder.
+        static string[] Drawings(params string[] names)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tabs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var image = new bool[40, 64];
+            image[10, 10] = true;
+            return names.Select(n =>
+            {
+                string p = Path.Combine(dir, n);
+                if (n.EndsWith(".txt")) File.WriteAllText(p, "notes"); else RasterFiles.WriteCal(p, image);
+                return p;
+            }).ToArray();
+        }
+
+        static string[] Titles(ImageView view)
+        {
+            return view.tabControl.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
+        }
+
+        static void Invoke(ImageView view, string handler, params object[] args)
+        {
+            typeof(ImageView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, args);
+        }
+
+        static ToolStripItem Item(ImageView view, string field)
+        {
+            return Ui.Get<ToolStripItem>(view, field);
+        }
+
+        // A left or right click at the middle of tab i's header.
+        static MouseEventArgs AtTab(ImageView view, int i, MouseButtons button)
+        {
+            var r = view.tabControl.GetTabRect(i);
+            return new MouseEventArgs(button, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+        }
+
+        static string Read(string key, string name)
+        {
+            using (var reg = new ImageViewRegistry())
+                return reg.ReadLocalProfileString(key, name);
+        }
+
+        [Fact]
+        public void CloseButtonFileCloseAndTabMenuCloseEachCloseTheSelectedTab()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "c.cal", "d.cal"));
+                view.tabControl.SelectedIndex = 2;
+                Item(view, "toolStripButtonClose").PerformClick();
+                Assert.Equal(new[] { "a.cal", "b.cal", "d.cal" }, Titles(view));
+                Assert.Equal("b.cal", view.tabControl.SelectedTab.Text);
+                view.tabControl.SelectedIndex = 0;
+                Item(view, "fileMenuClose").PerformClick();
+                Assert.True(view.tabControl.SelectedTab.Visible);
+                Item(view, "imageContextMenuCloseTab").PerformClick();
+                Assert.True(view.tabControl.SelectedTab.Visible);
+                Assert.Equal(new[] { "d.cal" }, Titles(view));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void CloseAllClosesEveryTab()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "notes.txt"));
+                Item(view, "fileMenuCloseAll").PerformClick();
+                Assert.Equal(0, view.tabControl.TabCount);
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void ExitSavesTheSizeAndClearsTheCommandLineCellsItOwns()
+        {
+            Ui.Run(() =>
+            {
+                using (var reg = new ImageViewRegistry())
+                    reg.WriteLocalProfileInt("Command Line", "firstInstance", Process.GetCurrentProcess().Id);
+                ImageView view = Ui.Open(Drawings("a.cal"));
+                view.Width = 777;
+                Item(view, "exitToolStripMenuItem").PerformClick();
+                Assert.True(view.IsDisposed);
+                using (var reg = new ImageViewRegistry())
+                {
+                    Assert.Equal(777, reg.ReadProfileInt("Position", "Width", 0, true));
+                    Assert.Equal(0, reg.ReadLocalProfileInt("Command Line", "firstInstance", -1));
+                }
+            });
+        }
+
+        [Fact]
+        public void SortButtonOrdersTabsByNumberAndMonth()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal"));
+                Item(view, "toolStripSortButton").PerformClick();
+                Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void AutoSortTabsSortsOnlyTheLatestGroup()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("z.cal", "s3.cal", "s1.cal", "s2.cal"));
+                var auto = (ToolStripMenuItem)Item(view, "autoSortTabsToolStripMenuItem");
+                auto.PerformClick();
+                Assert.True(auto.Checked);
+                typeof(ImageView).GetField("StartOfRemoteFileGroup", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, 1);
+                Invoke(view, "tabSort");
+                Assert.Equal(new[] { "z.cal", "s1.cal", "s2.cal", "s3.cal" }, Titles(view));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void DraggingATabHeaderMovesTheTab()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "c.cal"));
+                view.tabControl.SelectedIndex = 2;
+                Invoke(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 2, MouseButtons.Left));
+                Invoke(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 0, MouseButtons.Left));
+                Assert.Equal(new[] { "c.cal", "a.cal", "b.cal" }, Titles(view));
+                Invoke(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 0, MouseButtons.Left));
+                Invoke(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 2, MouseButtons.Left));
+                Assert.Equal(new[] { "a.cal", "b.cal", "c.cal" }, Titles(view));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void RightClickOnATabSelectsItAndShowsItsMenu()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open(Drawings("a.cal", "notes.txt", "b.cal"));
+                // The top-window check of checkTopTimer, which needs the window manager's answer.
+                typeof(ImageView).GetField("isTopWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, true);
+                Invoke(view, "TabControl_mouse_down", view.tabControl, AtTab(view, 1, MouseButtons.Right));
+                Assert.Equal(1, view.tabControl.SelectedIndex);
+                Assert.True(Ui.Get<ContextMenuStrip>(view, "textContextMenu").Visible);
+                Item(view, "textContextCloseTab").PerformClick();
+                Assert.Equal(new[] { "a.cal", "b.cal" }, Titles(view));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void SaveAsCopiesTheFileRenamesTheTabAndRemembersTheFolder()
+        {
+            Ui.Run(() =>
+            {
+                string[] files = Drawings("a.cal", "notes.txt");
+                string dir = Path.Combine(Path.GetDirectoryName(files[0]), "out");
+                Directory.CreateDirectory(dir);
+                ImageView view = Ui.Open(files);
+                foreach (int i in new[] { 0, 1 })
+                {
+                    view.tabControl.SelectedIndex = i;
+                    string target = Path.Combine(dir, "copy" + i + Path.GetExtension(files[i]));
+                    Ui.WhenShown("DialogForm", f =>
+                    {
+                        var dlg = Ui.Get<SaveFileDialog>(view, "saveFileDialog1");
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).Text = target;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
+                    });
+                    Item(view, "saveAsToolStripMenuItem").PerformClick();
+                    Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(target));
+                    Assert.Equal(Path.GetFileName(target), view.tabControl.SelectedTab.Text);
+                }
+                using (var reg = new ImageViewRegistry())
+                    Assert.Equal(dir, reg.ReadProfileString("Locations", "LastDir", false));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void RecentFileListKeepsOpenedFilesReopensThemAndDropsMissingOnes()
+        {
+            Ui.Run(() =>
+            {
+                string[] files = Drawings("m1.cal", "m2.cal");
+                ImageView view = Ui.Open(files);
+                Assert.Equal(files[1], Read("Recent File List", "File0"));
+                Assert.Equal(files[0], Read("Recent File List", "File1"));
+                Item(view, "fileMenuCloseAll").PerformClick();
+                view.Close();
+
+                // A new window reads the list back from the registry.
+                view = Ui.Open();
+                var recent = (ToolStripMenuItem)Item(view, "fileMenuRecentFileList");
+                Assert.Equal("2 " + files[0], recent.DropDownItems[1].Text);
+                recent.DropDownItems[1].PerformClick();
+                Assert.Equal(new[] { "m1.cal" }, Titles(view));
+                Assert.Equal(files[0], Read("Recent File List", "File0"));
+
+                File.Delete(files[1]);
+                string message = null;
+                Ui.WhenShown("MessageBoxForm", f => { message = (string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f); f.Close(); });
+                recent.DropDownItems[1].PerformClick();
+                Assert.Contains("not found", message);
+                Assert.DoesNotContain(recent.DropDownItems.Cast<ToolStripItem>(), i => i.Text.EndsWith(files[1]));
+                Assert.NotEqual(files[1], Read("Recent File List", "File1"));
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void SendSavesAMailDraftWithTheTabsFileAttached()
+        {
+            Ui.Run(() =>
+            {
+                string[] files = Drawings("send.cal");
+                string outbox = Path.Combine(Path.GetTempPath(), "Outlook");
+                DateTime start = DateTime.Now.AddSeconds(-1);
+                ImageView view = Ui.Open(files);
+                Item(view, "sendToolStripMenuItem").PerformClick();
+                string draft = Directory.GetFiles(outbox, "draft-*.eml").Single(f => File.GetLastWriteTime(f) >= start);
+                string mail = File.ReadAllText(draft);
+                Assert.Contains("filename=\"send.cal\"", mail);
+                Assert.Contains(Convert.ToBase64String(File.ReadAllBytes(files[0]), Base64FormattingOptions.InsertLineBreaks), mail);
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void SetFileAssociationsAssociatesAndReleasesTheCheckedTypes()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open();
+                foreach (bool check in new[] { true, false })
+                {
+                    Ui.WhenShown("FileExtensionsDialog", f =>
+                    {
+                        var list = (CheckedListBox)f.Controls["typeList"];
+                        Assert.Equal(23, list.Items.Count);
+                        Assert.Equal(!check, list.GetItemChecked(1));
+                        list.SetItemChecked(1, check);
+                        ((Button)f.Controls["okButton"]).PerformClick();
+                    });
+                    Item(view, "fileMenuSetFileAssociations").PerformClick();
+                    RegistryKey hive = new ImageViewRegistry().IsAdmin ? Registry.LocalMachine : Registry.CurrentUser;
+                    using (RegistryKey cal = hive.OpenSubKey(@"Software\Classes\.cal"))
+                        Assert.Equal(check ? "ImageView.cal" : null, cal == null ? null : cal.GetValue(""));
+                    using (var reg = new ImageViewRegistry())
+                        Assert.Equal(check ? 1 : 0, reg.ReadProfileInt("MIME Types", "CALS Type 1 MIME", 0, true));
+                }
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void AboutShowsTheLicenceMessageAndTheVersion()
+        {
+            Ui.Run(() =>
+            {
+                ImageView view = Ui.Open();
+                string text = null;
+                Ui.WhenShown("AboutBox", f => { text = string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)); f.Close(); });
+                Item(view, "aboutImageViewToolStripMenuItem").PerformClick();
+                Assert.Contains("Not Licensed", text);
+                Assert.Contains("Version " + typeof(ImageView).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion, text);
+                view.Close();
+            });
+        }
+
+        [Fact]
+        public void HelpOpensTheHelpFileBesideTheProgram()
+        {
+            Ui.Run(() =>
+            {
+                string dir = Path.GetDirectoryName(Drawings("x.cal")[0]);
+                Directory.CreateDirectory(Path.Combine(dir, "help"));
+                File.WriteAllText(Path.Combine(dir, "help", "ImageView.chm"), "");
+                string program = ImageHelper.productPath;
+                ImageHelper.productPath = Path.Combine(dir, "ImageView.exe");
+                try
+                {
+                    ImageView view = Ui.Open();
+                    ImageHelper._helpWindow = null;
+                    Item(view, "helpToolStripMenuItem1").PerformClick();
+                    Assert.NotNull(ImageHelper._helpWindow);
+                    view.Close();
+                }
+                finally
+                {
+                    ImageHelper.productPath = program;
+                }
+            });
+        }
+    }
+}
