@@ -264,11 +264,12 @@ namespace Pelvobex.Tests
                         ((Button)f.Controls["okButton"]).PerformClick();
                     });
                     Item(view, "fileMenuSetFileAssociations").PerformClick();
-                    RegistryKey hive = new ImageViewRegistry().IsAdmin ? Registry.LocalMachine : Registry.CurrentUser;
-                    using (RegistryKey cal = hive.OpenSubKey(@"Software\Classes\.cal"))
-                        Assert.Equal(check ? "ImageView.cal" : null, cal == null ? null : cal.GetValue(""));
                     using (var reg = new ImageViewRegistry())
+                    using (RegistryKey cal = (reg.IsAdmin ? Registry.LocalMachine : Registry.CurrentUser).OpenSubKey(@"Software\Classes\.cal"))
+                    {
+                        Assert.Equal(check ? "ImageView.cal" : null, cal == null ? null : cal.GetValue(""));
                         Assert.Equal(check ? 1 : 0, reg.ReadProfileInt("MIME Types", "CALS Type 1 MIME", 0, true));
+                    }
                 }
                 view.Close();
             });
