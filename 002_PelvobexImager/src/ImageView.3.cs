@@ -889,7 +889,7 @@ namespace Pelvobex.Imager
                             }
                             else
                             {
-                                pictureBox.Cursor = Cursors.Default;
+                                if (pictureBox != null) pictureBox.Cursor = Cursors.Default;
                                 toolStripScale.Visible = true;
                                 CurrentRasterObj.FenceMode = false;
                                 imageDropdownMenuWindowArea.Checked = false;
@@ -970,7 +970,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuZoomOut.Checked = false;
                                 imageContextMenuZoomOut.Checked = false;
                                 toolStripButtonZoomOut.Checked = false;
-                                pictureBox.Cursor = zoomIn;
+                                if (pictureBox != null) pictureBox.Cursor = zoomIn;
                                 lastStatusText = "Zoom in mode.";
                             }
                             else if (zoomMode == 2)
@@ -981,7 +981,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuZoomOut.Checked = true;
                                 imageContextMenuZoomOut.Checked = true;
                                 toolStripButtonZoomOut.Checked = true;
-                                pictureBox.Cursor = zoomOut;
+                                if (pictureBox != null) pictureBox.Cursor = zoomOut;
                                 lastStatusText = "Zoom out mode.";
                             }
                         }

@@ -695,7 +695,7 @@ namespace Pelvobex.Imager
             {
                 isInFenceMode = false;
                 StatusText.Text = " ";
-                cPictureBox.Cursor = Cursors.Default;
+                if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             else
             {
@@ -710,7 +710,7 @@ namespace Pelvobex.Imager
                 Cursor cursor = new Cursor(this.GetType(), "Resources.ZoomFence.cur");
                 IntPtr handle = NativeMethods.LoadCursorFromFile(System.Windows.Forms.Application.StartupPath + "\\Resources\\ZoomFence.cur");
                 cursor.GetType().InvokeMember("handle", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.SetField, null, cursor, new object[] { handle }, CultureInfo.CurrentCulture);
-                cPictureBox.Cursor = cursor;
+                if (cPictureBox != null) cPictureBox.Cursor = cursor;
             }
             setButtonState();
         }
@@ -729,13 +729,13 @@ namespace Pelvobex.Imager
             if (zoomMode != 1)
             {
                 zoomMode = 1;
-                cPictureBox.Cursor = zoomIn;
+                if (cPictureBox != null) cPictureBox.Cursor = zoomIn;
                 isInFenceMode = false;
             }
             else
             {
                 zoomMode = 0;
-                cPictureBox.Cursor = Cursors.Default;
+                if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
         }
@@ -754,13 +754,13 @@ namespace Pelvobex.Imager
             if (zoomMode != 2)
             {
                 zoomMode = 2;
-                cPictureBox.Cursor = zoomOut;
+                if (cPictureBox != null) cPictureBox.Cursor = zoomOut;
                 isInFenceMode = false;
             }
             else
             {
                 zoomMode = 0;
-                cPictureBox.Cursor = Cursors.Default;
+                if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
         }

@@ -191,6 +191,7 @@ namespace Leadtools.WinForms
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            Focus();   // a click gives the viewer the focus, so the mouse wheel scrolls it
             if (InteractiveMode == RasterViewerInteractiveMode.ZoomTo && e.Button == MouseButtons.Left) dragStart = e.Location;
             base.OnMouseDown(e);
         }
