@@ -179,6 +179,15 @@ namespace Pelvobex.Imager
             toolStripStatusTime.Text = DateTime.Now.ToShortTimeString();
         }
 
+        // Mono's Invalidate(true) reaches only direct children: the picture box of the tab is
+        // repainted here, as Windows does, so the reading aids show at once.
+        public override void Refresh()
+        {
+            base.Refresh();
+            if (GetPictureBox(tabControl.SelectedTab) != null)
+                GetPictureBox(tabControl.SelectedTab).Refresh();
+        }
+
         // Another ImageView posts WM.APP after leaving a file name under Command Line\FileName.
         protected override void WndProc(ref Message m)
         {
