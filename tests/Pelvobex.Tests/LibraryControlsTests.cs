@@ -189,13 +189,17 @@ namespace Pelvobex.Tests
         [Fact]
         public void ProgressDialogRunsItsWorker()
         {
-            using (var dlg = new CountDlg())
-                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
-            using (var dlg = new CountDlg { Fail = true })
+            // On a thread of its own, so the worker reports back through WinForms' context, not xunit's.
+            Ui.Run(() =>
             {
-                Assert.Equal(DialogResult.Abort, dlg.ShowDialog());
-                Assert.IsType<IOException>(dlg.WorkerThreadException);
-            }
+                using (var dlg = new CountDlg())
+                    Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                using (var dlg = new CountDlg { Fail = true })
+                {
+                    Assert.Equal(DialogResult.Abort, dlg.ShowDialog());
+                    Assert.IsType<IOException>(dlg.WorkerThreadException);
+                }
+            });
         }
     }
 }
