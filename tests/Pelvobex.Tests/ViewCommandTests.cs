@@ -31,12 +31,6 @@ namespace Pelvobex.Tests
         // Opens the drawing and runs body on the form; the form counts as the top window.
         static void WithDrawing(Action<ImageView> body)
         {
-            // The user32 stand-in (fence cursor, top window) is built beside ImageView.exe only; Mono
-            // looks for it beside the shadow copy, before the first call.
-            string bin = Path.GetDirectoryName(typeof(ImageView).Assembly.Location);
-            if (!File.Exists(Path.Combine(bin, "libuser32.so")))
-                File.Copy(Path.Combine(Path.GetDirectoryName(new Uri(typeof(ImageView).Assembly.CodeBase).LocalPath),
-                    "../../../../../002_PelvobexImager/bin/Debug/net48/libuser32.so"), Path.Combine(bin, "libuser32.so"));
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open(Drawing("a"));
