@@ -710,29 +710,31 @@ namespace Pelvobex.Imager
         }
         /// <summary>
         /// Maps the orientation code from the file to a display rotation; code 4 and codes outside
-        /// 0 to 7 leave the rotation unchanged.
+        /// 0 to 7 leave the rotation unchanged. The DisplayRotation setter takes steps, not states.
         /// </summary>
         static void defaultOpenRotation(Raster CurrentRasterObj)
         {
             if (CurrentRasterObj.orientation == (int)0)
             {
-                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.TwoSeventy;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
             else if (CurrentRasterObj.orientation == (int)1)
             {
-                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.Ninety;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateRight;
             }
             else if (CurrentRasterObj.orientation == (int)2)
             {
-                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.TwoSeventy;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
             else if (CurrentRasterObj.orientation == (int)3)
             {
-                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.TwoSeventyFlipVertical;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
             else if (CurrentRasterObj.orientation == (int)5)
             {
-                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEightyFlipVertical;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEighty;
+                CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
             else if (CurrentRasterObj.orientation == (int)6)
             {
