@@ -173,11 +173,24 @@ namespace Pelvobex.Tests
             Assert.Equal("&Yes", button.Text);
         }
 
+        // Reports the worker back on the dialog's thread, as WinForms' context does on a program's one
+        // UI thread (Mono keeps that context's control on the first thread that made one: another test's).
+        class DialogContext : System.Threading.SynchronizationContext
+        {
+            readonly Control _control;
+            internal DialogContext(Control control) { _control = control; }
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { _control.BeginInvoke(d, state); }
+        }
+
         class CountDlg : MultithreadedProgressBaseDlg
         {
             internal bool Fail;
 
-            protected override void OnLoad(object sender, EventArgs e) { Worker.RunWorkerAsync(); }
+            protected override void OnLoad(object sender, EventArgs e)
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new DialogContext(this));
+                Worker.RunWorkerAsync();
+            }
 
             protected override void OnWorkerDoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
             {
@@ -189,17 +202,13 @@ namespace Pelvobex.Tests
         [Fact]
         public void ProgressDialogRunsItsWorker()
         {
-            // On a thread of its own, so the worker reports back through WinForms' context, not xunit's.
-            Ui.Run(() =>
+            using (var dlg = new CountDlg())
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+            using (var dlg = new CountDlg { Fail = true })
             {
-                using (var dlg = new CountDlg())
-                    Assert.Equal(DialogResult.OK, dlg.ShowDialog());
-                using (var dlg = new CountDlg { Fail = true })
-                {
-                    Assert.Equal(DialogResult.Abort, dlg.ShowDialog());
-                    Assert.IsType<IOException>(dlg.WorkerThreadException);
-                }
-            });
+                Assert.Equal(DialogResult.Abort, dlg.ShowDialog());
+                Assert.IsType<IOException>(dlg.WorkerThreadException);
+            }
         }
     }
 }

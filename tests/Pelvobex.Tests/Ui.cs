@@ -12,16 +12,11 @@ namespace Pelvobex.Tests
     // Drives the program's forms from a test: an STA thread, a pumped message loop, modal dialogs.
     static class Ui
     {
-        // Runs body on its own STA thread with WinForms' synchronization context, as the program's
-        // UI thread has it (a BackgroundWorker reports back through it), and rethrows what it threw.
+        // Runs body on its own STA thread, as WinForms wants, and rethrows what it threw.
         public static void Run(Action body)
         {
             Exception failure = null;
-            var thread = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                try { body(); } catch (Exception e) { failure = e; }
-            });
+            var thread = new Thread(() => { try { body(); } catch (Exception e) { failure = e; } });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
