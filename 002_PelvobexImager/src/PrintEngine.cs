@@ -173,8 +173,11 @@ namespace Pelvobex.Imager {
                 scaleOffset = (int)(printFont.GetHeight(e.Graphics) + 5);
 
             // Calculate the margins and convert to a rectangle.
-            float width = e.PageSettings.PrintableArea.Width;
-            float height = e.PageSettings.PrintableArea.Height - scaleOffset;
+            RectangleF area = e.PageSettings.PrintableArea;
+            if (area.IsEmpty)   // Mono leaves it empty: the page, from the margins round MarginBounds
+                area.Size = new SizeF(e.MarginBounds.Right + e.MarginBounds.Left, e.MarginBounds.Bottom + e.MarginBounds.Top);
+            float width = area.Width;
+            float height = area.Height - scaleOffset;
 
             if (rasterObj != null) {
                 // When several PictureBox controls are present, the last one found supplies the
