@@ -772,7 +772,7 @@ namespace Pelvobex.Imager
                             this.fitOverRide = setZoomDisplayScale(CurrentRasterObj);
                         }
                     }
-                    else if (tabpage != null && tabpage.Tag.GetType() == typeof(txtfileinfo))
+                    else if (tabpage != null && tabpage.Tag is txtfileinfo)   // Mono selects a text tab before its Tag is set
                     {
                         setImageControlOptionsOff();
                         setTextControlOptionsOn();

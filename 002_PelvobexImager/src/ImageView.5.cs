@@ -358,8 +358,7 @@ namespace Pelvobex.Imager {
         }
 
         /// <summary>
-        /// Returns 0 if the last matching tab printed and -2 otherwise. PrintFile is given the
-        /// tab's Name, so that Name has to be a path to an existing file.
+        /// Returns 0 if the last matching tab printed and -2 otherwise.
         /// </summary>
         public short PrintImagerFile(string fileName) {
             bool bPrintStatus = false;
@@ -367,8 +366,10 @@ namespace Pelvobex.Imager {
             foreach (Control obj in tabControl.Controls) {
                 if (obj.GetType().Equals(typeof(TabPage))) {
                     tagToPrint = (TabPage)obj;
-                    if (tagToPrint.ToolTipText.Equals(fileName))
-                        bPrintStatus = PrintFile(tagToPrint.Name);
+                    if (tagToPrint.ToolTipText.Equals(fileName)) {
+                        tabControl.SelectedTab = tagToPrint;    // PrintFile prints the selected tab
+                        bPrintStatus = PrintFile(tagToPrint.ToolTipText);
+                    }
                 }
             }
             if (bPrintStatus == true)
