@@ -262,6 +262,8 @@ namespace Pelvobex.Tests
                 Sh("python3", "-m zipfile -c \"" + file + "\" \"" + Drawing("sheet.cal") + "\"");
             else
                 Drawing(name);
+            Set("Orientation", 0);
+            Set("AutoOrientation", 0);
             Set("Extra TimeStamp or text", "");
             Set("Extra Text", "");
             string[] before = Pdfs();
