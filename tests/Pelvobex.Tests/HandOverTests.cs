@@ -17,12 +17,18 @@ namespace Pelvobex.Tests
             string a = Path.Combine(dir, "a.cal"), b = Path.Combine(dir, "b.cal");
             RasterFiles.WriteCal(a, new bool[8, 8]);
             RasterFiles.WriteCal(b, new bool[8, 8]);
-            Process master = start(a), client = null;
+            // The two programs get an X display of their own: the windows this test process leaves
+            // titled "ImageView" would count as another running ImageView.
+            string display = ":" + (200 + Process.GetCurrentProcess().Id % 500);
+            Process xvfb = Process.Start("Xvfb", display + " -nolisten tcp -screen 0 1024x768x24");
+            Process master = null, client = null;
             try
             {
+                Assert.True(wait(() => File.Exists("/tmp/.X11-unix/X" + display.Substring(1))));
+                master = start(a, display);
                 // The master is up once it holds firstInstance and has freed the id cell.
                 Assert.True(wait(() => cell("firstInstance") == master.Id && cell("id") == 0));
-                client = start(b);
+                client = start(b, display);
                 Assert.True(client.WaitForExit(30000));
                 // The master opens the handed file: it heads the master's recent-file list.
                 Assert.True(wait(() => b == recent()));
@@ -30,7 +36,7 @@ namespace Pelvobex.Tests
             }
             finally
             {
-                foreach (Process p in new[] { client, master })
+                foreach (Process p in new[] { client, master, xvfb })
                     if (p != null && !p.HasExited)
                         p.Kill();
                 using (var reg = new ImageViewRegistry())
@@ -42,11 +48,13 @@ namespace Pelvobex.Tests
         }
 
         // ImageView.exe as built, beside its user32 stand-in, started on a file as the shell does.
-        static Process start(string file)
+        static Process start(string file, string display)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
             string exe = Path.Combine(bin, "..", "..", "..", "..", "..", "002_PelvobexImager", "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", "ImageView.exe");
-            return Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false });
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false };
+            info.EnvironmentVariables["DISPLAY"] = display;
+            return Process.Start(info);
         }
 
         static int cell(string name)
