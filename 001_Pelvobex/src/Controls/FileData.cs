@@ -72,6 +72,14 @@ namespace Pelvobex.Controls
         /// Sorts on the full stored Name, ignoring case, not on the displayed text, so the order
         /// does not change with Style. A null or non-FileData argument throws.
         /// </summary>
+        public int CompareTo(object obj)
+        {
+            if (!(obj is FileData))
+                throw new InvalidOperationException("Object not comparable.");
+
+            return string.Compare(Name, ((FileData)obj).Name, true);
+        }
+
         // Items equal by name, as CompareTo orders them, so the combo box finds an item again.
         public override bool Equals(object obj)
         {
@@ -81,14 +89,6 @@ namespace Pelvobex.Controls
         public override int GetHashCode()
         {
             return Name == null ? 0 : Name.ToUpperInvariant().GetHashCode();
-        }
-
-        public int CompareTo(object obj)
-        {
-            if (!(obj is FileData))
-                throw new InvalidOperationException("Object not comparable.");
-
-            return string.Compare(Name, ((FileData)obj).Name, true);
         }
     }
 }
