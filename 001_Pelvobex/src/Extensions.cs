@@ -159,7 +159,7 @@ namespace Pelvobex
         /// <returns>The formatted string.</returns>
         public static string Format(this string format, params object[] args)
         {
-            return string.Format(PelvobexBase.Culture, format, args);
+            return PelvobexBase.Format(format, args);
         }
 
         /// <summary>
