@@ -1,6 +1,5 @@
 namespace Pelvobex.Properties
 {
-    using System.Globalization;
     using System.Resources;
 
     /// <summary>
@@ -8,23 +7,12 @@ namespace Pelvobex.Properties
     /// </summary>
     internal static class Resources
     {
-        private static ResourceManager resourceMan;
-
-        internal static ResourceManager ResourceManager
-        {
-            get
-            {
-                if (resourceMan == null)
-                    resourceMan = new ResourceManager("Pelvobex.Properties.Resources", typeof(Resources).Assembly);
-                return resourceMan;
-            }
-        }
-
-        internal static CultureInfo Culture { get; set; }
+        private static readonly ResourceManager resourceMan =
+            new ResourceManager("Pelvobex.Properties.Resources", typeof(Resources).Assembly);
 
         private static string Get(string name)
         {
-            return ResourceManager.GetString(name, Culture);
+            return resourceMan.GetString(name);
         }
 
         internal static string AllFilesFilter { get { return Get("AllFilesFilter"); } }
