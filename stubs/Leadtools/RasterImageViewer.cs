@@ -9,7 +9,7 @@ namespace Leadtools.WinForms
 {
     public enum RasterViewerSizeMode { Normal, Fit, Stretch }
 
-    public enum RasterViewerCenterMode { None, Horizontal, Vertical, Both }
+    public enum RasterViewerCenterMode { None, Both }
 
     public enum RasterViewerInteractiveMode { None, ZoomTo }
 
@@ -102,9 +102,9 @@ namespace Leadtools.WinForms
                 SizeF scale = DisplayScale();
                 Size size = new Size((int)Math.Round(image.Width * scale.Width), (int)Math.Round(image.Height * scale.Height));
                 Point origin = AutoScrollPosition;
-                if ((centerMode == RasterViewerCenterMode.Horizontal || centerMode == RasterViewerCenterMode.Both) && size.Width < ClientSize.Width)
+                if (centerMode == RasterViewerCenterMode.Both && size.Width < ClientSize.Width)
                     origin.X = (ClientSize.Width - size.Width) / 2;
-                if ((centerMode == RasterViewerCenterMode.Vertical || centerMode == RasterViewerCenterMode.Both) && size.Height < ClientSize.Height)
+                if (centerMode == RasterViewerCenterMode.Both && size.Height < ClientSize.Height)
                     origin.Y = (ClientSize.Height - size.Height) / 2;
                 return new Rectangle(origin, size);
             }
