@@ -184,8 +184,9 @@ namespace Pelvobex.Imager
         public override void Refresh()
         {
             base.Refresh();
-            if (GetPictureBox(tabControl.SelectedTab) != null)
-                GetPictureBox(tabControl.SelectedTab).Refresh();
+            PictureBox pictureBox = GetPictureBox(tabControl.SelectedTab);
+            if (pictureBox != null)
+                pictureBox.Refresh();
         }
 
         // Another ImageView posts WM.APP after leaving a file name under Command Line\FileName.
