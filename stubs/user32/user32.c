@@ -222,8 +222,37 @@ void *LoadCursorFromFileA(const char *fileName)
     return NULL;
 }
 
-/* Nothing flashes here; 0 says the window was not active before. */
-int FlashWindowEx(void *pfwi)
+typedef struct {
+    uint32_t cbSize;
+    Window hwnd;
+    int32_t dwFlags;
+    uint32_t uCount;
+    int32_t dwTimeout;
+} FLASHWINFO;
+
+/* The window asks for attention through the urgency hint of its top-level window, which window
+   managers show by flashing; FLASHW_STOP (0) clears it. Nonzero when the window was active. */
+int FlashWindowEx(FLASHWINFO *pfwi)
 {
-    return 0;
+    int active = GetForegroundWindow() == pfwi->hwnd;
+    XErrorHandler old = begin();
+    Window top;
+    XWMHints *hints;
+
+    if (!dpy)
+        return 0;
+    top = parent_of(pfwi->hwnd);
+    hints = XGetWMHints(dpy, top);
+    if (!hints)
+        hints = XAllocWMHints();
+    if (hints) {
+        if (pfwi->dwFlags)
+            hints->flags |= XUrgencyHint;
+        else
+            hints->flags &= ~XUrgencyHint;
+        XSetWMHints(dpy, top, hints);
+        XFree(hints);
+    }
+    end(old);
+    return active;
 }
