@@ -159,7 +159,6 @@ namespace Pelvobex.Imager
                 arrowStopRequest = false;
                 if (!arrowTimer.Enabled)
                 {
-                    arrowFirstEvent = true;
                     arrowTimer.Interval = 1;
                     arrowTimer.Start();
                 }
