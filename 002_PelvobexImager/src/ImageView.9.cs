@@ -188,7 +188,7 @@ namespace Pelvobex.Imager
                 pictureBox.Refresh();
         }
 
-        // Another ImageView posts WM.APP after leaving a file name under Command Line\FileName.
+        // Another ImageView posts WM.APP after leaving a file name under Command Line\Filename.
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == (int)WM.APP)

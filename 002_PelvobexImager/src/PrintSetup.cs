@@ -7,7 +7,7 @@ namespace Pelvobex.Imager
     /// <summary>
     /// Keeps the printer, paper, orientation, fit and auto-orient choices under Printer Settings
     /// (Last Printer, Paper Name, Orientation 1 = landscape, FitPrintImage, AutoOrientation) and
-    /// closes with Yes when auto-orient is on, No when it is off, Cancel when nothing changed.
+    /// closes with Yes when auto-orient is on, No when it is off, Cancel when cancelled.
     /// </summary>
     public class PrintSetup : Form
     {
