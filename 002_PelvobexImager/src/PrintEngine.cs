@@ -174,8 +174,8 @@ namespace Pelvobex.Imager {
 
             // Calculate the margins and convert to a rectangle.
             RectangleF area = e.PageSettings.PrintableArea;
-            if (area.IsEmpty)   // Mono leaves it empty: the page, from the margins round MarginBounds
-                area.Size = new SizeF(e.MarginBounds.Right + e.MarginBounds.Left, e.MarginBounds.Bottom + e.MarginBounds.Top);
+            if (area.IsEmpty)   // Mono leaves it empty: the whole page
+                area.Size = e.PageBounds.Size;
             float width = area.Width;
             float height = area.Height - scaleOffset;
 
