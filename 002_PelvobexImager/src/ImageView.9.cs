@@ -159,7 +159,6 @@ namespace Pelvobex.Imager
                 arrowStopRequest = false;
                 if (!arrowTimer.Enabled)
                 {
-                    arrowFirstEvent = true;
                     arrowTimer.Interval = 1;
                     arrowTimer.Start();
                 }
@@ -184,11 +183,12 @@ namespace Pelvobex.Imager
         public override void Refresh()
         {
             base.Refresh();
-            if (GetPictureBox(tabControl.SelectedTab) != null)
-                GetPictureBox(tabControl.SelectedTab).Refresh();
+            PictureBox pictureBox = GetPictureBox(tabControl.SelectedTab);
+            if (pictureBox != null)
+                pictureBox.Refresh();
         }
 
-        // Another ImageView posts WM.APP after leaving a file name under Command Line\FileName.
+        // Another ImageView posts WM.APP after leaving a file name under Command Line\Filename.
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == (int)WM.APP)
