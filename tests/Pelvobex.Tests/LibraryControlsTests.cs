@@ -24,11 +24,6 @@ namespace Pelvobex.Tests
 
         public void Dispose() { Directory.Delete(_dir, true); }
 
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         static Form Host(Control control)
         {
             var form = new Form { ClientSize = new Size(600, 400) };
@@ -55,10 +50,10 @@ namespace Pelvobex.Tests
                 Assert.Equal(_dir, fsb.SelectedDirectory);
                 Assert.Equal(_dir, changedTo);
                 Assert.Equal(1, fsb.FilesCount);
-                Assert.Contains("sub", Find<TreeView>(fsb, "tvFS").SelectedNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Contains("sub", Ui.Find<TreeView>(fsb, "tvFS").SelectedNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
 
                 fsb.ViewStyle = FileView.Detail;
-                ListView list = Find<ListView>(fsb, "lvFiles");
+                ListView list = Ui.Find<ListView>(fsb, "lvFiles");
                 list.Items[0].Selected = true;
                 Application.DoEvents();
                 Assert.Equal(new[] { "a.tif" }, fsb.Files);
@@ -75,9 +70,9 @@ namespace Pelvobex.Tests
                 dlg.InitDir = _dir;
                 dlg.Shown += (s, e) =>
                 {
-                    Find<ListView>(dlg, "lvFiles").Items[0].Selected = true;
+                    Ui.Find<ListView>(dlg, "lvFiles").Items[0].Selected = true;
                     dlg.Recurse = true;
-                    Find<Button>(dlg, "btnOK").PerformClick();
+                    Ui.Find<Button>(dlg, "btnOK").PerformClick();
                 };
                 Assert.Equal(DialogResult.OK, dlg.ShowDialog());
                 Assert.Equal("b.txt", dlg.SelectedFile);
@@ -96,7 +91,7 @@ namespace Pelvobex.Tests
             var box = new FileTextBox { CheckExists = true };
             using (Host(box))
             {
-                TextBox text = Find<TextBox>(box, "txtFile");
+                TextBox text = Ui.Find<TextBox>(box, "txtFile");
                 box.Text = Path.Combine(_dir, "a.tif");
                 Assert.NotEqual(Color.IndianRed, text.ForeColor);
                 box.Text = Path.Combine(_dir, "none.tif");
@@ -121,7 +116,7 @@ namespace Pelvobex.Tests
                 combo.Remove(a);
                 Assert.Equal(1, combo.Count);
 
-                ComboBox box = Find<ComboBox>(combo, "cboFile");
+                ComboBox box = Ui.Find<ComboBox>(combo, "cboFile");
                 box.Text = Path.Combine(_dir, "typed.tif");
                 typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(box, new object[] { new KeyPressEventArgs('x') });
@@ -139,25 +134,20 @@ namespace Pelvobex.Tests
             {
                 dlg.Show();
                 Application.DoEvents();
-                Assert.Contains("x|y", Find<RichTextBox>(dlg, "rtbData").Text);
-                Assert.Equal("load.dlf", Find<TextBox>(dlg, "txtFile").Text);
+                Assert.Contains("x|y", Ui.Find<RichTextBox>(dlg, "rtbData").Text);
+                Assert.Equal("load.dlf", Ui.Find<TextBox>(dlg, "txtFile").Text);
             }
         }
     
         [Fact]
         public void MessageBoxesAnswerAndBaseDlgLogsErrors()
         {
-            var timer = new Timer { Interval = 100 };
             string title = null;
-            timer.Tick += (s, e) =>
+            Ui.WhenShown("MessageBoxForm", box =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                if (box == null) return;
-                timer.Stop();
                 title = box.Text;
                 box.DialogResult = DialogResult.No;
-            };
-            timer.Start();
+            });
             Assert.Equal(DialogResult.No, DisplayMessage.AskQuestion("Continue?", "Step"));
             Assert.Equal(DisplayMessage.PrepareTitle("Step"), title);
 

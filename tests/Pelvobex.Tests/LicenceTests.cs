@@ -21,24 +21,14 @@ namespace Pelvobex.Tests
             return new Verifier(_app, "1.0", RegKey, "<LICENSE_VERIFIER_CODE>");
         }
 
-        // Runs act on the form of the given type as soon as it is shown, inside its modal loop.
+        // Ui.WhenShown, keeping a failure inside the dialog's loop for the test to see.
         void WhenShown(string formType, Action<Form> act)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Ui.WhenShown(formType, form =>
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-                if (form == null) return;
-                timer.Stop();
                 try { act(form); }
                 catch (Exception ex) { _failure = ex; form.Close(); }
-            };
-            timer.Start();
-        }
-
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
+            });
         }
 
         [Fact]
@@ -73,9 +63,9 @@ namespace Pelvobex.Tests
             string error = null;
             WhenShown("LicenseDlg", form =>
             {
-                Find<TextBox>(form, "txtCode").Text = "BADCODE1";
-                Find<Button>(form, "btnOk").PerformClick();
-                error = Find<Label>(form, "lblError").Text;
+                Ui.Find<TextBox>(form, "txtCode").Text = "BADCODE1";
+                Ui.Find<Button>(form, "btnOk").PerformClick();
+                error = Ui.Find<Label>(form, "lblError").Text;
                 Assert.True(form.Visible);
                 form.Close();
             });
@@ -113,7 +103,7 @@ namespace Pelvobex.Tests
             using (var dlg = new ExpirationDlg(data))
             {
                 dlg.Show();
-                Assert.Contains("7 days", Find<RichTextBox>(dlg, "rtbMsg").Text);
+                Assert.Contains("7 days", Ui.Find<RichTextBox>(dlg, "rtbMsg").Text);
                 Assert.Contains(_app, dlg.Text);
             }
         }

@@ -64,5 +64,11 @@ namespace Pelvobex.Tests
             };
             timer.Start();
         }
+
+        // The control of that name anywhere inside parent.
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
     }
 }
