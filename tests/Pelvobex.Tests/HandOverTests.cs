@@ -50,8 +50,7 @@ namespace Pelvobex.Tests
         // ImageView.exe as built, beside its user32 stand-in, started on a file as the shell does.
         static Process start(string file, string display)
         {
-            string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            string exe = Path.Combine(bin, "..", "..", "..", "..", "..", "002_PelvobexImager", "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", "ImageView.exe");
+            string exe = Ui.Exe("002_PelvobexImager", "ImageView.exe");
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false };
             info.EnvironmentVariables["DISPLAY"] = display;
             return Process.Start(info);

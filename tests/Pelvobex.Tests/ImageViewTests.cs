@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Pelvobex.Imager;
 using Xunit;
@@ -9,12 +8,6 @@ namespace Pelvobex.Tests
 {
     public class ImageViewTests
     {
-        static void RunMain(params string[] args)
-        {
-            MethodInfo main = typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            main.Invoke(null, new object[] { args });
-        }
-
         [Fact]
         public void ProgramOpensTheMainWindowWithItsMenusAndClock()
         {
@@ -29,7 +22,7 @@ namespace Pelvobex.Tests
                     menus = Ui.Get<MenuStrip>(view, "menuStrip1").Items.Count;
                     f.Close();
                 });
-                RunMain();
+                Ui.Main();
                 Assert.False(string.IsNullOrEmpty(date));
                 Assert.Equal(4, menus);
             });
@@ -44,7 +37,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 Ui.WhenShown("RetainLicenseDlg", f => f.DialogResult = DialogResult.No);
-                RunMain("/U");
+                Ui.Main("/U");
             });
             Assert.False(Directory.Exists(path));
         }

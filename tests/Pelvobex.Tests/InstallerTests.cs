@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -64,8 +63,7 @@ namespace Pelvobex.Tests
                     k.SetValue("", "Other." + ext);
             using (RegistryKey k = Registry.CurrentUser.CreateSubKey(Base + @"\MIME Types"))
                 k.SetValue("Bitmap MIME", 1);
-            string bin = System.AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            string exe = Path.Combine(bin, "..", "..", "..", "..", "..", "003_PELVOBEXPOImageViewInit", "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", "ImageViewInit.exe");
+            string exe = Ui.Exe("003_PELVOBEXPOImageViewInit", "ImageViewInit.exe");
             using (Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" /u") { UseShellExecute = false }))
             {
                 if (!p.WaitForExit(30000))

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -271,8 +270,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 Ui.WhenShown("MessageBoxForm", f => { box = f.Controls.Count + " " + f.Text; f.Close(); });
-                MethodInfo main = typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-                main.Invoke(null, new object[] { string.Format(layout, file).Split(' ') });
+                Ui.Main(string.Format(layout, file).Split(' '));
             });
             Assert.Null(box);
             string pdf = NewPdf(before);

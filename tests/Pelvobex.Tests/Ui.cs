@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -45,10 +47,23 @@ namespace Pelvobex.Tests
             return view;
         }
 
+        // Runs ImageView's Program.Main on args, as a start from the shell does.
+        public static void Main(params string[] args)
+        {
+            typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
+        }
+
+        // The path of a program as built in the same configuration as the tests (e.g. "002_PelvobexImager", "ImageView.exe").
+        public static string Exe(string project, string name)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            return Path.Combine(bin, "..", "..", "..", "..", "..", project, "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", name);
+        }
+
         // A private field of the form (the designer's controls, the view state).
         public static T Get<T>(object owner, string field)
         {
-            return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+            return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
 
         // Runs act on the first visible form of the given type once it is up (e.g. inside ShowDialog).
