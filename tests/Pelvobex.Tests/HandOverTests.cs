@@ -12,8 +12,7 @@ namespace Pelvobex.Tests
         [Fact]
         public void ASecondLaunchHandsItsFileToTheRunningWindow()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
+            string dir = Ui.NewDir();
             string a = Path.Combine(dir, "a.cal"), b = Path.Combine(dir, "b.cal");
             RasterFiles.WriteCal(a, new bool[8, 8]);
             RasterFiles.WriteCal(b, new bool[8, 8]);

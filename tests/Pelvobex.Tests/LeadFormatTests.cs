@@ -19,7 +19,7 @@ namespace Pelvobex.Tests
     public class LeadFormatTests
     {
         const string SettingsKey = @"software\US Army PELVOBEX PMO\Imageview\Settings";
-        static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "leadformat")).FullName;
+        static readonly string Dir = Ui.NewDir();
 
         [Fact]
         public void OneBitTiffAndBmpAreDrawnAsDrawingsTheTiffTurnedByTifDefault()

@@ -13,7 +13,7 @@ namespace Pelvobex.Tests
     [Collection("WinForms")]
     public class LibraryControlsTests : IDisposable
     {
-        readonly string _dir = Path.Combine(Path.GetTempPath(), "pelvobex-ctl-" + Guid.NewGuid().ToString("N"));
+        readonly string _dir = Ui.NewDir();
 
         public LibraryControlsTests()
         {

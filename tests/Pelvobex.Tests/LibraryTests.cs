@@ -11,9 +11,7 @@ namespace Pelvobex.Tests
 {
     public class LibraryTests : IDisposable
     {
-        readonly string _dir = Path.Combine(Path.GetTempPath(), "pelvobex-lib-" + Guid.NewGuid().ToString("N"));
-
-        public LibraryTests() { Directory.CreateDirectory(_dir); }
+        readonly string _dir = Ui.NewDir();
 
         public void Dispose() { Directory.Delete(_dir, true); }
 

@@ -18,7 +18,7 @@ namespace Pelvobex.Tests
     public class PrintTests
     {
         const string Out = "/var/spool/cups-pdf/out";
-        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "print-" + Guid.NewGuid().ToString("N"))).FullName;
+        readonly string dir = Ui.NewDir();
 
         // A tall drawing, 400 x 600, with a 20 px black frame.
         string Drawing(string name = "drawing.cal")

@@ -16,8 +16,7 @@ namespace Pelvobex.Tests
         // Small CALS drawings named as given, in a fresh folder.
         static string[] Drawings(params string[] names)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "tabs-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string dir = Ui.NewDir();
             var image = new bool[40, 64];
             image[10, 10] = true;
             return names.Select(n =>

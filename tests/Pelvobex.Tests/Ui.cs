@@ -60,6 +60,12 @@ namespace Pelvobex.Tests
             return Path.Combine(bin, "..", "..", "..", "..", "..", project, "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", name);
         }
 
+        // A fresh empty folder under the temporary path.
+        public static string NewDir()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        }
+
         // A private field of the form (the designer's controls, the view state).
         public static T Get<T>(object owner, string field)
         {
