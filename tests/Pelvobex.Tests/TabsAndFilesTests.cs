@@ -219,7 +219,7 @@ namespace Pelvobex.Tests
 
                 File.Delete(files[1]);
                 string message = null;
-                Ui.WhenShown("MessageBoxForm", f => { message = (string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f); f.Close(); });
+                Ui.WhenShown("MessageBoxForm", f => { message = Ui.Get<string>(f, "msgbox_text"); f.Close(); });
                 recent.DropDownItems[1].PerformClick();
                 Assert.Contains("not found", message);
                 Assert.DoesNotContain(recent.DropDownItems.Cast<ToolStripItem>(), i => i.Text.EndsWith(files[1]));

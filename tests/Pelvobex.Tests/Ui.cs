@@ -11,7 +11,8 @@ using Pelvobex.Imager;
 
 namespace Pelvobex.Tests
 {
-    // Drives the program's forms from a test: an STA thread, a pumped message loop, modal dialogs.
+    // Drives the program's forms from a test (an STA thread, a pumped message loop, modal dialogs);
+    // finds the built programs and makes fresh folders.
     static class Ui
     {
         // Runs body on its own STA thread, as WinForms wants, and rethrows what it threw.
