@@ -188,7 +188,7 @@ namespace Pelvobex.Tests
 
         static void Click(ImageView view, string button)
         {
-            Ui.Get<ToolStripItem>(view, button).PerformClick();
+            Ui.Click(view, button);
             Ui.Pump(() => false, 50);
         }
 

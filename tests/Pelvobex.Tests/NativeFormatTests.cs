@@ -96,7 +96,7 @@ namespace Pelvobex.Tests
                         .Select(name => Ui.Get<Label>(f, name).Text).ToArray();
                     f.Close();
                 });
-                Ui.Get<ToolStripMenuItem>(view, "fileMenuFileInfo").PerformClick();
+                Ui.Click(view, "fileMenuFileInfo");
                 Assert.Equal(new[] { path, "CALS Raster", "600", "704", "200", "Upper Left - Horizontal", "TEST" }, shown);
                 view.Close();
             });
@@ -116,7 +116,7 @@ namespace Pelvobex.Tests
                 Assert.StartsWith("first line\nsecond line", box.Text);
                 Clipboard.SetText("nothing");
                 box.SelectAll();
-                Ui.Get<ToolStripMenuItem>(view, "copyToolStripMenuItem").PerformClick();
+                Ui.Click(view, "copyToolStripMenuItem");
                 Assert.StartsWith("first line\nsecond line", Clipboard.GetText());
                 view.Close();
             });

@@ -83,11 +83,6 @@ namespace Pelvobex.Tests
 
         static bool Dark(Color c) { return c.R < 100 && c.G < 100 && c.B < 100; }
 
-        static void Click(object owner, string item)
-        {
-            Ui.Get<ToolStripItem>(owner, item).PerformClick();
-        }
-
         // Presses OK in a common dialog (print, font) once it is shown; act first changes it.
         static void WhenDialog(string okField, Action<CommonDialog> act = null)
         {
@@ -121,7 +116,7 @@ namespace Pelvobex.Tests
                 ImageView view = Ui.Open(file);
                 string[] before = Pdfs();
                 WhenDialog("accept_button");
-                Click(view, "toolStripButtonPrint");
+                Ui.Click(view, "toolStripButtonPrint");
                 AssertDrawing(NewPdf(before), true);
                 view.Close();
             });
@@ -144,7 +139,7 @@ namespace Pelvobex.Tests
                     page = new Bitmap(Ui.Get<System.Drawing.Printing.PreviewPageInfo[]>(preview, "page_infos")[0].Image);
                     f.Close();
                 });
-                Click(view, "fileMenuPrintPreview");
+                Ui.Click(view, "fileMenuPrintPreview");
                 Assert.True(page.Height > page.Width);
                 Assert.InRange(Count(page, Dark), 100, page.Width * page.Height / 4);
                 view.Close();
@@ -165,7 +160,7 @@ namespace Pelvobex.Tests
                     Ui.Get<CheckBox>(f, "autoOrientBox").Checked = false;
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
-                Click(view, "printSetupToolStripMenuItem");
+                Ui.Click(view, "printSetupToolStripMenuItem");
                 Assert.False(view.AutoOrient);
                 string[] before = Pdfs();
                 view.PrintFile(file);
@@ -183,7 +178,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open(file);
-                Click(view, "fileMenuAutoOrient");
+                Ui.Click(view, "fileMenuAutoOrient");
                 string[] before = Pdfs();
                 view.PrintFile(file);
                 AssertDrawing(NewPdf(before), false);
@@ -200,7 +195,7 @@ namespace Pelvobex.Tests
             {
                 ImageView view = Ui.Open(file);
                 WhenDialog("okButton", d => ((FontDialog)d).Font = new Font("DejaVu Sans", 24));
-                Click(view, "toolBoxMenuPrintFont");
+                Ui.Click(view, "toolBoxMenuPrintFont");
                 string[] before = Pdfs();
                 view.PrintFile(file);
                 string words = Sh("pdftotext", "-bbox \"" + NewPdf(before) + "\" -");
@@ -227,7 +222,7 @@ namespace Pelvobex.Tests
                     Ui.Get<NumericUpDown>(f, "yBox").Value = 50;
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
-                Click(view, "imageContextMenuPrintText");
+                Ui.Click(view, "imageContextMenuPrintText");
                 string[] before = Pdfs();
                 view.PrintFile(file);
                 string text = Sh("pdftotext", "\"" + NewPdf(before) + "\" -");

@@ -37,11 +37,6 @@ namespace Pelvobex.Tests
             typeof(ImageView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, args);
         }
 
-        static ToolStripItem Item(ImageView view, string field)
-        {
-            return Ui.Get<ToolStripItem>(view, field);
-        }
-
         // A left or right click at the middle of tab i's header.
         static MouseEventArgs AtTab(ImageView view, int i, MouseButtons button)
         {
@@ -62,13 +57,13 @@ namespace Pelvobex.Tests
             {
                 ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "c.cal", "d.cal"));
                 view.tabControl.SelectedIndex = 2;
-                Item(view, "toolStripButtonClose").PerformClick();
+                Ui.Click(view, "toolStripButtonClose");
                 Assert.Equal(new[] { "a.cal", "b.cal", "d.cal" }, Titles(view));
                 Assert.Equal("b.cal", view.tabControl.SelectedTab.Text);
                 view.tabControl.SelectedIndex = 0;
-                Item(view, "fileMenuClose").PerformClick();
+                Ui.Click(view, "fileMenuClose");
                 Assert.True(view.tabControl.SelectedTab.Visible);
-                Item(view, "imageContextMenuCloseTab").PerformClick();
+                Ui.Click(view, "imageContextMenuCloseTab");
                 Assert.True(view.tabControl.SelectedTab.Visible);
                 Assert.Equal(new[] { "d.cal" }, Titles(view));
                 view.Close();
@@ -81,7 +76,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "notes.txt"));
-                Item(view, "fileMenuCloseAll").PerformClick();
+                Ui.Click(view, "fileMenuCloseAll");
                 Assert.Equal(0, view.tabControl.TabCount);
                 view.Close();
             });
@@ -96,7 +91,7 @@ namespace Pelvobex.Tests
                     reg.WriteLocalProfileInt("Command Line", "firstInstance", Process.GetCurrentProcess().Id);
                 ImageView view = Ui.Open(Drawings("a.cal"));
                 view.Width = 777;
-                Item(view, "exitToolStripMenuItem").PerformClick();
+                Ui.Click(view, "exitToolStripMenuItem");
                 Assert.True(view.IsDisposed);
                 using (var reg = new ImageViewRegistry())
                 {
@@ -112,7 +107,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal"));
-                Item(view, "toolStripSortButton").PerformClick();
+                Ui.Click(view, "toolStripSortButton");
                 Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
                 view.Close();
             });
@@ -124,7 +119,7 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open(Drawings("z.cal", "s3.cal", "s1.cal", "s2.cal"));
-                var auto = (ToolStripMenuItem)Item(view, "autoSortTabsToolStripMenuItem");
+                var auto = Ui.Get<ToolStripMenuItem>(view, "autoSortTabsToolStripMenuItem");
                 auto.PerformClick();
                 Assert.True(auto.Checked);
                 typeof(ImageView).GetField("StartOfRemoteFileGroup", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, 1);
@@ -162,7 +157,7 @@ namespace Pelvobex.Tests
                 Invoke(view, "TabControl_mouse_down", view.tabControl, AtTab(view, 1, MouseButtons.Right));
                 Assert.Equal(1, view.tabControl.SelectedIndex);
                 Assert.True(Ui.Get<ContextMenuStrip>(view, "textContextMenu").Visible);
-                Item(view, "textContextCloseTab").PerformClick();
+                Ui.Click(view, "textContextCloseTab");
                 Assert.Equal(new[] { "a.cal", "b.cal" }, Titles(view));
                 view.Close();
             });
@@ -187,7 +182,7 @@ namespace Pelvobex.Tests
                         ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).Text = target;
                         ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
                     });
-                    Item(view, "saveAsToolStripMenuItem").PerformClick();
+                    Ui.Click(view, "saveAsToolStripMenuItem");
                     Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(target));
                     Assert.Equal(Path.GetFileName(target), view.tabControl.SelectedTab.Text);
                 }
@@ -206,12 +201,12 @@ namespace Pelvobex.Tests
                 ImageView view = Ui.Open(files);
                 Assert.Equal(files[1], Read("Recent File List", "File0"));
                 Assert.Equal(files[0], Read("Recent File List", "File1"));
-                Item(view, "fileMenuCloseAll").PerformClick();
+                Ui.Click(view, "fileMenuCloseAll");
                 view.Close();
 
                 // A new window reads the list back from the registry.
                 view = Ui.Open();
-                var recent = (ToolStripMenuItem)Item(view, "fileMenuRecentFileList");
+                var recent = Ui.Get<ToolStripMenuItem>(view, "fileMenuRecentFileList");
                 Assert.Equal("2 " + files[0], recent.DropDownItems[1].Text);
                 recent.DropDownItems[1].PerformClick();
                 Assert.Equal(new[] { "m1.cal" }, Titles(view));
@@ -237,7 +232,7 @@ namespace Pelvobex.Tests
                 string outbox = Path.Combine(Path.GetTempPath(), "Outlook");
                 DateTime start = DateTime.Now.AddSeconds(-1);
                 ImageView view = Ui.Open(files);
-                Item(view, "sendToolStripMenuItem").PerformClick();
+                Ui.Click(view, "sendToolStripMenuItem");
                 string draft = Directory.GetFiles(outbox, "draft-*.eml").Single(f => File.GetLastWriteTime(f) >= start);
                 string mail = File.ReadAllText(draft);
                 Assert.Contains("filename=\"send.cal\"", mail);
@@ -262,7 +257,7 @@ namespace Pelvobex.Tests
                         list.SetItemChecked(1, check);
                         ((Button)f.Controls["okButton"]).PerformClick();
                     });
-                    Item(view, "fileMenuSetFileAssociations").PerformClick();
+                    Ui.Click(view, "fileMenuSetFileAssociations");
                     using (var reg = new ImageViewRegistry())
                     using (RegistryKey cal = (reg.IsAdmin ? Registry.LocalMachine : Registry.CurrentUser).OpenSubKey(@"Software\Classes\.cal"))
                     {
@@ -282,7 +277,7 @@ namespace Pelvobex.Tests
                 ImageView view = Ui.Open();
                 string text = null;
                 Ui.WhenShown("AboutBox", f => { text = string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)); f.Close(); });
-                Item(view, "aboutImageViewToolStripMenuItem").PerformClick();
+                Ui.Click(view, "aboutImageViewToolStripMenuItem");
                 Assert.Contains("Not Licensed", text);
                 Assert.Contains("Version " + typeof(ImageView).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion, text);
                 view.Close();
@@ -303,7 +298,7 @@ namespace Pelvobex.Tests
                 {
                     ImageView view = Ui.Open();
                     ImageHelper._helpWindow = null;
-                    Item(view, "helpToolStripMenuItem1").PerformClick();
+                    Ui.Click(view, "helpToolStripMenuItem1");
                     Assert.NotNull(ImageHelper._helpWindow);
                     view.Close();
                 }

@@ -73,6 +73,12 @@ namespace Pelvobex.Tests
             return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
 
+        // Clicks the form's menu or tool strip item of that field name.
+        public static void Click(object owner, string item)
+        {
+            Get<ToolStripItem>(owner, item).PerformClick();
+        }
+
         // Runs act on the first visible form of the given type once it is up (e.g. inside ShowDialog).
         public static void WhenShown(string formType, Action<Form> act)
         {

@@ -57,11 +57,6 @@ namespace Pelvobex.Tests
             owner.GetType().GetField(field, Any).SetValue(owner, value);
         }
 
-        static void Menu(ImageView view, string item)
-        {
-            Ui.Get<ToolStripItem>(view, item).PerformClick();
-        }
-
         static Raster RasterOf(ImageView view)
         {
             return (Raster)view.tabControl.SelectedTab.Tag;
@@ -123,7 +118,7 @@ namespace Pelvobex.Tests
             {
                 Raster raster = RasterOf(view);
                 Size fit = Box(view).Image.Size;
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomIn").Checked);
 
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.21, 0.25));
@@ -132,7 +127,7 @@ namespace Pelvobex.Tests
                 Assert.True(Black(Box(view).Image, 0.5, 0.5));
                 Assert.Equal("Scale = " + raster.FileScale.ToString("F1") + ":1.0", Ui.Get<ToolStripLabel>(view, "toolStripScale").Text);
 
-                Menu(view, "imageDropdownMenuZoomOut");
+                Ui.Click(view, "imageDropdownMenuZoomOut");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomOut").Checked);
                 for (int i = 0; i < 10 && raster.ZoomMode; i++)
                     Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
@@ -147,11 +142,11 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Size fit = Box(view).Image.Size;
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.8, 0.8));
                 Assert.NotEqual(fit, Box(view).Image.Size);
 
-                Menu(view, "fitToolStripMenuItem");
+                Ui.Click(view, "fitToolStripMenuItem");
                 Assert.True(RasterOf(view).IsFit);
                 Assert.Equal(fit, Box(view).Image.Size);
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
@@ -164,7 +159,7 @@ namespace Pelvobex.Tests
         {
             WithDrawing(view =>
             {
-                Menu(view, "imageDropdownMenuWindowArea");
+                Ui.Click(view, "imageDropdownMenuWindowArea");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFenceMode").Checked);
 
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.12, 0.15));
@@ -186,12 +181,12 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 double scale = raster.FileScale;
                 Point centre = raster.CurrentPoint;
 
-                Menu(view, "imageContextToolStripDeselect");
+                Ui.Click(view, "imageContextToolStripDeselect");
                 Assert.Equal(0, Ui.Get<int>(view, "zoomMode"));
                 Assert.False(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomIn").Checked);
 
@@ -207,7 +202,7 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 VScrollBar bar = Box(view).Controls.OfType<VScrollBar>().Single();
                 Assert.True(bar.Visible);
@@ -235,14 +230,14 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 double scale = raster.FileScale * raster.DisplayScale;
                 Point centre = raster.CurrentPoint;
                 Mouse(view, "pictureBox_mouse_down", new Point(30, 30));
                 Assert.NotEqual(centre, raster.CurrentPoint);
 
-                Menu(view, "backToolStripMenuItem");
+                Ui.Click(view, "backToolStripMenuItem");
                 Assert.Equal(centre, raster.CurrentPoint);
                 Assert.Equal(scale, raster.FileScale * raster.DisplayScale);
             });
@@ -254,20 +249,20 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
-                Menu(view, "rotateRightToolStripMenuItem");
+                Ui.Click(view, "rotateRightToolStripMenuItem");
                 Assert.True(Black(Box(view).Image, 0.75, 0.21));
                 Assert.False(Black(Box(view).Image, 0.25, 0.21));
-                Menu(view, "rotateLeftToolStripMenuItem");
+                Ui.Click(view, "rotateLeftToolStripMenuItem");
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
 
-                Menu(view, "imageDropdownMenuHorizontalFlip");
+                Ui.Click(view, "imageDropdownMenuHorizontalFlip");
                 Assert.True(Black(Box(view).Image, 0.8, 0.25));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFlipHorizontal").Checked);
-                Menu(view, "imageDropdownMenuVerticalFlip");
+                Ui.Click(view, "imageDropdownMenuVerticalFlip");
                 Assert.True(Black(Box(view).Image, 0.8, 0.75));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFlipVertical").Checked);
 
-                Menu(view, "imageDropdownMenuInvert");
+                Ui.Click(view, "imageDropdownMenuInvert");
                 Assert.False(Black(Box(view).Image, 0.8, 0.75));
                 Assert.True(Black(Box(view).Image, 0.5, 0.5));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripInvertButton").Checked);
@@ -291,7 +286,7 @@ namespace Pelvobex.Tests
                     return n;
                 };
                 Assert.Equal(0, greys((Bitmap)Box(view).Image));
-                Menu(view, "imageDropdownMenuAntiAlias");
+                Ui.Click(view, "imageDropdownMenuAntiAlias");
                 try
                 {
                     Assert.True(greys((Bitmap)Box(view).Image) > 0);
@@ -299,14 +294,14 @@ namespace Pelvobex.Tests
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonAntiAlias").Checked);
 
                     Image smooth = Box(view).Image;
-                    Ui.Get<ToolStripButton>(view, "toolStripButtonFilterblack").PerformClick();
+                    Ui.Click(view, "toolStripButtonFilterblack");
                     Assert.True(RasterOf(view).FilterBlack);
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFilterblack").Checked);
                     Assert.NotSame(smooth, Box(view).Image);
                 }
                 finally
                 {
-                    Menu(view, "imageDropdownMenuAntiAlias");
+                    Ui.Click(view, "imageDropdownMenuAntiAlias");
                 }
                 Assert.Equal(0, new ImageViewRegistry().ReadProfileInt("Settings", "antiAlias", 0, true));
             });
@@ -324,7 +319,7 @@ namespace Pelvobex.Tests
                 });
                 try
                 {
-                    Menu(view, "toolStripMenuDefaultRotation");
+                    Ui.Click(view, "toolStripMenuDefaultRotation");
                     Assert.Equal("Right", new ImageViewRegistry().ReadProfileString("Settings", "CalDefault", true));
                     Assert.Equal("none", new ImageViewRegistry().ReadProfileString("Settings", "C4Default", true));
 
@@ -347,11 +342,11 @@ namespace Pelvobex.Tests
             {
                 Rectangle top = new Rectangle(0, 0, Box(view).Width, 24);
                 Assert.Equal(0, RedPixels(Shot(view), top));
-                Menu(view, "imageDropdownMenuTimeStamp");
+                Ui.Click(view, "imageDropdownMenuTimeStamp");
                 int stamp = RedPixels(Shot(view), top);
                 Assert.True(stamp > 0);
                 Assert.True(Ui.Get<ToolStripMenuItem>(view, "imageDropdownMenuTimeStamp").Checked);
-                Menu(view, "imageDropdownMenuDisplayFileName");
+                Ui.Click(view, "imageDropdownMenuDisplayFileName");
                 Assert.True(RedPixels(Shot(view), top) > stamp);
 
                 Rectangle at = new Rectangle(40, 300, 200, 30);
@@ -368,13 +363,13 @@ namespace Pelvobex.Tests
             {
                 int x = Box(view).Width / 2;
                 Bitmap before = Shot(view);
-                Menu(view, "toolBoxMenuColorBars");
+                Ui.Click(view, "toolBoxMenuColorBars");
                 Bitmap bars = Shot(view);
                 Assert.NotEqual(before.GetPixel(x, 40), bars.GetPixel(x, 40));
                 Assert.Equal(before.GetPixel(x, 80), bars.GetPixel(x, 80));
-                Menu(view, "toolBoxMenuColorBars");
+                Ui.Click(view, "toolBoxMenuColorBars");
 
-                Menu(view, "toolBoxMenuLineOnOff");
+                Ui.Click(view, "toolBoxMenuLineOnOff");
                 Assert.NotEqual(before.GetPixel(x, 100), Shot(view).GetPixel(x, 100));
 
                 Ui.WhenShown("TiltLine", f =>
@@ -383,7 +378,7 @@ namespace Pelvobex.Tests
                     Call(f, "bar_Scroll", f, EventArgs.Empty);
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
-                Menu(view, "toolBoxMenuLineRotation");
+                Ui.Click(view, "toolBoxMenuLineRotation");
                 Assert.Equal(30, view.lineRotate);
                 Bitmap tilted = Shot(view);
                 Assert.NotEqual(before.GetPixel(2, 130), tilted.GetPixel(2, 130));
@@ -391,7 +386,7 @@ namespace Pelvobex.Tests
 
                 Ui.Get<ColorDialog>(view, "colorDialog").Color = Color.Red;
                 Ui.WhenShown("DialogForm", f => f.DialogResult = DialogResult.OK);
-                Menu(view, "toolBoxMenuColorPicker");
+                Ui.Click(view, "toolBoxMenuColorPicker");
                 Color line = Shot(view).GetPixel(2, 130);
                 Assert.True(line.R > line.G + 40);
             });
@@ -407,7 +402,7 @@ namespace Pelvobex.Tests
                 typeof(Timer).GetMethod("OnTick", Any).Invoke(Ui.Get<Timer>(view, "rotateTimer"), new object[] { EventArgs.Empty });
                 Assert.Equal(DateTime.Now.ToShortTimeString(), time.Text);
 
-                Menu(view, "imageDropdownMenuTimeStamp");
+                Ui.Click(view, "imageDropdownMenuTimeStamp");
                 ToolStripMenuItem stamp = Ui.Get<ToolStripMenuItem>(view, "imageDropdownMenuTimeStamp");
                 stamp.Checked = false;
                 ToolStripMenuItem image = Ui.Get<ToolStripMenuItem>(view, "toolStripImageDropDownMenu");
