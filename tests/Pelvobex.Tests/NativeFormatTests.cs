@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -75,8 +74,8 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open();
-                typeof(ImageView).GetMethod("tabControl_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { view.tabControl,
-                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All) });
+                Ui.Call(view, "tabControl_DragDrop", view.tabControl,
+                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
                 Assert.Equal(path, ((Raster)view.tabControl.SelectedTab.Tag).Filename);
                 view.Close();
             });

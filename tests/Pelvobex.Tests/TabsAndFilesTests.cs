@@ -32,11 +32,6 @@ namespace Pelvobex.Tests
             return view.tabControl.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
         }
 
-        static void Invoke(ImageView view, string handler, params object[] args)
-        {
-            typeof(ImageView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, args);
-        }
-
         // A left or right click at the middle of tab i's header.
         static MouseEventArgs AtTab(ImageView view, int i, MouseButtons button)
         {
@@ -122,8 +117,8 @@ namespace Pelvobex.Tests
                 var auto = Ui.Get<ToolStripMenuItem>(view, "autoSortTabsToolStripMenuItem");
                 auto.PerformClick();
                 Assert.True(auto.Checked);
-                typeof(ImageView).GetField("StartOfRemoteFileGroup", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, 1);
-                Invoke(view, "tabSort");
+                Ui.Set(view, "StartOfRemoteFileGroup", 1);
+                Ui.Call(view, "tabSort");
                 Assert.Equal(new[] { "z.cal", "s1.cal", "s2.cal", "s3.cal" }, Titles(view));
                 view.Close();
             });
@@ -136,11 +131,11 @@ namespace Pelvobex.Tests
             {
                 ImageView view = Ui.Open(Drawings("a.cal", "b.cal", "c.cal"));
                 view.tabControl.SelectedIndex = 2;
-                Invoke(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 2, MouseButtons.Left));
-                Invoke(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 0, MouseButtons.Left));
+                Ui.Call(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 2, MouseButtons.Left));
+                Ui.Call(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 0, MouseButtons.Left));
                 Assert.Equal(new[] { "c.cal", "a.cal", "b.cal" }, Titles(view));
-                Invoke(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 0, MouseButtons.Left));
-                Invoke(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 2, MouseButtons.Left));
+                Ui.Call(view, "tabControl_MouseDown", view.tabControl, AtTab(view, 0, MouseButtons.Left));
+                Ui.Call(view, "tabControl_MouseUp", view.tabControl, AtTab(view, 2, MouseButtons.Left));
                 Assert.Equal(new[] { "a.cal", "b.cal", "c.cal" }, Titles(view));
                 view.Close();
             });
@@ -153,8 +148,8 @@ namespace Pelvobex.Tests
             {
                 ImageView view = Ui.Open(Drawings("a.cal", "notes.txt", "b.cal"));
                 // The top-window check of checkTopTimer, which needs the window manager's answer.
-                typeof(ImageView).GetField("isTopWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, true);
-                Invoke(view, "TabControl_mouse_down", view.tabControl, AtTab(view, 1, MouseButtons.Right));
+                Ui.Set(view, "isTopWindow", true);
+                Ui.Call(view, "TabControl_mouse_down", view.tabControl, AtTab(view, 1, MouseButtons.Right));
                 Assert.Equal(1, view.tabControl.SelectedIndex);
                 Assert.True(Ui.Get<ContextMenuStrip>(view, "textContextMenu").Visible);
                 Ui.Click(view, "textContextCloseTab");

@@ -79,6 +79,18 @@ namespace Pelvobex.Tests
             Get<ToolStripItem>(owner, item).PerformClick();
         }
 
+        // Sets a private field of the form (e.g. a state a window manager would set).
+        public static void Set(object owner, string field, object value)
+        {
+            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+        }
+
+        // Calls a private method of the form, e.g. an event handler with its sender and event.
+        public static void Call(object owner, string method, params object[] args)
+        {
+            owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
+        }
+
         // Runs act on the first visible form of the given type once it is up (e.g. inside ShowDialog).
         public static void WhenShown(string formType, Action<Form> act)
         {

@@ -37,7 +37,7 @@ namespace Pelvobex.Tests
                 try
                 {
                     Ui.Get<Timer>(view, "checkTopTimer").Stop();
-                    Set(view, "isTopWindow", true);
+                    Ui.Set(view, "isTopWindow", true);
                     body(view);
                 }
                 finally
@@ -45,16 +45,6 @@ namespace Pelvobex.Tests
                     view.Close();
                 }
             });
-        }
-
-        static object Call(object owner, string method, params object[] args)
-        {
-            return owner.GetType().GetMethod(method, Any).Invoke(owner, args);
-        }
-
-        static void Set(object owner, string field, object value)
-        {
-            owner.GetType().GetField(field, Any).SetValue(owner, value);
         }
 
         static Raster RasterOf(ImageView view)
@@ -78,7 +68,7 @@ namespace Pelvobex.Tests
 
         static void Mouse(ImageView view, string handler, Point p)
         {
-            Call(view, handler, Box(view), new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            Ui.Call(view, handler, Box(view), new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
         }
 
         static bool Black(Image image, double fx, double fy)
@@ -209,7 +199,7 @@ namespace Pelvobex.Tests
 
                 int y = raster.CurrentPoint.Y;
                 bar.Value += 100;
-                Call(view, "handleScrollBars", bar, new ScrollEventArgs(ScrollEventType.LargeIncrement, bar.Value));
+                Ui.Call(view, "handleScrollBars", bar, new ScrollEventArgs(ScrollEventType.LargeIncrement, bar.Value));
                 Assert.True(raster.CurrentPoint.Y > y);
 
                 y = raster.CurrentPoint.Y;
@@ -217,9 +207,9 @@ namespace Pelvobex.Tests
                 Assert.True(raster.CurrentPoint.Y > y);
 
                 y = raster.CurrentPoint.Y;
-                Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
+                Ui.Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
                 Assert.True(Ui.Pump(() => raster.CurrentPoint.Y > y, 3000));
-                Call(view, "tabControl_KeyUp", view.tabControl, new KeyEventArgs(Keys.Down));
+                Ui.Call(view, "tabControl_KeyUp", view.tabControl, new KeyEventArgs(Keys.Down));
                 Assert.True(Ui.Pump(() => !Ui.Get<Timer>(view, "arrowTimer").Enabled, 3000));
             });
         }
@@ -375,7 +365,7 @@ namespace Pelvobex.Tests
                 Ui.WhenShown("TiltLine", f =>
                 {
                     Ui.Get<TrackBar>(f, "tiltBar").Value = 30;
-                    Call(f, "bar_Scroll", f, EventArgs.Empty);
+                    Ui.Call(f, "bar_Scroll", f, EventArgs.Empty);
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
                 Ui.Click(view, "toolBoxMenuLineRotation");
