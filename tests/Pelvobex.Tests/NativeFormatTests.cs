@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -75,8 +74,8 @@ namespace Pelvobex.Tests
             Ui.Run(() =>
             {
                 ImageView view = Ui.Open();
-                typeof(ImageView).GetMethod("tabControl_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { view.tabControl,
-                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All) });
+                Ui.Call(view, "tabControl_DragDrop", view.tabControl,
+                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
                 Assert.Equal(path, ((Raster)view.tabControl.SelectedTab.Tag).Filename);
                 view.Close();
             });
@@ -96,7 +95,7 @@ namespace Pelvobex.Tests
                         .Select(name => Ui.Get<Label>(f, name).Text).ToArray();
                     f.Close();
                 });
-                Ui.Get<ToolStripMenuItem>(view, "fileMenuFileInfo").PerformClick();
+                Ui.Click(view, "fileMenuFileInfo");
                 Assert.Equal(new[] { path, "CALS Raster", "600", "704", "200", "Upper Left - Horizontal", "TEST" }, shown);
                 view.Close();
             });
@@ -116,7 +115,7 @@ namespace Pelvobex.Tests
                 Assert.StartsWith("first line\nsecond line", box.Text);
                 Clipboard.SetText("nothing");
                 box.SelectAll();
-                Ui.Get<ToolStripMenuItem>(view, "copyToolStripMenuItem").PerformClick();
+                Ui.Click(view, "copyToolStripMenuItem");
                 Assert.StartsWith("first line\nsecond line", Clipboard.GetText());
                 view.Close();
             });

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -9,7 +11,8 @@ using Pelvobex.Imager;
 
 namespace Pelvobex.Tests
 {
-    // Drives the program's forms from a test: an STA thread, a pumped message loop, modal dialogs.
+    // Drives the program's forms from a test (an STA thread, a pumped message loop, modal dialogs);
+    // finds the built programs and makes fresh folders.
     static class Ui
     {
         // Runs body on its own STA thread, as WinForms wants, and rethrows what it threw.
@@ -45,10 +48,47 @@ namespace Pelvobex.Tests
             return view;
         }
 
+        // Runs ImageView's Program.Main on args, as a start from the shell does.
+        public static void Main(params string[] args)
+        {
+            typeof(ImageView).Assembly.GetType("Pelvobex.Imager.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
+        }
+
+        // The path of a program as built in the same configuration as the tests (e.g. "002_PelvobexImager", "ImageView.exe").
+        public static string Exe(string project, string name)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            return Path.Combine(bin, "..", "..", "..", "..", "..", project, "bin", Path.GetFileName(Path.GetDirectoryName(bin)), "net48", name);
+        }
+
+        // A fresh empty folder under the temporary path.
+        public static string NewDir()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        }
+
         // A private field of the form (the designer's controls, the view state).
         public static T Get<T>(object owner, string field)
         {
-            return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+            return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        // Clicks the form's menu or tool strip item of that field name.
+        public static void Click(object owner, string item)
+        {
+            Get<ToolStripItem>(owner, item).PerformClick();
+        }
+
+        // Sets a private field of the form (e.g. a state a window manager would set).
+        public static void Set(object owner, string field, object value)
+        {
+            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+        }
+
+        // Calls a private method of the form, e.g. an event handler with its sender and event.
+        public static void Call(object owner, string method, params object[] args)
+        {
+            owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
         }
 
         // Runs act on the first visible form of the given type once it is up (e.g. inside ShowDialog).
@@ -63,6 +103,12 @@ namespace Pelvobex.Tests
                 act(form);
             };
             timer.Start();
+        }
+
+        // The control of that name anywhere inside parent.
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Pelvobex.Tests
                 try
                 {
                     Ui.Get<Timer>(view, "checkTopTimer").Stop();
-                    Set(view, "isTopWindow", true);
+                    Ui.Set(view, "isTopWindow", true);
                     body(view);
                 }
                 finally
@@ -45,21 +45,6 @@ namespace Pelvobex.Tests
                     view.Close();
                 }
             });
-        }
-
-        static object Call(object owner, string method, params object[] args)
-        {
-            return owner.GetType().GetMethod(method, Any).Invoke(owner, args);
-        }
-
-        static void Set(object owner, string field, object value)
-        {
-            owner.GetType().GetField(field, Any).SetValue(owner, value);
-        }
-
-        static void Menu(ImageView view, string item)
-        {
-            Ui.Get<ToolStripItem>(view, item).PerformClick();
         }
 
         static Raster RasterOf(ImageView view)
@@ -83,7 +68,7 @@ namespace Pelvobex.Tests
 
         static void Mouse(ImageView view, string handler, Point p)
         {
-            Call(view, handler, Box(view), new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            Ui.Call(view, handler, Box(view), new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
         }
 
         static bool Black(Image image, double fx, double fy)
@@ -123,7 +108,7 @@ namespace Pelvobex.Tests
             {
                 Raster raster = RasterOf(view);
                 Size fit = Box(view).Image.Size;
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomIn").Checked);
 
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.21, 0.25));
@@ -132,7 +117,7 @@ namespace Pelvobex.Tests
                 Assert.True(Black(Box(view).Image, 0.5, 0.5));
                 Assert.Equal("Scale = " + raster.FileScale.ToString("F1") + ":1.0", Ui.Get<ToolStripLabel>(view, "toolStripScale").Text);
 
-                Menu(view, "imageDropdownMenuZoomOut");
+                Ui.Click(view, "imageDropdownMenuZoomOut");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomOut").Checked);
                 for (int i = 0; i < 10 && raster.ZoomMode; i++)
                     Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
@@ -147,11 +132,11 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Size fit = Box(view).Image.Size;
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.8, 0.8));
                 Assert.NotEqual(fit, Box(view).Image.Size);
 
-                Menu(view, "fitToolStripMenuItem");
+                Ui.Click(view, "fitToolStripMenuItem");
                 Assert.True(RasterOf(view).IsFit);
                 Assert.Equal(fit, Box(view).Image.Size);
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
@@ -164,7 +149,7 @@ namespace Pelvobex.Tests
         {
             WithDrawing(view =>
             {
-                Menu(view, "imageDropdownMenuWindowArea");
+                Ui.Click(view, "imageDropdownMenuWindowArea");
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFenceMode").Checked);
 
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.12, 0.15));
@@ -186,12 +171,12 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 double scale = raster.FileScale;
                 Point centre = raster.CurrentPoint;
 
-                Menu(view, "imageContextToolStripDeselect");
+                Ui.Click(view, "imageContextToolStripDeselect");
                 Assert.Equal(0, Ui.Get<int>(view, "zoomMode"));
                 Assert.False(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomIn").Checked);
 
@@ -207,14 +192,14 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 VScrollBar bar = Box(view).Controls.OfType<VScrollBar>().Single();
                 Assert.True(bar.Visible);
 
                 int y = raster.CurrentPoint.Y;
                 bar.Value += 100;
-                Call(view, "handleScrollBars", bar, new ScrollEventArgs(ScrollEventType.LargeIncrement, bar.Value));
+                Ui.Call(view, "handleScrollBars", bar, new ScrollEventArgs(ScrollEventType.LargeIncrement, bar.Value));
                 Assert.True(raster.CurrentPoint.Y > y);
 
                 y = raster.CurrentPoint.Y;
@@ -222,9 +207,9 @@ namespace Pelvobex.Tests
                 Assert.True(raster.CurrentPoint.Y > y);
 
                 y = raster.CurrentPoint.Y;
-                Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
+                Ui.Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
                 Assert.True(Ui.Pump(() => raster.CurrentPoint.Y > y, 3000));
-                Call(view, "tabControl_KeyUp", view.tabControl, new KeyEventArgs(Keys.Down));
+                Ui.Call(view, "tabControl_KeyUp", view.tabControl, new KeyEventArgs(Keys.Down));
                 Assert.True(Ui.Pump(() => !Ui.Get<Timer>(view, "arrowTimer").Enabled, 3000));
             });
         }
@@ -235,14 +220,14 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Raster raster = RasterOf(view);
-                Menu(view, "imageDropdownMenuZoomIn");
+                Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
                 double scale = raster.FileScale * raster.DisplayScale;
                 Point centre = raster.CurrentPoint;
                 Mouse(view, "pictureBox_mouse_down", new Point(30, 30));
                 Assert.NotEqual(centre, raster.CurrentPoint);
 
-                Menu(view, "backToolStripMenuItem");
+                Ui.Click(view, "backToolStripMenuItem");
                 Assert.Equal(centre, raster.CurrentPoint);
                 Assert.Equal(scale, raster.FileScale * raster.DisplayScale);
             });
@@ -254,20 +239,20 @@ namespace Pelvobex.Tests
             WithDrawing(view =>
             {
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
-                Menu(view, "rotateRightToolStripMenuItem");
+                Ui.Click(view, "rotateRightToolStripMenuItem");
                 Assert.True(Black(Box(view).Image, 0.75, 0.21));
                 Assert.False(Black(Box(view).Image, 0.25, 0.21));
-                Menu(view, "rotateLeftToolStripMenuItem");
+                Ui.Click(view, "rotateLeftToolStripMenuItem");
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
 
-                Menu(view, "imageDropdownMenuHorizontalFlip");
+                Ui.Click(view, "imageDropdownMenuHorizontalFlip");
                 Assert.True(Black(Box(view).Image, 0.8, 0.25));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFlipHorizontal").Checked);
-                Menu(view, "imageDropdownMenuVerticalFlip");
+                Ui.Click(view, "imageDropdownMenuVerticalFlip");
                 Assert.True(Black(Box(view).Image, 0.8, 0.75));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFlipVertical").Checked);
 
-                Menu(view, "imageDropdownMenuInvert");
+                Ui.Click(view, "imageDropdownMenuInvert");
                 Assert.False(Black(Box(view).Image, 0.8, 0.75));
                 Assert.True(Black(Box(view).Image, 0.5, 0.5));
                 Assert.True(Ui.Get<ToolStripButton>(view, "toolStripInvertButton").Checked);
@@ -291,7 +276,7 @@ namespace Pelvobex.Tests
                     return n;
                 };
                 Assert.Equal(0, greys((Bitmap)Box(view).Image));
-                Menu(view, "imageDropdownMenuAntiAlias");
+                Ui.Click(view, "imageDropdownMenuAntiAlias");
                 try
                 {
                     Assert.True(greys((Bitmap)Box(view).Image) > 0);
@@ -299,14 +284,14 @@ namespace Pelvobex.Tests
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonAntiAlias").Checked);
 
                     Image smooth = Box(view).Image;
-                    Ui.Get<ToolStripButton>(view, "toolStripButtonFilterblack").PerformClick();
+                    Ui.Click(view, "toolStripButtonFilterblack");
                     Assert.True(RasterOf(view).FilterBlack);
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonFilterblack").Checked);
                     Assert.NotSame(smooth, Box(view).Image);
                 }
                 finally
                 {
-                    Menu(view, "imageDropdownMenuAntiAlias");
+                    Ui.Click(view, "imageDropdownMenuAntiAlias");
                 }
                 Assert.Equal(0, new ImageViewRegistry().ReadProfileInt("Settings", "antiAlias", 0, true));
             });
@@ -324,7 +309,7 @@ namespace Pelvobex.Tests
                 });
                 try
                 {
-                    Menu(view, "toolStripMenuDefaultRotation");
+                    Ui.Click(view, "toolStripMenuDefaultRotation");
                     Assert.Equal("Right", new ImageViewRegistry().ReadProfileString("Settings", "CalDefault", true));
                     Assert.Equal("none", new ImageViewRegistry().ReadProfileString("Settings", "C4Default", true));
 
@@ -347,11 +332,11 @@ namespace Pelvobex.Tests
             {
                 Rectangle top = new Rectangle(0, 0, Box(view).Width, 24);
                 Assert.Equal(0, RedPixels(Shot(view), top));
-                Menu(view, "imageDropdownMenuTimeStamp");
+                Ui.Click(view, "imageDropdownMenuTimeStamp");
                 int stamp = RedPixels(Shot(view), top);
                 Assert.True(stamp > 0);
                 Assert.True(Ui.Get<ToolStripMenuItem>(view, "imageDropdownMenuTimeStamp").Checked);
-                Menu(view, "imageDropdownMenuDisplayFileName");
+                Ui.Click(view, "imageDropdownMenuDisplayFileName");
                 Assert.True(RedPixels(Shot(view), top) > stamp);
 
                 Rectangle at = new Rectangle(40, 300, 200, 30);
@@ -368,22 +353,22 @@ namespace Pelvobex.Tests
             {
                 int x = Box(view).Width / 2;
                 Bitmap before = Shot(view);
-                Menu(view, "toolBoxMenuColorBars");
+                Ui.Click(view, "toolBoxMenuColorBars");
                 Bitmap bars = Shot(view);
                 Assert.NotEqual(before.GetPixel(x, 40), bars.GetPixel(x, 40));
                 Assert.Equal(before.GetPixel(x, 80), bars.GetPixel(x, 80));
-                Menu(view, "toolBoxMenuColorBars");
+                Ui.Click(view, "toolBoxMenuColorBars");
 
-                Menu(view, "toolBoxMenuLineOnOff");
+                Ui.Click(view, "toolBoxMenuLineOnOff");
                 Assert.NotEqual(before.GetPixel(x, 100), Shot(view).GetPixel(x, 100));
 
                 Ui.WhenShown("TiltLine", f =>
                 {
                     Ui.Get<TrackBar>(f, "tiltBar").Value = 30;
-                    Call(f, "bar_Scroll", f, EventArgs.Empty);
+                    Ui.Call(f, "bar_Scroll", f, EventArgs.Empty);
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
-                Menu(view, "toolBoxMenuLineRotation");
+                Ui.Click(view, "toolBoxMenuLineRotation");
                 Assert.Equal(30, view.lineRotate);
                 Bitmap tilted = Shot(view);
                 Assert.NotEqual(before.GetPixel(2, 130), tilted.GetPixel(2, 130));
@@ -391,7 +376,7 @@ namespace Pelvobex.Tests
 
                 Ui.Get<ColorDialog>(view, "colorDialog").Color = Color.Red;
                 Ui.WhenShown("DialogForm", f => f.DialogResult = DialogResult.OK);
-                Menu(view, "toolBoxMenuColorPicker");
+                Ui.Click(view, "toolBoxMenuColorPicker");
                 Color line = Shot(view).GetPixel(2, 130);
                 Assert.True(line.R > line.G + 40);
             });
@@ -407,7 +392,7 @@ namespace Pelvobex.Tests
                 typeof(Timer).GetMethod("OnTick", Any).Invoke(Ui.Get<Timer>(view, "rotateTimer"), new object[] { EventArgs.Empty });
                 Assert.Equal(DateTime.Now.ToShortTimeString(), time.Text);
 
-                Menu(view, "imageDropdownMenuTimeStamp");
+                Ui.Click(view, "imageDropdownMenuTimeStamp");
                 ToolStripMenuItem stamp = Ui.Get<ToolStripMenuItem>(view, "imageDropdownMenuTimeStamp");
                 stamp.Checked = false;
                 ToolStripMenuItem image = Ui.Get<ToolStripMenuItem>(view, "toolStripImageDropDownMenu");
