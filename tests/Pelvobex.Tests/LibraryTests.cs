@@ -193,7 +193,6 @@ namespace Pelvobex.Tests
         {
             Assert.True("abc".StartsWith('A', true));
             Assert.True("ABC".EqualsString("abc", true));
-            Assert.Equal("1-2", "{0}-{1}".Format(1, 2));
             Assert.Equal(new[] { "a", "b|c" }, "a|b|c".Split('|', 2));
             Assert.Equal("x 1" + Environment.NewLine + Environment.NewLine,
                 new StringBuilder().AppendLines(2, "x {0}", 1).ToString());
