@@ -18,6 +18,7 @@ namespace Pelvobex
 		BaseDlg
 	{
 		private string _prompt;
+		private string _closedDir;
 		#region Controls
 
 		private TextBox txtDir;
@@ -139,7 +140,13 @@ namespace Pelvobex
 		/// </summary>
 		public string Directory
 		{
-			get { return fsb.SelectedDirectory; }
+			get
+			{
+				// Mono clears the tree's selection with the closed dialog's handle: the folder
+				// kept at the close stands in for it.
+				string dir = fsb.SelectedDirectory;
+				return ( 0 == dir.Length && !Visible && null != _closedDir ) ? _closedDir : dir;
+			}
 		}
 
 		public UniqueStringCollection Filters
@@ -311,6 +318,12 @@ namespace Pelvobex
 			// Only directory mode ties OK to the directory; file modes rely on SelectionsChanged
 			// instead.
 			if ( fsb.BrowseStyle == FileSystemBrowseStyle.Directory ) btnOK.Visible = e.Directory.Length > 0;
+		}
+
+		protected override void OnFormClosed( FormClosedEventArgs e )
+		{
+			_closedDir = fsb.SelectedDirectory;
+			base.OnFormClosed( e );
 		}
 
 		/// <summary>

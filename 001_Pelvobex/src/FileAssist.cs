@@ -1443,7 +1443,7 @@ namespace Pelvobex
 			}
 
 			using(StreamReader sr = new StreamReader(File.OpenRead(mac)))
-			using(StreamWriter sw = new StreamWriter(File.OpenWrite(PC)))
+			using(StreamWriter sw = new StreamWriter(File.Create(PC)))
 			{
 				int c;
 				while(sr.Peek() >= 0)
@@ -1476,7 +1476,7 @@ namespace Pelvobex
 		private static void UnixToPC (string unix, string PC)
 		{
 			using(StreamReader sr = new StreamReader(File.OpenRead(unix)))
-			using(StreamWriter sw = new StreamWriter(File.OpenWrite(PC)))
+			using(StreamWriter sw = new StreamWriter(File.Create(PC)))
 			{
 				int c;
 				while (sr.Peek () >= 0)

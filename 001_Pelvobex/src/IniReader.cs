@@ -148,6 +148,7 @@ namespace Pelvobex
             if (null == _reader)
                 _reader = new StreamReader(_iniFile);
             _reader.BaseStream.Seek(0, SeekOrigin.Begin);
+            _reader.DiscardBufferedData();
         }
 
         /// <summary>

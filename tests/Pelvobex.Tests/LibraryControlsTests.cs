@@ -82,6 +82,9 @@ namespace Pelvobex.Tests
             {
                 Assert.Equal(_dir, dlg.Directory);
                 Assert.Equal(string.Empty, dlg.SelectedFile);
+                dlg.Shown += (s, e) => Ui.Find<Button>(dlg, "btnOK").PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                Assert.Equal(_dir, dlg.Directory);
             }
         }
 

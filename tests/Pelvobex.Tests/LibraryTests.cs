@@ -86,6 +86,9 @@ namespace Pelvobex.Tests
             }
 
             Assert.Throws<IndexDataException>(() => dh.Write(new string[20], 0, ref outFile));
+            dh.ImageFile = string.Empty;
+            Assert.Equal("The file type 1 needs an image file, and none was given.",
+                Assert.Throws<FileNotFoundException>(() => dh.Write(Record(), 0, ref outFile)).Message);
             var noFiles = new NoFilesCollection { 1 };
             string[] bad = Record();
             bad[12] = "100000";
@@ -131,6 +134,11 @@ namespace Pelvobex.Tests
                 Assert.Equal(new[] { "Name=X", "Key=Y" }, ini.GetProfileSection("Other"));
             }
             Assert.Equal(new[] { 1, 2, 3 }, IniReader.GetIntParts("1, 2 ,3", ','));
+
+            // Every lookup scans from the top: the first [A] wins on each call.
+            using (var ini = new IniReader(Write("b.ini", "[A]\nkey=first\n[B]\nx=1\n[A]\nkey=second\n")))
+                for (int i = 0; i < 3; i++)
+                    Assert.Equal("first", ini.GetPrivateProfileString("A", "key", "-"));
         }
 
         [Fact]
@@ -157,12 +165,17 @@ namespace Pelvobex.Tests
         public void FileAssistLineEndsPathsAndNames()
         {
             Assert.Equal(FileFormat.PC, FileAssist.GetFileFormat(Write("pc.txt", "a\r\nb\r\n")));
-            Assert.Equal(FileFormat.Mac, FileAssist.GetFileFormat(Write("mac.txt", "a\rb\r")));
+            string mac = Write("mac.txt", "a\rb\r");
+            Assert.Equal(FileFormat.Mac, FileAssist.GetFileFormat(mac));
             string unix = Write("unix.txt", "a\nb\n");
             Assert.Equal(FileFormat.Unix, FileAssist.GetFileFormat(unix));
-            string pc = Path.Combine(_dir, "conv.txt");
-            FileAssist.ToPCFormat(unix, pc);
-            Assert.Equal("a\r\nb\r\n", File.ReadAllText(pc));
+            // The destination is longer than the converted text: nothing of it may stay.
+            foreach (string source in new[] { unix, mac })
+            {
+                string pc = Write("conv.txt", "an older and longer text");
+                FileAssist.ToPCFormat(source, pc);
+                Assert.Equal("a\r\nb\r\n", File.ReadAllText(pc));
+            }
 
             char s = Path.DirectorySeparatorChar;
             string root = "C:" + s + "data";
