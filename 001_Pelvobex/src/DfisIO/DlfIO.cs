@@ -310,7 +310,8 @@ namespace Pelvobex.DfisIO
 
             do
             {
-                s = base.ReadLine();
+                // Past the end of the file there is no line: s is null and the read ends.
+                s = Eof ? null : base.ReadLine();
                 // Every physical line is counted, including skipped comment lines, so ErrorRecord
                 // line numbers match positions in the file.
                 this.LineNumber++;
