@@ -49,6 +49,7 @@ namespace Pelvobex.DfisIO
             // DH files on write.
             _basePath = basePath;
             _info = fieldInfo;
+            NoFiles = new NoFilesCollection();
             FieldsCount = fieldInfo.Count;
         }
 
@@ -85,6 +86,7 @@ namespace Pelvobex.DfisIO
 
             _basePath = basePath;
             _info = fieldInfo;
+            NoFiles = new NoFilesCollection();
             FieldsCount = fieldInfo.Count;
         }
 
@@ -106,7 +108,7 @@ namespace Pelvobex.DfisIO
         {
             PelvobexBase.ValidateString("basePath", basePath);
             if (fieldInfo == null) throw new ArgumentNullException("fieldInfo");
-            if (fieldInfo == null) throw new ArgumentNullException("noFiles");
+            if (noFiles == null) throw new ArgumentNullException("noFiles");
 
             _basePath = basePath;
             _info = fieldInfo;
