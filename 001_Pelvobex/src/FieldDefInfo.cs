@@ -37,8 +37,7 @@ namespace Pelvobex
         {
             PelvobexBase.ValidateExistingFile("file", file);
             _table = CreateDataDefTable();
-            // The setter loads the file; rows are appended to the table and never cleared, so
-            // setting DataDefinitionFile again adds a second set of rows beside the first.
+            // The setter loads the file; setting DataDefinitionFile again replaces the rows.
             this.DataDefinitionFile = file;
         }
 
@@ -302,7 +301,7 @@ namespace Pelvobex
 
             try
             {
-                string directory = Path.GetDirectoryName(outFile);
+                string directory = Path.GetDirectoryName(Path.GetFullPath(outFile));
                 FileIOPermission perms = new FileIOPermission(
                     FileIOPermissionAccess.Write, directory);
                 // The write permission is demanded on the folder before the file is opened, so a
@@ -406,6 +405,7 @@ namespace Pelvobex
         {
             PelvobexBase.ValidateExistingFile("file", file, PelvobexBase.Format(Pelvobex.Properties.Resources.FmtFieldDefFileNotFound, file));
             _definitionFile = file;
+            _table.Clear();
 
             string ext = Path.GetExtension(_definitionFile);
             if(ext.Equals(".xml", StringComparison.InvariantCultureIgnoreCase))
@@ -508,12 +508,11 @@ namespace Pelvobex
                     else if(null != row)
                     {
                         // Keys must match the lowercase column names exactly, with no spaces
-                        // around "="; "index = 3" is not recognised. A value that itself contains
-                        // "=" keeps only the text before the second "=", and a recognised key with
-                        // no "=" at all throws IndexOutOfRangeException. Unknown keys are ignored,
-                        // and any column that is never set stays DBNull, which makes the typed
-                        // casts in the lookups fail later.
-                        string[] keyValue = line.Split('=');
+                        // around "="; "index = 3" is not recognised. A recognised key with no "="
+                        // at all throws IndexOutOfRangeException. Unknown keys are ignored, and
+                        // any column that is never set stays DBNull, which makes the typed casts
+                        // in the lookups fail later.
+                        string[] keyValue = line.Split('=', 2);
                         if(keyValue[0].Equals(AllowNullColumn))
                             row[AllowNullColumn] = PelvobexBase.ToBool(keyValue[1]);
                         else if(keyValue[0].Equals(DhTextColumn))
