@@ -112,8 +112,8 @@ namespace Pelvobex
                     
                 if (sectionFound)
                 {
-                    string[] parts = line.Split('=');
-                    if (key.EqualsString(parts[0], true))
+                    string[] parts = line.Split('=', 2);
+                    if (parts.Length == 2 && key.EqualsString(parts[0], true))
                     {
                         value = parts[1];
                         break;
