@@ -502,12 +502,10 @@ namespace Pelvobex
 
             DialogResult dialogResult = DialogResult.None;
 
-            if (file.Length > 0)
+            // A path without a drive letter, such as a share path, has no volume to check.
+            if (GetDrive(file).Length > 0)
             {
                 string drive = GetDrive(file);
-                // This runs only after file is non-empty. GetDrive returns an empty string for
-                // paths without a drive letter, such as share paths, and that is passed to
-                // DriveInfo as is.
                 System.IO.DriveInfo drv = new System.IO.DriveInfo(drive);
 
                 // check the drive type
@@ -550,8 +548,8 @@ namespace Pelvobex
                                                            MessageBoxDefaultButton.Button1);
                         }
 
-                        // check the volume label
-                        if (volume.Equals(drv.VolumeLabel, StringComparison.OrdinalIgnoreCase))
+                        // check the volume label; a drive without media has none
+                        if (drv.IsReady && volume.Equals(drv.VolumeLabel, StringComparison.OrdinalIgnoreCase))
                         {
                             dialogResult = DialogResult.OK;
                         }
@@ -563,11 +561,10 @@ namespace Pelvobex
                                                             System.Windows.Forms.Application.ProductName, 
                                                             Properties.Resources.WrongVolume);
 
-                                // This loop stops after the first answer, because dialogResult is
-                                // no longer None after one prompt. The label is not checked again
-                                // after the prompt.
-                                while (!volume.Equals(drv.VolumeLabel, StringComparison.OrdinalIgnoreCase) && 
-                                       dialogResult == DialogResult.None)
+                                // The user is asked again after each OK until the right volume is
+                                // in the drive, or cancels.
+                                while (dialogResult != DialogResult.Cancel &&
+                                       !(drv.IsReady && volume.Equals(drv.VolumeLabel, StringComparison.OrdinalIgnoreCase)))
                                 {
                                     dialogResult = MessageBox.Show(drvMsgStr,
                                                                    drvMsgCap, 
@@ -1057,10 +1054,9 @@ namespace Pelvobex
                 throw new ArgumentNullException("filePath");
             }
 
-            drive = new System.IO.DriveInfo(GetDrive(filePath));
+            // The label comes from the drive letter of filePath; a path without one has no label.
+            drive = (GetDrive(filePath).Length > 0) ? new System.IO.DriveInfo(GetDrive(filePath)) : null;
 
-            // The label comes from the drive letter of filePath, so a path without a drive letter
-            // passes an empty string to DriveInfo.
             if (null == drive)
             {
                 return string.Empty;
@@ -1142,10 +1138,10 @@ namespace Pelvobex
         {
             PelvobexBase.ValidateDirectory("fullPath", fullPath);
             
-            if (File.Exists(fullPath) == false && Directory.Exists(fullPath) == false)
+            if (File.Exists(fullPath) || Directory.Exists(fullPath))
             {
                 FileInfo fi = new FileInfo(fullPath);
-                return fi.IsReadOnly;
+                return !fi.IsReadOnly;
             }
             return false;
         }// IsWritable
