@@ -92,6 +92,7 @@ namespace Pelvobex
                 // On a UI thread, that freezes the interface.
                 if (wait)
                     p.WaitForExit();
+                p.Dispose();
             }
         }
 	}

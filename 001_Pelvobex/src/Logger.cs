@@ -571,7 +571,9 @@ namespace Pelvobex
             {
                 // Matching ignores case. A null or blank name throws ArgumentException or its
                 // subtype ArgumentNullException, and both are caught, so either yields Info.
-                return ((LogLevel) Enum.Parse(typeof (LogLevel), name, true));
+                // A number that names no level, such as "7", also yields Info.
+                LogLevel level = (LogLevel) Enum.Parse(typeof (LogLevel), name, true);
+                return Enum.IsDefined(typeof (LogLevel), level) ? level : LogLevel.Info;
             }
             catch (ArgumentException)
             {

@@ -84,9 +84,9 @@ namespace Pelvobex
 
         public static StringBuilder AppendLines(this StringBuilder buffer, int count, string value)
         {
-            // Only the builder is checked for null, so a null value throws here.
+            // A null or empty value appends only the line breaks.
             if (buffer != null)
-                if (value.Length > 0)
+                if (!string.IsNullOrEmpty(value))
                     buffer.Append(value);
 
             // AppendLines(buffer, 2, "x") appends "x" and then two line breaks.

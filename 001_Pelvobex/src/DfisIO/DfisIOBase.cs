@@ -158,9 +158,8 @@ namespace Pelvobex.DfisIO
         public virtual int PercentageRead
         {
             // Ceiling rounds up, so any progress shows at least 1. For example, position 151 of
-            // 1000 gives 15.1, reported as 16. On an empty file 0/0 gives NaN, which the checked
-            // cast rejects with an OverflowException.
-            get { return checked((int)Math.Ceiling(((double)IOStream.Position/(double)IOStream.Length)*100)); }
+            // 1000 gives 15.1, reported as 16. An empty file is read through at once: 100.
+            get { return (IOStream.Length == 0) ? 100 : checked((int)Math.Ceiling(((double)IOStream.Position/(double)IOStream.Length)*100)); }
         }
 
         private bool _requires57FieldMinimum;

@@ -263,8 +263,8 @@ namespace Pelvobex.DfisIO
         public string[] Read()
         {
             // One array is reused for every record, so handlers of the record read notification
-            // must copy it if they keep it. Values from an earlier record remain for attributes a
-            // later record leaves out.
+            // must copy it if they keep it. It is cleared for each record, so attributes a later
+            // record leaves out come back null.
             string[] record = new string[FieldDefinitionData.Count];
             while (Reader.Read())
             {
@@ -272,6 +272,7 @@ namespace Pelvobex.DfisIO
                     Reader.Name == "Document" &&
                     Reader.HasAttributes)
                 {
+                    Array.Clear(record, 0, record.Length);
                     while (Reader.MoveToNextAttribute())
                     {
                         // The ID attribute is skipped, and each other attribute is placed by the
