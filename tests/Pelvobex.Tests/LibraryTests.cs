@@ -49,12 +49,13 @@ namespace Pelvobex.Tests
                 dlf.Write(new[] { "a", "b", "c" }, ref outFile);
                 Assert.Throws<IndexDataException>(() => dlf.Write(new[] { "a", "b" }, ref outFile));
             }
-            File.AppendAllText(file, "x|y|\nd|e|f|\n");
+            File.AppendAllText(file, "x|y|\nd|e|f|\n# end\n");
 
-            using (var dlf = new DlfIO(file, 3))
+            using (var dlf = new DlfIO(file, 3) { IgnoreCommentLines = true })
             {
                 Assert.Equal(new[] { "a", "b", "c" }, dlf.Read());
                 Assert.Equal(new[] { "d", "e", "f" }, dlf.Read());
+                Assert.Null(dlf.Read());
                 Assert.Equal(2, dlf.Errors.Single().LineNumber);
 
                 string report = Path.Combine(_dir, "errors.txt");
@@ -84,6 +85,9 @@ namespace Pelvobex.Tests
                 Assert.Equal("scan01", fields[19]);
                 Assert.Equal(".", fields[21]);
             }
+            // Made without a no-files record, every file type has its image written.
+            new DhIO(outDir, info) { ImageFile = dh.ImageFile }.Write(Record(), 0, ref outFile);
+            Assert.True(File.Exists(outFile));
 
             Assert.Throws<IndexDataException>(() => dh.Write(new string[20], 0, ref outFile));
             dh.ImageFile = string.Empty;
@@ -121,16 +125,27 @@ namespace Pelvobex.Tests
 
             var saved = new FieldDefInfo(Path.ChangeExtension(ini, ".xml"));
             Assert.Equal(80, saved.GetSize("Title"));
+            saved.DataDefinitionFile = ini;
+            Assert.Equal(2, saved.Count);
+
+            // A bare file name is read from, and saved beside, the current folder.
+            File.Copy(ini, Path.Combine(_dir, "bare.ini"));
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(_dir);
+            try { Assert.Equal(2, new FieldDefInfo("bare.ini").Count); }
+            finally { Directory.SetCurrentDirectory(cwd); }
+            Assert.True(File.Exists(Path.Combine(_dir, "bare.xml")));
         }
 
         [Fact]
         public void IniReaderFindsValuesAndSections()
         {
-            using (var ini = new IniReader(Write("a.ini", "; note\n[Main]\nName=Viewer\nCount=5\n[Other]\nName=X\nKey=Y\n")))
+            using (var ini = new IniReader(Write("a.ini", "; note\n[Main]\nName=Viewer\nCount=5\nConn=a=1;b=2\n[Other]\nName=X\nKey=Y\n")))
             {
                 Assert.Equal("Viewer", ini.GetPrivateProfileString("main", "NAME", "-"));
                 Assert.Equal("-", ini.GetPrivateProfileString("Main", "Missing", "-"));
                 Assert.Equal(5, ini.GetPrivateProfileInt("Main", "Count", 0));
+                Assert.Equal("a=1;b=2", ini.GetPrivateProfileString("Main", "Conn", "-"));
                 Assert.Equal(new[] { "Name=X", "Key=Y" }, ini.GetProfileSection("Other"));
             }
             Assert.Equal(new[] { 1, 2, 3 }, IniReader.GetIntParts("1, 2 ,3", ','));
@@ -184,6 +199,12 @@ namespace Pelvobex.Tests
             Assert.Equal("D:" + s + "x", FileAssist.GetRelativePath(root, "D:" + s + "x"));
 
             Assert.Equal(Path.Combine(_dir, "pc0000.txt"), FileAssist.GetUniqueFileName(Path.Combine(_dir, "pc.txt")));
+            Assert.True(FileAssist.IsWritable(unix));
+            Assert.False(FileAssist.IsWritable(Path.Combine(_dir, "none.txt")));
+            // A share path has no drive letter, so no volume to read or match.
+            string share = @"\\server\share\a.tif";
+            Assert.Equal(string.Empty, FileAssist.GetVolumeId(share));
+            Assert.False(FileAssist.CheckVolume("DATA", share, true));
             string temp = FileAssist.GetTempFileName("tif");
             Assert.EndsWith(".tif", temp);
             Assert.False(File.Exists(temp));
