@@ -50,14 +50,39 @@ namespace Pelvobex.Tests
                 Assert.Equal(_dir, fsb.SelectedDirectory);
                 Assert.Equal(_dir, changedTo);
                 Assert.Equal(1, fsb.FilesCount);
-                Assert.Contains("sub", Ui.Find<TreeView>(fsb, "tvFS").SelectedNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                TreeView tree = Ui.Find<TreeView>(fsb, "tvFS");
+                Assert.Contains("sub", tree.SelectedNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                fsb.InitDir = _dir + Path.DirectorySeparatorChar;
+                Assert.Single(tree.SelectedNode.Nodes);
+
+                // A right-click on another folder leaves the selection and its files.
+                Ui.Set(fsb, "_isRightMousing", true);
+                tree.SelectedNode = tree.SelectedNode.Nodes[0];
+                Ui.Set(fsb, "_isRightMousing", false);
+                Assert.Equal(_dir, fsb.SelectedDirectory);
+                Assert.Equal(1, fsb.FilesCount);
 
                 fsb.ViewStyle = FileView.Detail;
                 ListView list = Ui.Find<ListView>(fsb, "lvFiles");
+                Assert.Equal(File.GetLastWriteTime(Path.Combine(_dir, "a.tif")).ToString("M/d/yyyy h:mm tt", PelvobexBase.Culture), list.Items[0].SubItems[2].Text);
                 list.Items[0].Selected = true;
                 Application.DoEvents();
                 Assert.Equal(new[] { "a.tif" }, fsb.Files);
                 Assert.True(selections > 0);
+
+                // A new folder keeps the name offered (Windows then reports no label); the computer
+                // node, a relative start, takes none.
+                Ui.Get<MenuItem>(fsb, "mnuCreateFolder").PerformClick();
+                TreeNode folder = tree.SelectedNode.Nodes.Cast<TreeNode>().Last();
+                string name = folder.Text;
+                folder.EndEdit(true);
+                Ui.Call(fsb, "tvFS_AfterLabelEdit", tree, new NodeLabelEditEventArgs(folder));
+                Assert.True(Directory.Exists(Path.Combine(_dir, name)));
+                fsb.InitDir = ".";
+                Assert.Equal(string.Empty, fsb.SelectedDirectory);
+                int drives = tree.Nodes[0].Nodes.Count;
+                Ui.Get<MenuItem>(fsb, "mnuCreateFolder").PerformClick();
+                Assert.Equal(drives, tree.Nodes[0].Nodes.Count);
             }
         }
 

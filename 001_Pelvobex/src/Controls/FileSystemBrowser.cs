@@ -207,8 +207,9 @@ namespace Pelvobex.Controls
                     // That is the same form Path.GetPathRoot returns.
                     TreeNode rootNode = FindRootNode(tvFS.Nodes[0].Nodes, path);
                     // FindNode returns the deepest node already loaded along the path. This may be
-                    // an ancestor of _initDir, not _initDir itself.
-                    TreeNode node = FindNode(rootNode, _initDir);
+                    // an ancestor of _initDir, not _initDir itself. A drive left out of the tree, or
+                    // a relative path, starts from the computer node.
+                    TreeNode node = rootNode == null ? tvFS.Nodes[0] : FindNode(rootNode, _initDir);
 
                     // If the walk stopped short, the remaining folders are read from disk and
                     // added to the tree, one level at a time.
@@ -466,7 +467,7 @@ namespace Pelvobex.Controls
                                     item.SubItems.Add(FileSizeText(sizeI));
                                 }
 
-                                item.SubItems.Add(fi.LastWriteTime.AddHours(-1).ToString("M/d/yyyy h:mm tt", PelvobexBase.Culture));
+                                item.SubItems.Add(fi.LastWriteTime.ToString("M/d/yyyy h:mm tt", PelvobexBase.Culture));
                             }
                         }
                     }
@@ -496,12 +497,12 @@ namespace Pelvobex.Controls
 
             // Skips the separator(s) after the known prefix. For example, a root of "C:\Data" and
             // a newPath of "C:\Data\A\B" give idx 8 and parts ["A", "B"].
-            while (newPath[idx] == Path.DirectorySeparatorChar)
+            while (idx < newPath.Length && newPath[idx] == Path.DirectorySeparatorChar)
             {
                 idx = idx + 1;
             }
 
-            parts = newPath.Substring(idx).Split(Path.DirectorySeparatorChar);
+            parts = newPath.Substring(idx).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
             TreeNode parent = root;
 
@@ -788,7 +789,8 @@ namespace Pelvobex.Controls
 
         private void mnuCreateFolder_Click(object sender, EventArgs e)
         {
-            if (tvFS.SelectedNode != null && tvFS.SelectedNode.Tag != null)
+            // The computer node's empty Tag is no folder to create one in.
+            if (tvFS.SelectedNode != null && !string.IsNullOrEmpty((string) tvFS.SelectedNode.Tag))
             {
                 var node = new TreeNode(Resources.NewFolder, (int) FSImages.ClosedFolder, (int) FSImages.OpenFolder);
                 tvFS.SelectedNode.Nodes.Add(node);
@@ -833,13 +835,15 @@ namespace Pelvobex.Controls
         private void tvFS_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
             tvFS.LabelEdit = false;
-            e.Node.Text = e.Label;
+            // A name left as offered, or an edit cancelled, comes with no label: the offered name
+            // stays.
+            e.Node.Text = e.Label ?? e.Node.Text;
             // The parent's Tag already holds its full path, so the new folder's path is built from
             // it.
             string dir = Path.Combine(e.Node.Parent.Tag.ToString(), e.Node.Text);
             e.Node.Tag = dir;
             // The directory is created on disk only after the label edit ends, and it uses the
-            // typed name.
+            // typed or offered name.
             Directory.CreateDirectory(dir);
             tvFS.SelectedNode = e.Node;
             // The event is raised directly because selecting the node may not raise AfterSelect
@@ -858,10 +862,11 @@ namespace Pelvobex.Controls
         private void tvFS_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
             // A right-button press cancels the selection, so opening the context menu does not
-            // move the selection away from the current folder.
+            // move the selection away from the current folder or replace its files.
             if (_isRightMousing)
             {
                 e.Cancel = true;
+                return;
             }
 
             try
