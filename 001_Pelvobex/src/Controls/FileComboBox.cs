@@ -62,7 +62,7 @@ namespace Pelvobex.Controls
         /// <summary>
         /// Gets/Sets the style of the combo box.
         /// </summary>
-        [DefaultValue(typeof(ComboBoxStyle), "DropDownList")]
+        [DefaultValue(typeof(ComboBoxStyle), "DropDown")]
         [Category("Behavior"), Browsable(true)]
         [Description("Gets/Sets a value specifying the style of the combo box.")]
         public ComboBoxStyle DropDownStyle

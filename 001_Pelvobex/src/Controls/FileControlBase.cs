@@ -182,7 +182,7 @@ namespace Pelvobex.Controls
         [Browsable(true)]
         [Category("Behavior")]
         [Description("Gets/Sets a flag value that indicates whether the file or directory must already exist.")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public virtual bool CheckExists
         {
             get
@@ -343,7 +343,7 @@ namespace Pelvobex.Controls
         /// Gets/Sets the displayed caption.
         /// </summary>
         [Description("The displayed caption.")]
-        [Category("Appearance"), DefaultValue("")]
+        [Category("Appearance"), DefaultValue("Title")]
         public string LabelText
         {
             get
@@ -452,9 +452,9 @@ namespace Pelvobex.Controls
 
         protected override void OnControlAdded(ControlEventArgs e)
         {
-            // Base handling only runs while there are fewer than three child controls, counting
-            // the label, the button and one input control. Any later addition skips it.
-            if (Controls.Count < 3)
+            // Base handling only runs while there are at most three child controls, counting the
+            // label, the button and one input control. Any later addition skips it.
+            if (Controls.Count <= 3)
                 base.OnControlAdded(e);
         }
 
