@@ -32,10 +32,8 @@ namespace Pelvobex.Controls
             set
             {
                 base.CheckExists = value;
-                // Turning the check off does not reset the colour here; the box only returns to
-                // the normal colour on the next text change.
-                if (value)
-                    AdjustForeColor();
+                // Turning the check off returns the box to the normal colour.
+                AdjustForeColor();
             }
         }
 

@@ -10,6 +10,9 @@ namespace Pelvobex.Controls
 	[ToolboxBitmap(typeof(Button))]
 	public class PelvobexButton : Button
 	{
+		/// <summary>	The font the last hover change made, disposed when the next one replaces it. </summary>
+		private Font _hoverFont;
+
 		/// <summary>	Gets the abort button text. </summary>
 		/// <value>	The abort button text. </value>
 		public static string AbortButtonText
@@ -106,8 +109,10 @@ namespace Pelvobex.Controls
 		{
 			base.OnMouseEnter(e);
 			// A new Font is created on each hover, keeping the family and size and changing only
-			// the style. The font it replaces is not disposed here.
-			Font = new Font(Font, FontStyle.Bold);
+			// the style. The font the last hover change made is disposed once it is no longer shown.
+			Font made = _hoverFont;
+			Font = _hoverFont = new Font(Font, FontStyle.Bold);
+			if (made != null && made != Font) made.Dispose();
 		}
 
 		/// <summary>	Raises the MouseLeave event. </summary>
@@ -116,7 +121,9 @@ namespace Pelvobex.Controls
 		{
 			base.OnMouseLeave(e);
 			// Going back to Regular drops any style the font had before hovering, such as italic.
-			Font = new Font(Font, FontStyle.Regular);
+			Font made = _hoverFont;
+			Font = _hoverFont = new Font(Font, FontStyle.Regular);
+			if (made != null && made != Font) made.Dispose();
 		}
 	}
 }

@@ -86,11 +86,12 @@ namespace Pelvobex.DfisIO
             if (lblCaption.Top > label.Top + dif)
             {
                 int rtfDif = rtbData.Top - lblCaption.Top;
+                int bottom = rtbData.Bottom;
                 lblCaption.Location = new Point(lblCaption.Left, label.Top + dif);
                 rtbData.Location = new Point(rtbData.Left, lblCaption.Top + rtfDif);
 
                 // The text box keeps its bottom edge and grows by as much as it moved up.
-                rtbData.Size = new Size(rtbData.Width, rtbData.Height + rtfDif);
+                rtbData.Size = new Size(rtbData.Width, bottom - rtbData.Top);
             }
         }
 
