@@ -70,8 +70,8 @@ namespace Pelvobex.Tests
                 Assert.Equal(new[] { "a.tif" }, fsb.Files);
                 Assert.True(selections > 0);
 
-                // A new folder keeps the name offered (Windows then reports no label); the computer
-                // node, a relative start, takes none.
+                // A new folder keeps the name offered (Windows then reports no label); a relative
+                // start selects the computer node, which takes no new folder.
                 Ui.Get<MenuItem>(fsb, "mnuCreateFolder").PerformClick();
                 TreeNode folder = tree.SelectedNode.Nodes.Cast<TreeNode>().Last();
                 string name = folder.Text;
