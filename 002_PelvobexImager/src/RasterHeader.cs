@@ -205,7 +205,7 @@ namespace Pelvobex.Imager
 
         /// <summary>
         /// Returns false when the file was recognised or is plain text. Returns true when it is
-        /// empty or unrecognised. Always sets the file date, size and name in infoRas first, from
+        /// empty, unrecognised or CALS type II. Always sets the file date, size and name in infoRas first, from
         /// the file system.
         /// </summary>
         internal bool GetFileType(string fileName)
@@ -230,7 +230,7 @@ namespace Pelvobex.Imager
             FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(fs);
             infoRas.rfileName = fileName;
-            if (pExt == null) pExt = "";
+            pExt = "";
 
             if (!parsed)
             {
@@ -239,9 +239,9 @@ namespace Pelvobex.Imager
 
                     // CALS is tried first because it is recognised by text keys, not binary
                     // fields. A CALS type II file makes readCalHeader return true with pExt
-                    // ".cals2", and that also lands here and is set to CALS1 and ".cal".
+                    // ".cals2": it skips the later checks and is reported as not read.
                     parsed = readCalHeader(ref fs);
-                    if (parsed)
+                    if (parsed && pExt != ".cals2")
                     {
                         type = RasterTypes.CALS1;
                         infoRas.rfileCompression = "CCITT Group 4 (MMR)";
@@ -789,8 +789,8 @@ namespace Pelvobex.Imager
                 }
             }
 
-            // pExt is ".cal" here only if a type 1 key was found in this call, or if it was ".cal"
-            // when the call started.
+            // pExt is ".cal" here only if a type 1 key was found in this call; GetFileType clears
+            // it before the call.
             if (".cal".Equals(pExt, StringComparison.OrdinalIgnoreCase))
             {
                 return (true);

@@ -38,6 +38,8 @@ namespace Pelvobex.Tests
                 Bitmap shown = (Bitmap)ImageView.GetPictureBox(view.tabControl.TabPages[0]).Image;
                 Assert.Equal("TR", Black(shown));
                 Assert.Equal("TL", Black((Bitmap)ImageView.GetPictureBox(view.tabControl.TabPages[1]).Image));
+                // The BMP's first row is read too.
+                Assert.True(((Raster)view.tabControl.TabPages[1].Tag).scaleRleData(64, 48, true).GetPixel(0, 0).R < 100);
                 Assert.Empty(said);
                 view.Close();
             }));
@@ -141,15 +143,23 @@ namespace Pelvobex.Tests
             for (int i = 8; i + 10 < b.Length; i += 2)
                 if (b[i] == 3 && b[i + 1] == 1 && b[i + 2] == 3 && b[i + 4] == 1) { b[i + 8] = 0x98; b[i + 9] = 0x87; break; }
             File.WriteAllBytes(nocodec, b);
+            // A CALS header of type 2 ("rtype: 2"), a type this program does not read.
+            string type2 = Path.Combine(Dir, "type2.cal");
+            RasterFiles.WriteCal(type2, new bool[8, 8]);
+            b = File.ReadAllBytes(type2);
+            b[128 + 7] = (byte)'2';
+            File.WriteAllBytes(type2, b);
             Ui.Run(() =>
             {
                 List<string> said = Boxes();
                 ImageView view = Ui.Open();
-                view.OpenFiles(new[] { junk, nocodec });
+                view.OpenFiles(new[] { junk, nocodec, type2 });
                 Assert.Equal(0, view.tabControl.TabCount);
                 Assert.StartsWith("This does not look like a raster file!", said[0]);
                 Assert.StartsWith("This format is not supported at this time.", said[1]);
                 Assert.Equal("Error in reading " + nocodec, said[2]);
+                Assert.Equal("Cals Type II files are not currently supported", said[3]);
+                Assert.Equal("Error opening " + type2, said[4]);
                 view.Close();
             });
         }
