@@ -86,8 +86,8 @@ namespace Pelvobex.Imager {
                 tabpage = tp;
             }
 
-            // A fresh PrinterSettings replaces the current one. The printer, paper and orientation
-            // read below are applied to this new object.
+            // A fresh PrinterSettings replaces the current one. The printer read below is applied
+            // to this new object, the paper and orientation to the document's page settings.
             PrinterSettings = new PrinterSettings();
 
             // get the user default printer
@@ -104,7 +104,7 @@ namespace Pelvobex.Imager {
                         // There is no break, so the last paper whose name matches wins. If no name
                         // matches, the printer's own default paper stays.
                         if (paperSizes[i].PaperName.Equals(displayName))
-                            PrinterSettings.DefaultPageSettings.PaperSize = paperSizes[i];
+                            DefaultPageSettings.PaperSize = paperSizes[i];
                     }
                 }
 
@@ -423,14 +423,14 @@ namespace Pelvobex.Imager {
                 height = img.Height * smallest;
                 width = img.Width * smallest;
                 e.Graphics.DrawImage(imageToPrint,
-                  e.PageSettings.HardMarginY,
-                  e.PageSettings.HardMarginY,
+                  e.PageSettings.HardMarginX,
+                  e.PageSettings.HardMarginY + scaleOffset,
                   width, height);
             }
             else
                 e.Graphics.DrawImage(imageToPrint,
-                  e.PageSettings.HardMarginY,
-                  e.PageSettings.HardMarginY);
+                  e.PageSettings.HardMarginX,
+                  e.PageSettings.HardMarginY + scaleOffset);
         }
 
         /// <summary>

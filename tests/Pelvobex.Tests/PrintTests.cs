@@ -158,13 +158,16 @@ namespace Pelvobex.Tests
                 {
                     Ui.Get<RadioButton>(f, "landscapeButton").Checked = true;
                     Ui.Get<CheckBox>(f, "autoOrientBox").Checked = false;
+                    Ui.Get<ComboBox>(f, "paperBox").SelectedItem = "US Letter";
                     Ui.Get<Button>(f, "okButton").PerformClick();
                 });
                 Ui.Click(view, "printSetupToolStripMenuItem");
                 Assert.False(view.AutoOrient);
                 string[] before = Pdfs();
                 view.PrintFile(file);
-                AssertDrawing(NewPdf(before), true);
+                string pdf = NewPdf(before);
+                AssertDrawing(pdf, true);
+                Assert.Contains("(letter)", Sh("pdfinfo", "\"" + pdf + "\""));
                 view.Close();
             });
         }
@@ -228,6 +231,20 @@ namespace Pelvobex.Tests
                 string text = Sh("pdftotext", "\"" + NewPdf(before) + "\" -");
                 Assert.Contains(DateTime.Now.ToString("MMMM d, yyyy"), text);
                 Assert.Contains("Extra line for QA", text);
+
+                // With the time stamp's line kept free, a photo prints below it.
+                string photo = Path.Combine(dir, "photo.jpg");
+                using (var bmp = new Bitmap(300, 200))
+                {
+                    using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.Red);
+                    bmp.Save(photo, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
+                view.OpenFiles(new[] { photo });
+                Ui.Click(view, "imageDropdownMenuScaleImage");
+                before = Pdfs();
+                view.PrintFile(photo);
+                using (Bitmap page = Page(NewPdf(before)))
+                    Assert.Equal(new[] { false, false, true }, new[] { 0, 1, 10 }.Select(y => Enumerable.Range(0, page.Width).Any(x => page.GetPixel(x, y).R > 200 && page.GetPixel(x, y).G < 60)));
                 view.Close();
             });
         }
