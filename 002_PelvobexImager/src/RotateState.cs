@@ -451,7 +451,7 @@ namespace Pelvobex.Imager
         {
             // A separate helper sets the ranges and positions for each orientation. Several states
             // share a helper where the shown mapping is the same, for example TwoSeventyBoth and
-            // FlipVertical use rotated90ScroolBar.
+            // Ninety use rotated90ScroolBar.
             switch (displayRotation)
             {
                 case RotationAngles.None:
@@ -470,13 +470,13 @@ namespace Pelvobex.Imager
                     rotatedFlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipVertical:
-                    rotated90ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipHorizontal:
                     rotatedScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipVertical:
-                    rotated180ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270HorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipBoth:
                     rotated270ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
@@ -864,7 +864,7 @@ namespace Pelvobex.Imager
             }
             if (currPoint.X <= pointerToCurrentRasterObj.ppl && currPoint.X > 0)
             {
-                hScrollBar.Value = currPoint.Y;
+                hScrollBar.Value = pointerToCurrentRasterObj.ppl - currPoint.X;
             }
             else if (currPoint.X < 10)
             {

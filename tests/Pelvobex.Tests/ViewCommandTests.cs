@@ -211,6 +211,19 @@ namespace Pelvobex.Tests
                 Assert.True(Ui.Pump(() => raster.CurrentPoint.Y > y, 3000));
                 Ui.Call(view, "tabControl_KeyUp", view.tabControl, new KeyEventArgs(Keys.Down));
                 Assert.True(Ui.Pump(() => !Ui.Get<Timer>(view, "arrowTimer").Enabled, 3000));
+
+                // Flipped (across, then up and down) and then turned, the bars stand where the view
+                // is: a scroll that moves no bar leaves the view in place.
+                foreach (string[] commands in new[] { new[] { "imageDropdownMenuHorizontalFlip" },
+                    new[] { "imageDropdownMenuHorizontalFlip", "imageDropdownMenuVerticalFlip" }, new[] { "rotateRightToolStripMenuItem" } })
+                {
+                    foreach (string command in commands)
+                        Ui.Click(view, command);
+                    Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
+                    Point at = raster.CurrentPoint;
+                    Ui.Call(view, "handleScrollBars", bar, new ScrollEventArgs(ScrollEventType.EndScroll, bar.Value));
+                    Assert.Equal(at, raster.CurrentPoint);
+                }
             });
         }
 
