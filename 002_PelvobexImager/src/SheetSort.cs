@@ -58,10 +58,14 @@ namespace Pelvobex.Imager
                         int pos = filename.IndexOf( '_' );
                         if ( pos > 0 )
                         {
-                            preFormating = filename.Substring( 0, pos - 1 );
+                            preFormating = filename.Substring( 0, pos );
                             int pos1 = filename.IndexOf( '_', pos + 1 );
+                            if ( pos1 < 0 )
+                                continue;
                             preBill_NO = filename.Substring( pos + 1, pos1 - pos - 1 );
                             int pos2 = filename.IndexOf( '_', pos1 + 1 );
+                            if ( pos2 < 0 )
+                                continue;
                             preSheet = filename.Substring( pos1 + 1, pos2 - pos1 - 1 );
                             pos = filename.IndexOf( '_', pos2 + 1 );
                             int pos3 = filename.IndexOf( '_', pos + 1 );
@@ -82,10 +86,14 @@ namespace Pelvobex.Imager
                                     if ( pos < 0 )
                                         continue;
 
-                                    postFormating = nextname.Substring( 0, pos - 1 );
+                                    postFormating = nextname.Substring( 0, pos );
                                     pos1 = nextname.IndexOf( '_', pos + 1 );
+                                    if ( pos1 < 0 )
+                                        continue;
                                     postBill_NO = nextname.Substring( pos + 1, pos1 - pos - 1 );
                                     pos2 = nextname.IndexOf( '_', pos1 + 1 );
+                                    if ( pos2 < 0 )
+                                        continue;
                                     postSheet = nextname.Substring( pos1 + 1, pos2 - pos1 - 1 );
                                     pos = nextname.IndexOf( '_', pos2 + 1 );
                                     pos3 = nextname.IndexOf( '_', pos + 1 );

@@ -105,6 +105,13 @@ namespace Pelvobex.Tests
                 Ui.Click(view, "toolStripSortButton");
                 Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
                 view.Close();
+
+                // Sheets (group_bill_sheet_x_page_) go by page within their own group; a name of
+                // fewer fields stays where it is.
+                view = Ui.Open(Drawings("S_12_3_a_2_a.cal", "FB_12_3_x_1_a.cal", "A_1.cal", "FA_12_3_x_2_a.cal", "S_12_3_b_1_a.cal"));
+                Ui.Click(view, "toolStripSortButton");
+                Assert.Equal(new[] { "A_1.cal", "FA_12_3_x_2_a.cal", "FB_12_3_x_1_a.cal", "S_12_3_b_1_a.cal", "S_12_3_a_2_a.cal" }, Titles(view));
+                view.Close();
             });
         }
 
