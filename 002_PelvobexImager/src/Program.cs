@@ -282,18 +282,19 @@ namespace Pelvobex.Imager {
                             int loop = 0;
                             bool readFailed = false;
                             FileStream str = null;
-                            // The stream is reopened until the seek and read complete without an
-                            // exception. 3000 tries at 200 ms each comes to about 10 minutes
+                            // The stream is reopened until the open, seek and read complete without
+                            // an exception. 3000 tries at 200 ms each comes to about 10 minutes
                             // before the file is given up.
                             while (true) {
-                                str = new FileStream(filepaths[endpos], FileMode.Open, FileAccess.Read, FileShare.Read);
                                 try {
+                                    str = new FileStream(filepaths[endpos], FileMode.Open, FileAccess.Read, FileShare.Read);
                                     str.Seek(4, SeekOrigin.End);
                                     str.ReadByte();
                                     break;
                                 } catch (Exception) {
                                     loop++;
-                                    str.Close();  // we will retry creating stream
+                                    if (str != null)
+                                        str.Close();  // we will retry creating stream
                                     if (loop >= 3000) {  // you have to wait 10 minutes for this to occur.  Assume file copy failed.
                                         using (Log log = new Log(true)) { if (log != null) { log.LogStatus("Unable to read end of file ! (" + filepaths[endpos] + " )"); } }
                                         MessageBox.Show("Unable to read to the end of the input file ! This can be caused by your network running very slow or a network error. (" + filepaths[endpos] + " )");
