@@ -76,7 +76,7 @@ namespace Pelvobex.Imager
                 try
                 {
                     // CreateSubKey makes the key if it is absent. Any exception on this path falls
-                    // back to the assembly location.
+                    // back to the assembly's folder.
                     baseKey = Registry.LocalMachine.CreateSubKey(keyName);
                     if (baseKey != null)
                     {
@@ -97,14 +97,14 @@ namespace Pelvobex.Imager
                         }
                         else
                         {
-                            productPath = Assembly.GetExecutingAssembly().Location;
+                            productPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                         }
                         baseKey.Close();
                     }
                 }
                 catch
                 {
-                    productPath = Assembly.GetExecutingAssembly().Location;
+                    productPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 }
             }
         }
@@ -124,26 +124,30 @@ namespace Pelvobex.Imager
                 StreamWriter logStreamWriter = new StreamWriter(fs);
                 if (logStreamWriter != null)
                 {
-                    // The mutex is released only after the stream is disposed, so this entry is
-                    // flushed and the file closed before another writer starts.
+                    // The mutex is released only after this entry is flushed, so it is in the file
+                    // before another writer starts; a failed write releases it too.
                     ImageViewLogMutex.WaitOne();    //log mutex should not be set if logging is off to save that one instruction count
-
-                    if (startLog)
+                    try
                     {
-                        logStreamWriter.Write("--------" + "\r\n");
-                        logStreamWriter.Write(System.DateTime.Now);
-                        logStreamWriter.Write("\r\n");
-                        startLog = false;
-                    }
+                        if (startLog)
+                        {
+                            logStreamWriter.Write("--------" + "\r\n");
+                            logStreamWriter.Write(System.DateTime.Now);
+                            logStreamWriter.Write("\r\n");
+                            startLog = false;
+                        }
 
-                    if (!string.IsNullOrEmpty(logText)) { logStreamWriter.Write(logText); }
-                    // Every call ends with CRLF, so null or empty text still writes a blank line.
-                    logStreamWriter.Write("\r\n");
-                    logStreamWriter.Flush();
+                        if (!string.IsNullOrEmpty(logText)) { logStreamWriter.Write(logText); }
+                        // Every call ends with CRLF, so null or empty text still writes a blank line.
+                        logStreamWriter.Write("\r\n");
+                        logStreamWriter.Flush();
+                    }
+                    finally
+                    {
+                        ImageViewLogMutex.ReleaseMutex();
+                    }
                 }
             }
-
-            ImageViewLogMutex.ReleaseMutex();
         }
 
         protected virtual void Dispose(bool disposing)
