@@ -444,7 +444,7 @@ internal class ImageViewRegistry : IDisposable
             CreateAdminSystemKey(subKey);
         else
             Registry.CurrentUser.CreateSubKey("Software\\Classes\\" + subKey,
-                                              RegistryKeyPermissionCheck.ReadWriteSubTree);
+                                              RegistryKeyPermissionCheck.ReadWriteSubTree).Close();
     }
 
     /// <summary>
@@ -454,7 +454,7 @@ internal class ImageViewRegistry : IDisposable
     internal static int CreateAdminSystemKey(string subKey)
     {
             Registry.LocalMachine.CreateSubKey("Software\\Classes\\" + subKey,
-                                               RegistryKeyPermissionCheck.ReadWriteSubTree);
+                                               RegistryKeyPermissionCheck.ReadWriteSubTree).Close();
         return 0;
     }
 
@@ -557,10 +557,10 @@ internal class ImageViewRegistry : IDisposable
                     {
                         string t = (string)subkeyValue.GetValue(name);
                         subkeyValue.Close();
-                        // This returns t even when it is null. With localFirst false, an existing
-                        // machine subkey therefore ends the search, and the user hive is not read
-                        // for this value.
-                        return t;
+                        // A null value here falls through, so with localFirst false the user hive
+                        // is read next.
+                        if (t != null)
+                            return t;
                     }
                     catch (ArgumentException)
                     {
@@ -1232,8 +1232,8 @@ internal class ImageViewRegistry : IDisposable
         {
             // This runs for admins too, after the machine pass. Any failure, whether the subkey is
             // missing or still has children, goes to the fallback below, and failures there are
-            // swallowed without logging.
-            LocalRk = Registry.CurrentUser.CreateSubKey(key, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            // swallowed without logging. Missing keys are opened as null, never created.
+            LocalRk = Registry.CurrentUser.OpenSubKey(key, RegistryKeyPermissionCheck.ReadWriteSubTree);
             LocalRk.DeleteSubKey(subKey);
 
             LocalRk.Close();
@@ -1242,7 +1242,7 @@ internal class ImageViewRegistry : IDisposable
         {
             try
             {
-                LocalRk = Registry.CurrentUser.CreateSubKey(key + "\\" + subKey, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                LocalRk = Registry.CurrentUser.OpenSubKey(key + "\\" + subKey, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 LocalRk.DeleteValue("");
                 LocalRk.Close();
             }
