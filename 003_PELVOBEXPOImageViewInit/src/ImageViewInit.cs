@@ -98,7 +98,7 @@ namespace PELVOBEX.PO.ImageViewInit
           catch (UnauthorizedAccessException)
           {
           }
-          if (s != null)
+          if (!string.IsNullOrEmpty(s))
           {
             string c;
             // A leading '-' or '/' is dropped and case is ignored, so "/X", "-x" and "x" all
@@ -116,7 +116,8 @@ namespace PELVOBEX.PO.ImageViewInit
             {
               case "x":
               case "y":
-                ivr.FirstTimeInstall();
+                if (ivr != null)
+                  ivr.FirstTimeInstall();
                 ivr = null;
                 continue;
               // Only records the request; the uninstall runs later, when the form is shown.

@@ -98,12 +98,11 @@ namespace PELVOBEX.PO.ImageViewInit
             csValue = "\"" + this.strAppDir + "\\ImageView.exe\" \"%1\"";
             WriteSystemString("Applications\\ImageView.exe\\shell\\open\\command", "", csValue);
 
-            // Unlike the per-type print verb, %1 is unquoted here, so a path with spaces splits
-            // into several arguments.
-            csValue = "\"" + this.strAppDir + "\\ImageView.exe\" %1/p ";
+            // As in the per-type verbs, %1 is quoted so a path with spaces stays one argument.
+            csValue = "\"" + this.strAppDir + "\\ImageView.exe\" \"%1\"/p ";
             WriteSystemString("Applications\\ImageView.exe\\shell\\print\\command", "", csValue);
 
-            csValue = "\"" + this.strAppDir + "\\ImageView.exe\" %1 %2 %3 %4 /pt ";
+            csValue = "\"" + this.strAppDir + "\\ImageView.exe\" \"%1\" \"%2\" \"%3\" %4 /pt ";
             WriteSystemString("Applications\\ImageView.exe\\shell\\printto\\command", "", csValue);
 
             RegistryKey rk;
