@@ -604,13 +604,14 @@ namespace Pelvobex.Imager
 
         }
         /// <summary>
-        /// Unzips a .bpti package next to itself into a folder named after it and opens what it
-        /// holds as plot files.
+        /// Unzips a .bpti package into a folder named after it in the program's own temporary
+        /// folder (not beside the package, where a folder of that name may be the user's) and
+        /// opens what it holds as plot files.
         /// </summary>
         void ProcessBpti(string bptiFilename)
         {
             String destFile = Path.GetFileNameWithoutExtension(bptiFilename);
-            String dirPath = Path.GetDirectoryName(bptiFilename);
+            String dirPath = Path.Combine(Path.GetTempPath(), "ImageView");
 
             String destinatedDir = Path.Combine(dirPath, destFile);
             // Any earlier extraction is deleted first, since ExtractToDirectory throws when a file
