@@ -30,17 +30,21 @@ namespace Pelvobex.Imager {
             if (ext == null || ext.Length < 2)
                 cFilename = cFilename + saveFileDialog1.DefaultExt;
             Raster Oldfilename = tabControl.SelectedTab.Tag as Raster;
+            // A text tab carries no Raster: its file is the tab's ToolTipText.
+            string source = Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText;
+            // Saved onto its own file, the file is kept as it is: deleting it first would lose it.
+            bool sameFile = System.IO.Path.GetFullPath(source).Equals(cFilename, StringComparison.OrdinalIgnoreCase);
             try {
                 // Any existing target is removed first because File.Copy without overwrite throws
                 // when the target exists. A failed delete is ignored, and the copy then reports
                 // the error.
-                if (System.IO.File.Exists(cFilename))
+                if (System.IO.File.Exists(cFilename) && !sameFile)
                     System.IO.File.Delete(cFilename);
             }
             catch { }
             try {
-                // A text tab carries no Raster: its file is the tab's ToolTipText.
-                System.IO.File.Copy(Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText, cFilename);
+                if (!sameFile)
+                    System.IO.File.Copy(source, cFilename);
                 if (Oldfilename != null)
                     Oldfilename.Filename = cFilename;
                 tabControl.SelectedTab.Text = System.IO.Path.GetFileName(cFilename);

@@ -167,10 +167,18 @@ namespace Pelvobex.Tests
                 string dir = Path.Combine(Path.GetDirectoryName(files[0]), "out");
                 Directory.CreateDirectory(dir);
                 ImageView view = Ui.Open(files);
-                foreach (int i in new[] { 0, 1 })
+                // the last pass saves tab 0 onto the copy it now shows, replacing it when asked
+                foreach (int i in new[] { 0, 1, 0 })
                 {
                     view.tabControl.SelectedIndex = i;
                     string target = Path.Combine(dir, "copy" + i + Path.GetExtension(files[i]));
+                    string said = null;
+                    if (File.Exists(target))
+                        Ui.WhenShown("MessageBoxForm", f =>
+                        {
+                            f.DialogResult = DialogResult.Yes;
+                            Ui.WhenShown("MessageBoxForm", g => { said = Ui.Get<string>(g, "msgbox_text"); g.Close(); });
+                        });
                     Ui.WhenShown("DialogForm", f =>
                     {
                         var dlg = Ui.Get<SaveFileDialog>(view, "saveFileDialog1");
@@ -178,6 +186,7 @@ namespace Pelvobex.Tests
                         ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
                     });
                     Ui.Click(view, "saveAsToolStripMenuItem");
+                    Assert.Null(said);
                     Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(target));
                     Assert.Equal(Path.GetFileName(target), view.tabControl.SelectedTab.Text);
                 }
