@@ -12,7 +12,8 @@ namespace Pelvobex.Imager
             // loop never runs and an all-zero array is returned.
             byte[] newimage = new byte[height * width];
             Box box;
-            int imgpos = 0;
+            // Writing starts at line 1, the first line filtered; lines 0 and height - 1 stay zero.
+            int imgpos = width;
 
             // Struct fields must be assigned before the struct is used.
             box.line1address = 0;

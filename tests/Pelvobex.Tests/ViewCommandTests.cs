@@ -275,11 +275,19 @@ namespace Pelvobex.Tests
                     }
                     return n;
                 };
+                // twice the middle line of the block's dark lines down one column
+                Func<Bitmap, int> middle = bmp =>
+                {
+                    int[] dark = Enumerable.Range(0, bmp.Height).Where(y => bmp.GetPixel((int)(bmp.Width * 0.2), y).GetBrightness() < 0.5).ToArray();
+                    return dark.First() + dark.Last();
+                };
                 Assert.Equal(0, greys((Bitmap)Box(view).Image));
+                int block = middle((Bitmap)Box(view).Image);
                 Ui.Click(view, "imageDropdownMenuAntiAlias");
                 try
                 {
                     Assert.True(greys((Bitmap)Box(view).Image) > 0);
+                    Assert.Equal(block, middle((Bitmap)Box(view).Image));
                     Assert.Equal(1, new ImageViewRegistry().ReadProfileInt("Settings", "antiAlias", 0, true));
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonAntiAlias").Checked);
 
