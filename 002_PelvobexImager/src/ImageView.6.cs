@@ -139,10 +139,10 @@ namespace Pelvobex.Imager
                             for (int j = 0; j < numberToSort; j++)
                             {
                                 // Tabs are matched back by file name without extension, compared
-                                // case-insensitively; the first unused or used match wins, so two
-                                // tabs whose names differ only in extension or case both resolve
-                                // to the same first page and the other page is never reinserted.
-                                if (myFileNames[i].EqualsString(Path.GetFileNameWithoutExtension(takenTabPages[j].ToolTipText), true))
+                                // case-insensitively; the first match not yet reinserted wins, so
+                                // two tabs whose names differ only in extension or case each come
+                                // back once.
+                                if (!tabControl.TabPages.Contains(takenTabPages[j]) && myFileNames[i].EqualsString(Path.GetFileNameWithoutExtension(takenTabPages[j].ToolTipText), true))
                                 {
                                     // Inserting at StartOfRemoteFileGroup + i places pages in
                                     // sorted order after the untouched earlier tabs, which keep

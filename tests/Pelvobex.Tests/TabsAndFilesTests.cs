@@ -101,9 +101,9 @@ namespace Pelvobex.Tests
         {
             Ui.Run(() =>
             {
-                ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal"));
+                ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal", "dwg2.txt"));
                 Ui.Click(view, "toolStripSortButton");
-                Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
+                Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg2.txt", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
                 view.Close();
             });
         }
