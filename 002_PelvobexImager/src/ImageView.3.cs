@@ -786,6 +786,7 @@ namespace Pelvobex.Imager
                 tabIndexChanging = false;
             }
             catch (Exception excep) {
+                tabIndexChanging = false;
                 MessageBox.Show("Error in tabControl_SelectedIndexChanged. " + excep.Message);
             }
         }
