@@ -752,8 +752,8 @@ namespace Pelvobex.Imager
                                 LeadRaster CurrentRasterLeadObj = (LeadRaster)CurrentRasterObj;
                                 CurrentRasterLeadObj.Viewer.Show();
                             }
-                            // Only LEADTOOLS pages are redrawn here when dirty.
-                            if (CurrentRasterObj.IsLead && CurrentRasterObj.Dirty) {
+                            // Picture box pages left dirty by a resize are rescaled here.
+                            if (!CurrentRasterObj.IsLead && CurrentRasterObj.Dirty) {
                                 updateView(tabpage);
                             }
                             setImageControlOptionsOn();

@@ -141,6 +141,15 @@ namespace Pelvobex.Tests
                 Assert.Equal(fit, Box(view).Image.Size);
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
                 Assert.False(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomOut").Enabled);
+
+                // a drawing in another tab is fitted to the resized window when selected
+                view.OpenFiles(new[] { Drawing("b") });
+                view.tabControl.SelectedIndex = 0;
+                view.Height -= 200;
+                Size resized = Box(view).Image.Size;
+                Assert.NotEqual(fit, resized);
+                view.tabControl.SelectedIndex = 1;
+                Assert.Equal(resized, Box(view).Image.Size);
             });
         }
 
