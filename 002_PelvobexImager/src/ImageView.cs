@@ -1077,6 +1077,7 @@ namespace Pelvobex.Imager
                     tabControl.TabPages.Remove(tabPage);
                     if (groupProcessingInProgress)
                         stopRequest = true;
+                    return true;
                 }
             }
             else
