@@ -491,7 +491,7 @@ namespace Pelvobex.Imager
             this.debounceTimer.Interval = 3000;
             this.debounceTimer.Enabled = true;
 
-            if (m.Button.Equals(MouseButtons.Right))
+            if (m.Button.Equals(MouseButtons.Right) && tabControl.TabCount > 0)
             {
 
 				bool textFile = false;

@@ -154,6 +154,11 @@ namespace Pelvobex.Tests
                 Assert.True(Ui.Get<ContextMenuStrip>(view, "textContextMenu").Visible);
                 Ui.Click(view, "textContextCloseTab");
                 Assert.Equal(new[] { "a.cal", "b.cal" }, Titles(view));
+                // with every tab closed a right click on the strip shows nothing
+                Ui.Click(view, "fileMenuCloseAll");
+                Ui.Set(view, "debounceTimerFlag", false);
+                Ui.Call(view, "TabControl_mouse_down", view.tabControl, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+                Assert.False(Ui.Get<ContextMenuStrip>(view, "ImageContextMenu").Visible);
                 view.Close();
             });
         }
