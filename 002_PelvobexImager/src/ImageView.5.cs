@@ -599,8 +599,8 @@ namespace Pelvobex.Imager {
 
         /// <summary>
         /// Looks for the tab showing the given file. Raster tabs are matched by exact,
-        /// case-sensitive Filename. The first txtfileinfo tab met ends the search and returns null,
-        /// setting index only if its name matches ignoring case, so later tabs are never checked.
+        /// case-sensitive Filename. A txtfileinfo tab whose name matches ignoring case ends the
+        /// search, setting index and returning null.
         /// </summary>
         private Raster findRasterObj(string filename, ref TabPage index) {
             TabPage tagtofind;
@@ -621,9 +621,10 @@ namespace Pelvobex.Imager {
                     }
                     else {
                         txtFileinfo = (txtfileinfo)tagtofind.Tag;
-                        if (txtFileinfo.tfileName.Equals(filename, StringComparison.OrdinalIgnoreCase))
+                        if (txtFileinfo.tfileName.Equals(filename, StringComparison.OrdinalIgnoreCase)) {
                             index = (TabPage)obj;
-                        return null;
+                            return null;
+                        }
                     }
                 }
             }

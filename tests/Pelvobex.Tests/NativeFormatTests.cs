@@ -117,6 +117,11 @@ namespace Pelvobex.Tests
                 box.SelectAll();
                 Ui.Click(view, "copyToolStripMenuItem");
                 Assert.StartsWith("first line\nsecond line", Clipboard.GetText());
+                // a drawing opened again after the text tab comes back to its own tab
+                string drawing = Write("cal", Picture(600, 704));
+                view.OpenFiles(new[] { drawing });
+                view.OpenFiles(new[] { drawing });
+                Assert.Equal(2, view.tabControl.TabCount);
                 view.Close();
             });
         }
