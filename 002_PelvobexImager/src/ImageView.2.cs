@@ -257,6 +257,11 @@ namespace Pelvobex.Imager
 			pictureBox1.MouseMove += new MouseEventHandler(pictureBox_MouseMove);
 			pictureBox1.MouseUp += new MouseEventHandler(pictureBox_MouseUp);
 			pictureBox1.MouseWheel += new MouseEventHandler(mouseWheel_Click);
+			// The tab control's and the form's handlers are taken off first, so each is there once
+			// however many images are opened.
+			tabControl.MouseDown -= new MouseEventHandler(TabControl_mouse_down);
+			tabControl.MouseWheel -= new MouseEventHandler(mouseWheel_Click);
+			this.MouseWheel -= new MouseEventHandler(mouseWheel_Click);
 			tabControl.MouseDown += new MouseEventHandler(TabControl_mouse_down);
 			tabControl.MouseWheel += new MouseEventHandler(mouseWheel_Click);
 			this.MouseWheel += new MouseEventHandler(mouseWheel_Click);

@@ -200,6 +200,8 @@ namespace Pelvobex.Tests
         {
             WithDrawing(view =>
             {
+                // a second drawing open: the wheel moves one step all the same
+                view.OpenFiles(new[] { Drawing("b") });
                 Raster raster = RasterOf(view);
                 Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
@@ -213,7 +215,7 @@ namespace Pelvobex.Tests
 
                 y = raster.CurrentPoint.Y;
                 typeof(Control).GetMethod("OnMouseWheel", Any).Invoke(view.tabControl, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
-                Assert.True(raster.CurrentPoint.Y > y);
+                Assert.Equal(y + 120 * SystemInformation.MouseWheelScrollLines / 10, raster.CurrentPoint.Y);
 
                 y = raster.CurrentPoint.Y;
                 Ui.Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
