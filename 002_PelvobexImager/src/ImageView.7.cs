@@ -666,7 +666,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuPrintFont.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.imageContextMenuPrintFont.Image = (System.Drawing.Image)Resources.Color_fontHS;
             this.imageContextMenuPrintFont.Name = "imageContextMenuPrintFont";
-            this.imageContextMenuPrintFont.ShortcutKeys = Keys.X | Keys.Control;
+            this.imageContextMenuPrintFont.ShortcutKeys = (Keys)(Keys.P | Keys.Alt);
             this.imageContextMenuPrintFont.ShowShortcutKeys = false;
             this.imageContextMenuPrintFont.Size = new System.Drawing.Size(200, 22);
             this.imageContextMenuPrintFont.Text = "Print Te&xt Font";
