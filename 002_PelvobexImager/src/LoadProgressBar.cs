@@ -37,7 +37,8 @@ namespace Pelvobex.Imager
                 progressBar.Value = count++;            //Updates the progress bar
                 this.Refresh();
                 Thread.Sleep(400);                      //Make the progress bar take about (maxCount * 0.4 s) 
-            } while(count < (int)maxCount);             //to complete
+                Application.DoEvents();                 //Lets Cancel close the form
+            } while(count < (int)maxCount && !IsDisposed); //to complete
             
             this.Close();
         }
