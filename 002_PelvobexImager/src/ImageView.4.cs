@@ -904,7 +904,7 @@ namespace Pelvobex.Imager
                                 LeadRaster leadRaster = (LeadRaster)cRaster;
                                 if (leadRaster.Viewer != null)
                                 {
-                                    leadRaster.Viewer.Image.Dispose();
+                                    leadRaster.Viewer.Image?.Dispose();
                                     leadRaster.Viewer.Dispose();
                                 }
                             }
