@@ -775,7 +775,7 @@ namespace Pelvobex.Imager
             PictureBox cPictureBox = GetPictureBox(tabPage);
             zoomMode = 0;
             isInFenceMode = false;
-            cPictureBox.Cursor = Cursors.Default;
+            if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             setButtonState();
         }
 

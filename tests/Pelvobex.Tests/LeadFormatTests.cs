@@ -110,6 +110,9 @@ namespace Pelvobex.Tests
                 Mouse(viewer, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
                 Assert.Equal(scale * 1.2f, viewer.ScaleFactor, 3);
                 Assert.InRange(Middle(viewer).X, middle.X - 2, middle.X + 2);
+                // Deselect Command ends the zoom mode
+                Click(view, "imageContextToolStripDeselect");
+                Assert.False(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomIn").Checked);
                 // the wheel goes to the control with the focus: the clicked viewer scrolls
                 int y = viewer.AutoScrollPosition.Y;
                 Control focused = view;
