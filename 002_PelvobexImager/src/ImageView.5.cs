@@ -30,17 +30,21 @@ namespace Pelvobex.Imager {
             if (ext == null || ext.Length < 2)
                 cFilename = cFilename + saveFileDialog1.DefaultExt;
             Raster Oldfilename = tabControl.SelectedTab.Tag as Raster;
+            // A text tab carries no Raster: its file is the tab's ToolTipText.
+            string source = Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText;
+            // Saved onto its own file, the file is kept as it is: deleting it first would lose it.
+            bool sameFile = System.IO.Path.GetFullPath(source).Equals(cFilename, StringComparison.OrdinalIgnoreCase);
             try {
                 // Any existing target is removed first because File.Copy without overwrite throws
                 // when the target exists. A failed delete is ignored, and the copy then reports
                 // the error.
-                if (System.IO.File.Exists(cFilename))
+                if (System.IO.File.Exists(cFilename) && !sameFile)
                     System.IO.File.Delete(cFilename);
             }
             catch { }
             try {
-                // A text tab carries no Raster: its file is the tab's ToolTipText.
-                System.IO.File.Copy(Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText, cFilename);
+                if (!sameFile)
+                    System.IO.File.Copy(source, cFilename);
                 if (Oldfilename != null)
                     Oldfilename.Filename = cFilename;
                 tabControl.SelectedTab.Text = System.IO.Path.GetFileName(cFilename);
@@ -595,8 +599,8 @@ namespace Pelvobex.Imager {
 
         /// <summary>
         /// Looks for the tab showing the given file. Raster tabs are matched by exact,
-        /// case-sensitive Filename. The first txtfileinfo tab met ends the search and returns null,
-        /// setting index only if its name matches ignoring case, so later tabs are never checked.
+        /// case-sensitive Filename. A txtfileinfo tab whose name matches ignoring case ends the
+        /// search, setting index and returning null.
         /// </summary>
         private Raster findRasterObj(string filename, ref TabPage index) {
             TabPage tagtofind;
@@ -617,9 +621,10 @@ namespace Pelvobex.Imager {
                     }
                     else {
                         txtFileinfo = (txtfileinfo)tagtofind.Tag;
-                        if (txtFileinfo.tfileName.Equals(filename, StringComparison.OrdinalIgnoreCase))
+                        if (txtFileinfo.tfileName.Equals(filename, StringComparison.OrdinalIgnoreCase)) {
                             index = (TabPage)obj;
-                        return null;
+                            return null;
+                        }
                     }
                 }
             }

@@ -101,9 +101,9 @@ namespace Pelvobex.Tests
         {
             Ui.Run(() =>
             {
-                ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal"));
+                ImageView view = Ui.Open(Drawings("dwg10.cal", "dwg2.cal", "Mar.cal", "dwg1.cal", "Jan.cal", "dwg2.txt"));
                 Ui.Click(view, "toolStripSortButton");
-                Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
+                Assert.Equal(new[] { "dwg1.cal", "dwg2.cal", "dwg2.txt", "dwg10.cal", "Jan.cal", "Mar.cal" }, Titles(view));
                 view.Close();
 
                 // Sheets (group_bill_sheet_x_page_) go by page within their own group; a name of
@@ -161,6 +161,11 @@ namespace Pelvobex.Tests
                 Assert.True(Ui.Get<ContextMenuStrip>(view, "textContextMenu").Visible);
                 Ui.Click(view, "textContextCloseTab");
                 Assert.Equal(new[] { "a.cal", "b.cal" }, Titles(view));
+                // with every tab closed a right click on the strip shows nothing
+                Ui.Click(view, "fileMenuCloseAll");
+                Ui.Set(view, "debounceTimerFlag", false);
+                Ui.Call(view, "TabControl_mouse_down", view.tabControl, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+                Assert.False(Ui.Get<ContextMenuStrip>(view, "ImageContextMenu").Visible);
                 view.Close();
             });
         }
@@ -174,10 +179,18 @@ namespace Pelvobex.Tests
                 string dir = Path.Combine(Path.GetDirectoryName(files[0]), "out");
                 Directory.CreateDirectory(dir);
                 ImageView view = Ui.Open(files);
-                foreach (int i in new[] { 0, 1 })
+                // the last pass saves tab 0 onto the copy it now shows, replacing it when asked
+                foreach (int i in new[] { 0, 1, 0 })
                 {
                     view.tabControl.SelectedIndex = i;
                     string target = Path.Combine(dir, "copy" + i + Path.GetExtension(files[i]));
+                    string said = null;
+                    if (File.Exists(target))
+                        Ui.WhenShown("MessageBoxForm", f =>
+                        {
+                            f.DialogResult = DialogResult.Yes;
+                            Ui.WhenShown("MessageBoxForm", g => { said = Ui.Get<string>(g, "msgbox_text"); g.Close(); });
+                        });
                     Ui.WhenShown("DialogForm", f =>
                     {
                         var dlg = Ui.Get<SaveFileDialog>(view, "saveFileDialog1");
@@ -185,6 +198,7 @@ namespace Pelvobex.Tests
                         ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
                     });
                     Ui.Click(view, "saveAsToolStripMenuItem");
+                    Assert.Null(said);
                     Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(target));
                     Assert.Equal(Path.GetFileName(target), view.tabControl.SelectedTab.Text);
                 }

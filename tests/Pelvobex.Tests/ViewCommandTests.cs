@@ -141,6 +141,15 @@ namespace Pelvobex.Tests
                 Assert.Equal(fit, Box(view).Image.Size);
                 Assert.True(Black(Box(view).Image, 0.2, 0.25));
                 Assert.False(Ui.Get<ToolStripButton>(view, "toolStripButtonZoomOut").Enabled);
+
+                // a drawing in another tab is fitted to the resized window when selected
+                view.OpenFiles(new[] { Drawing("b") });
+                view.tabControl.SelectedIndex = 0;
+                view.Height -= 200;
+                Size resized = Box(view).Image.Size;
+                Assert.NotEqual(fit, resized);
+                view.tabControl.SelectedIndex = 1;
+                Assert.Equal(resized, Box(view).Image.Size);
             });
         }
 
@@ -191,6 +200,8 @@ namespace Pelvobex.Tests
         {
             WithDrawing(view =>
             {
+                // a second drawing open: the wheel moves one step all the same
+                view.OpenFiles(new[] { Drawing("b") });
                 Raster raster = RasterOf(view);
                 Ui.Click(view, "imageDropdownMenuZoomIn");
                 Mouse(view, "pictureBox_mouse_down", At(view, 0.5, 0.5));
@@ -204,7 +215,7 @@ namespace Pelvobex.Tests
 
                 y = raster.CurrentPoint.Y;
                 typeof(Control).GetMethod("OnMouseWheel", Any).Invoke(view.tabControl, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
-                Assert.True(raster.CurrentPoint.Y > y);
+                Assert.Equal(y + 120 * SystemInformation.MouseWheelScrollLines / 10, raster.CurrentPoint.Y);
 
                 y = raster.CurrentPoint.Y;
                 Ui.Call(view, "ImageView_KeyDown", view, new KeyEventArgs(Keys.Down));
@@ -288,11 +299,19 @@ namespace Pelvobex.Tests
                     }
                     return n;
                 };
+                // twice the middle line of the block's dark lines down one column
+                Func<Bitmap, int> middle = bmp =>
+                {
+                    int[] dark = Enumerable.Range(0, bmp.Height).Where(y => bmp.GetPixel((int)(bmp.Width * 0.2), y).GetBrightness() < 0.5).ToArray();
+                    return dark.First() + dark.Last();
+                };
                 Assert.Equal(0, greys((Bitmap)Box(view).Image));
+                int block = middle((Bitmap)Box(view).Image);
                 Ui.Click(view, "imageDropdownMenuAntiAlias");
                 try
                 {
                     Assert.True(greys((Bitmap)Box(view).Image) > 0);
+                    Assert.Equal(block, middle((Bitmap)Box(view).Image));
                     Assert.Equal(1, new ImageViewRegistry().ReadProfileInt("Settings", "antiAlias", 0, true));
                     Assert.True(Ui.Get<ToolStripButton>(view, "toolStripButtonAntiAlias").Checked);
 
