@@ -270,7 +270,12 @@ namespace Pelvobex.Tests
                     bmp.Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
                 }
             else if (name == "batch.bpti")
+            {
                 Sh("python3", "-m zipfile -c \"" + file + "\" \"" + Drawing("sheet.cal") + "\"");
+                // a folder of the package's name beside it is the user's own
+                Directory.CreateDirectory(Path.Combine(dir, "batch"));
+                File.WriteAllText(Path.Combine(dir, "batch", "keep.txt"), "");
+            }
             else
                 Drawing(name);
             Set("Orientation", 0);
@@ -293,6 +298,8 @@ namespace Pelvobex.Tests
                     Assert.True(Count(page, c => c.R > 200 && c.G < 60 && c.B < 60) > 100);
             else
                 AssertDrawing(pdf, false);
+            if (name == "batch.bpti")
+                Assert.True(File.Exists(Path.Combine(dir, "batch", "keep.txt")));
         }
 
         [Fact]
