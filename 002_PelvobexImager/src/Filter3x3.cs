@@ -55,6 +55,9 @@ namespace Pelvobex.Imager
                         newimage[imgpos++] = 254;
                     else
                         newimage[imgpos++] = (byte)(box.total / 9);
+                    // the line's last average is written: no column is left to slide in
+                    if (currentaddress == width - 2)
+                        break;
 
                     // update the box sum, take away the pixels that are left
                     // behind from the old positions

@@ -365,8 +365,6 @@ namespace Pelvobex.Imager
             if (AntiAlias && scale > 1)
             {
                 image = Highres4x4.filter4x4(render(view, scale / 4, bw * 4, bh * 4), bw * 4, bh, bw);
-                // filter3x3 reads one byte past the last line
-                Array.Resize(ref image, bw * bh + 1);
                 image = Filter3x3.filter3x3(ref image, bh, bw, FilterBlack);
             }
             else
