@@ -202,8 +202,14 @@ namespace Pelvobex.Tests
                     Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(target));
                     Assert.Equal(Path.GetFileName(target), view.tabControl.SelectedTab.Text);
                 }
+                // a value the user hive alone holds is read after the machine's key, which lacks it
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"software\US Army PELVOBEX PMO\Imageview\Locations"))
+                    key.SetValue("UserDir", dir);
                 using (var reg = new ImageViewRegistry())
+                {
                     Assert.Equal(dir, reg.ReadProfileString("Locations", "LastDir", false));
+                    Assert.Equal(dir, reg.ReadProfileString("Locations", "UserDir", false));
+                }
                 view.Close();
             });
         }
