@@ -159,9 +159,9 @@ namespace PELVOBEX.PO.ImageViewInit
         {
           MessageBox.Show(".NET 4.0 not Installed! ImageView will install but not run without this framework installed.","Missing .NET 4.0", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
-        using(AutoPrint  auotoPrintOn = new AutoPrint())
+        using(AutoPrint autoPrint = new AutoPrint())
         {
-          auotoPrintOn.ShowDialog();
+          autoPrint.ShowDialog();
         }
 
         DialogResult result = MessageBox.Show("Are only administrators allowed to change settings?", "Force administrator settings", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
