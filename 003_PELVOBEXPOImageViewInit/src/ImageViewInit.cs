@@ -175,9 +175,9 @@ namespace PELVOBEX.PO.ImageViewInit
         }
 
         ivr = null;
-        using (RotateDefaults rotateDefauls = new RotateDefaults())
+        using (RotateDefaults rotateDefaults = new RotateDefaults())
         {
-          rotateDefauls.ShowDialog();
+          rotateDefaults.ShowDialog();
         }
       }
       
