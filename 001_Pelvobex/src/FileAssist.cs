@@ -901,7 +901,7 @@ namespace Pelvobex
         // ------------------------------------------------------------------
         public static string GetShareName(string filePath)
         {
-			string premedShareName;
+			string emptyServerPrefix;
 			char[] chars;
 			int index;
             int slashCount;
@@ -914,11 +914,11 @@ namespace Pelvobex
             }
 
             // does except the bare share name
-			premedShareName = PelvobexBase.Format("{0}{1}", SharePrefix, Path.DirectorySeparatorChar);
+			emptyServerPrefix = PelvobexBase.Format("{0}{1}", SharePrefix, Path.DirectorySeparatorChar);
 			
             // A path that starts with three separators has an empty server part, so no share name
             // is returned for it.
-            if (filePath.StartsWith(premedShareName))
+            if (filePath.StartsWith(emptyServerPrefix))
             {
                 return string.Empty;
             }
@@ -1420,14 +1420,14 @@ namespace Pelvobex
 		{
 			// The part after index start is taken, trailing separators are removed, and the rest
 			// is split. For example, "C:\a\b\" with start 2 gives ["a", "b"].
-			string filePath2 = filePath.Substring (start+1, filePath.Length - start - 1);
+			string dirPart = filePath.Substring (start+1, filePath.Length - start - 1);
 
-			while (filePath2.EndsWith(Path.DirectorySeparatorChar.ToString()))
+			while (dirPart.EndsWith(Path.DirectorySeparatorChar.ToString()))
 			{
-				filePath2 = filePath2.Substring (0, filePath2.Length-1);
+				dirPart = dirPart.Substring (0, dirPart.Length-1);
 			}
 
-			return filePath2.Split (Path.DirectorySeparatorChar);
+			return dirPart.Split (Path.DirectorySeparatorChar);
 		}
 
 		private static void MacToPC (string mac, string PC)
