@@ -643,7 +643,7 @@ namespace Pelvobex.Controls
 
             lblTitle.AutoSize = true;
 
-            int ogl;
+            int rowTop;
 
             if (ShowLabel)
             {
@@ -651,15 +651,15 @@ namespace Pelvobex.Controls
                 {
                     // Vertical layout: the input row starts 1 pixel below the label. With the
                     // label at 0 and 13 pixels high, the row starts at y = 14.
-                    ogl = lblTitle.Top + lblTitle.Height + 1;
+                    rowTop = lblTitle.Top + lblTitle.Height + 1;
 
                     // The height is fitted to the content. Only the width is kept from the current
                     // client size.
-                    ClientSize = new Size(ClientSize.Width, inputControl.Height + ogl);
-                    btnBrowse.SetBounds(ClientSize.Width - btnBrowse.Width, ogl, btnBrowse.Width, inputControl.Height);
+                    ClientSize = new Size(ClientSize.Width, inputControl.Height + rowTop);
+                    btnBrowse.SetBounds(ClientSize.Width - btnBrowse.Width, rowTop, btnBrowse.Width, inputControl.Height);
                     // The input control fills the width from the left edge to the button, leaving
                     // the button's left margin as a gap.
-                    inputControl.SetBounds(0, ogl, btnBrowse.Location.X - btnBrowse.Margin.Left, inputControl.Height);
+                    inputControl.SetBounds(0, rowTop, btnBrowse.Location.X - btnBrowse.Margin.Left, inputControl.Height);
                 }
                 else
                 {
@@ -671,8 +671,8 @@ namespace Pelvobex.Controls
 
                     // Centres the label vertically on the input row. For example, with an input 21
                     // pixels high and a label 13 pixels high, (21 - 13) / 2 + 1 = 5.
-                    int trans = (inputControl.Height - lblTitle.Height) / 2 + 1;
-                    lblTitle.Location = new System.Drawing.Point(lblTitle.Left, trans);
+                    int labelTop = (inputControl.Height - lblTitle.Height) / 2 + 1;
+                    lblTitle.Location = new System.Drawing.Point(lblTitle.Left, labelTop);
                 }
                 lblTitle.Visible = true;
             }
