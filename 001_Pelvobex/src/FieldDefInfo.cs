@@ -309,10 +309,10 @@ namespace Pelvobex
                 // exception.
                 perms.Demand();
             }
-            catch(SecurityException perms)
+            catch(SecurityException e)
             {
                 string msg = PelvobexBase.Format(Properties.Resources.FmtFileNoWriteAccess, outFile, Environment.NewLine);
-                throw new IOException(msg, perms);
+                throw new IOException(msg, e);
             }
 
             XmlTextWriter xmlWriter = null;
