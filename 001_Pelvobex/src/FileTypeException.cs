@@ -102,8 +102,8 @@ namespace Pelvobex
 						break;
 
 					case FileTypeExceptionType.OutOfRange:
-						// 99999 is passed as the upper bound shown in the out-of-range text.
-						message = PelvobexBase.Format( Resources.FmtInvalidFileTypeRange, _fileType, 99999 );
+						// MaxFileType, 99999, is passed as the upper bound shown in the out-of-range text.
+						message = PelvobexBase.Format( Resources.FmtInvalidFileTypeRange, _fileType, PelvobexBase.MaxFileType );
 						break;
 				}
 

@@ -241,7 +241,7 @@ namespace Pelvobex.DfisIO
             int fileType = PelvobexBase.ToInt32(fields[typeIndex]);
 
             // Accepted file types are 0 through 99999.
-            if ((fileType < 0) || (fileType > 99999))
+            if ((fileType < 0) || (fileType > PelvobexBase.MaxFileType))
             {
                 throw new FileTypeException(
                     FileTypeExceptionType.OutOfRange,
