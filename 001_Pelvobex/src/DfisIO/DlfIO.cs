@@ -243,7 +243,7 @@ namespace Pelvobex.DfisIO
 
             // With IgnoreCommentLines set, a record whose first field starts with '#' is dropped
             // silently instead of being written.
-            if (this.IgnoreCommentLines && fields[start].StartsWith('#')) return;
+            if (this.IgnoreCommentLines && fields[start].StartsWith(CommentPrefix)) return;
 
             #endregion
 
@@ -317,7 +317,7 @@ namespace Pelvobex.DfisIO
                 this.LineNumber++;
 
                 // go read again if this is a comment line
-            } while (this.IgnoreCommentLines && s.StartsWith('#'));
+            } while (this.IgnoreCommentLines && s.StartsWith(CommentPrefix));
 
             string[] fields = null;
             if (s != null)
