@@ -126,7 +126,7 @@ namespace Pelvobex
 		/// </summary>
 		/// <param name="sender">Default parameter.</param>
 		/// <param name="e">Default parameter.</param>
-		private void FileAccessDlg_Load(object sender, System.EventArgs e)
+		private void MultithreadedProgressBaseDlg_Load(object sender, System.EventArgs e)
 		{
 			// This OnLoad overload takes sender and event arguments and is separate from
 			// Form.OnLoad(EventArgs). Derived dialogs override this one.
@@ -175,7 +175,7 @@ namespace Pelvobex
 		#region Methods: Event Handling (Window)
 
 		/// <summary>
-		/// Called inside the FileAccessDlg_Load event handler. Override to add functionality
+		/// Called inside the MultithreadedProgressBaseDlg_Load event handler. Override to add functionality
 		/// that should be executed when the dialog is instantiated.
 		/// </summary>
 		/// <param name="sender">Default parameter.</param>
@@ -385,7 +385,7 @@ namespace Pelvobex
 			this.Name = "LoadDataDlg";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = this.Name;
-			this.Load += new System.EventHandler(this.FileAccessDlg_Load);
+			this.Load += new System.EventHandler(this.MultithreadedProgressBaseDlg_Load);
 			((System.ComponentModel.ISupportInitialize)(this.errors)).EndInit();
 			this.ResumeLayout(false);
 
