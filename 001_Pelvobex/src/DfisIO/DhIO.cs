@@ -480,16 +480,16 @@ namespace Pelvobex.DfisIO
             // by Write's field 22.
             string path = fields[21 + start];
             string file = fields[19 + start];
-            string unique = string.Empty;
+            string targetDir = string.Empty;
 
             // Absolute paths and a lone "." both resolve to outputDir itself. A record's path can
             // therefore only place the DH file at or below the output directory.
             if (FileAssist.IsAbsolutePath(path)
                 || (path.Length == 1 && path.StartsWith(".")))
-                unique = outputDir;
+                targetDir = outputDir;
             else
             {
-                if (!path.StartsWith(".")) unique
+                if (!path.StartsWith(".")) targetDir
                     = FileAssist.AppendPath(outputDir, path);
                 else
                 {
@@ -498,32 +498,32 @@ namespace Pelvobex.DfisIO
                     // A dotted path with no separator resolves to outputDir.
                     int i = path.IndexOf(Path.DirectorySeparatorChar);
                     if (i == -1)
-                        unique = outputDir;
+                        targetDir = outputDir;
                     else
-                        unique = FileAssist.AppendPath(outputDir,
+                        targetDir = FileAssist.AppendPath(outputDir,
                             path.Remove(0, i));
                 }
             }
 
             // the record's directory must resolve to a location beneath the
             // output directory
-            if (!IsWithinDirectory(outputDir, unique)) unique = outputDir;
+            if (!IsWithinDirectory(outputDir, targetDir)) targetDir = outputDir;
 
-            if (!Directory.Exists(unique)) Directory.CreateDirectory(unique);
+            if (!Directory.Exists(targetDir)) Directory.CreateDirectory(targetDir);
 
             string targetDHFile = null;
             // A record with no image name gets the fixed name NoImage.dh. Either name is then
             // passed through GetUniqueFileName.
             if (file.Length > 0)
                 targetDHFile
-                    = FileAssist.BuildFullPathName(unique, file, "dh");
+                    = FileAssist.BuildFullPathName(targetDir, file, "dh");
             else
-                targetDHFile = Path.Combine(unique, "NoImage.dh");
+                targetDHFile = Path.Combine(targetDir, "NoImage.dh");
 
             // The image name in field 20 may itself carry directory parts. If the built file would
-            // land outside unique, only its bare file name is kept under unique.
-            if (!IsWithinDirectory(unique, Path.GetDirectoryName(targetDHFile)))
-                targetDHFile = Path.Combine(unique,
+            // land outside targetDir, only its bare file name is kept under targetDir.
+            if (!IsWithinDirectory(targetDir, Path.GetDirectoryName(targetDHFile)))
+                targetDHFile = Path.Combine(targetDir,
                     Path.GetFileName(targetDHFile));
 
             return FileAssist.GetUniqueFileName(targetDHFile);
