@@ -309,8 +309,8 @@ namespace Pelvobex.Imager
         /// Ustawianei obecnej wspolrzednej aktualnie wyswietlanego obrazu.
         /// </summary>
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
-        /// <param name="scroolBarValues">wartosci pasow przelozenia</param>
-        internal void SetCurrentPointToScroolBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scroolBarValues)
+        /// <param name="scrollBarValues">wartosci pasow przelozenia</param>
+        internal void SetCurrentPointToScroolBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scrollBarValues)
         {
             // System.Drawing.Point is a struct, so currPoint is a copy. It has to be written back
             // to the Raster at the end, or the change is lost.
@@ -322,8 +322,8 @@ namespace Pelvobex.Imager
                 // pairings appear in SetScroolBarsToCurrentPoint and SetUpdownKeys.
                 case RotationAngles.None:
                 case RotationAngles.OneEightyBoth:
-                    currPoint.X = scroolBarValues.X;
-                    currPoint.Y = scroolBarValues.Y;
+                    currPoint.X = scrollBarValues.X;
+                    currPoint.Y = scrollBarValues.Y;
                     break;
                 case RotationAngles.Ninety:
                 case RotationAngles.TwoSeventyBoth:
@@ -331,46 +331,46 @@ namespace Pelvobex.Imager
                     // ppl for X. For example, with numberOfLines 3000 and a horizontal bar at 500,
                     // Y becomes 2500. The bars are swapped as well, because the picture is turned
                     // a quarter.
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.OneEighty:  
                 case RotationAngles.FlipBoth:
                     // At a half turn both axes run backwards. With ppl 2000 and numberOfLines
                     // 3000, bars at (500, 700) give the page point (1500, 2300).
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.X;
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.Y;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.X;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.Y;
                     break;
                 case RotationAngles.TwoSeventy:
                 case RotationAngles.NinetyFlipBoth:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.Y;;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.Y;;
                     
                     break;
                 // This state and NinetyFlipHorizontal only swap the bars, with no mirroring,
                 // because in these cases the turn and the flip cancel each other's reversal.
                 case RotationAngles.TwoSeventyFlipVertical:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.FlipHorizontal:
                 case RotationAngles.OneEightyFlipVertical:
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.X;
-                    currPoint.Y = scroolBarValues.Y;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.X;
+                    currPoint.Y = scrollBarValues.Y;
                     break;
                 case RotationAngles.OneEightyFlipHorizontal:
                 case RotationAngles.FlipVertical:
-                    currPoint.X = scroolBarValues.X;
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.Y;
+                    currPoint.X = scrollBarValues.X;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.Y;
                     break;
                 case RotationAngles.NinetyFlipHorizontal:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.TwoSeventyFlipHorizontal:
                 case RotationAngles.NinetyFlipVertical:
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.X;
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.Y;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.X;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.Y;
                     break;
             }
             // The copy is stored back here. This is the only point where the Raster's current
@@ -451,56 +451,56 @@ namespace Pelvobex.Imager
         {
             // A separate helper sets the ranges and positions for each orientation. Several states
             // share a helper where the shown mapping is the same, for example TwoSeventyBoth and
-            // Ninety use rotated90ScroolBar.
+            // Ninety use rotated90ScrollBar.
             switch (displayRotation)
             {
                 case RotationAngles.None:
-                    normalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    normalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.Ninety:
-                    rotated90ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated90ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEighty:
-                    rotated180ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventy:
-                    rotated270ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipHorizontal:
-                    rotatedFlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotatedFlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipVertical:
-                    rotated180FlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipHorizontal:
-                    rotatedScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotatedScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipVertical:
-                    rotated270HorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270HorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipBoth:
-                    rotated270ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyFlipHorizontal:
-                    rotated180FlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyFlipVertical:
-                    rotated180FlipVerticalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipVerticalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyBoth:
-                    normalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    normalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyFlipHorizontal:
-                    rotated270HorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270HorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyFlipVertical:
-                    rotated270VerticalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270VerticalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyBoth:
-                    rotated90ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated90ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipBoth:
-                    FlipBothScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    FlipBothScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 default:
                     break;
@@ -512,7 +512,7 @@ namespace Pelvobex.Imager
         /// afterwards is inside the range. WinForms throws ArgumentOutOfRangeException when Value
         /// falls outside Minimum to Maximum.
         /// </summary>
-        private static void normalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void normalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             // Maximum is the page extent plus a margin, so the bar can move a little past the last
@@ -554,7 +554,7 @@ namespace Pelvobex.Imager
         /// At a quarter turn the page width runs down the vertical bar and the line count runs
         /// along the horizontal bar, so the two bars trade extents.
         /// </summary>
-        private static void rotatedScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotatedScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
@@ -586,7 +586,7 @@ namespace Pelvobex.Imager
             }
             
         }
-        private static void FlipBothScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void FlipBothScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
@@ -622,7 +622,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated90ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated90ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             // The page width goes on the vertical bar because the picture is turned a quarter.
@@ -655,7 +655,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.numberOfLines - 10;
             }
         }
-        private static void rotated180ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
@@ -688,7 +688,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated180FlipHorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180FlipHorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -718,7 +718,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated180FlipVerticalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180FlipVerticalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -749,7 +749,7 @@ namespace Pelvobex.Imager
             }
         }
 
-        private static void rotated270ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.ppl + 100;
@@ -783,7 +783,7 @@ namespace Pelvobex.Imager
             }
            
         }
-        private static void rotated270HorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270HorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -815,7 +815,7 @@ namespace Pelvobex.Imager
             }
     
         }
-        private static void rotated270VerticalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270VerticalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -845,7 +845,7 @@ namespace Pelvobex.Imager
                 vScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotatedFlipHorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotatedFlipHorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
