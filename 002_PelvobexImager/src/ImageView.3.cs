@@ -371,7 +371,7 @@ namespace Pelvobex.Imager
                         Point p = new Point();
                         p.X = hScrollBar.Value;
                         p.Y = vScrollBar.Value;
-                        CurrentRasterObj.rotation.SetCurrentPointToScroolBars(ref CurrentRasterObj, p);
+                        CurrentRasterObj.rotation.SetCurrentPointToScrollBars(ref CurrentRasterObj, p);
                         CurrentRasterObj.MouseMove = true;
                         CurrentRasterObj.ScaleBarMove = true;
                         pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
@@ -412,7 +412,7 @@ namespace Pelvobex.Imager
                 }
                 if (hScrollBar != null && vScrollBar != null)
                 {
-                    CurrentRasterObj.rotation.SetScroolBarsMinMax(CurrentRasterObj,
+                    CurrentRasterObj.rotation.SetScrollBarsMinMax(CurrentRasterObj,
                         ref hScrollBar, ref vScrollBar);
                     hScrollBar.Visible = true;
                     vScrollBar.Visible = true;

@@ -76,7 +76,7 @@ namespace Pelvobex.Imager
                                 // The returned point is crossed over: Y drives the horizontal bar
                                 // and X the vertical bar, which follows the display rotation set
                                 // by the rotation object.
-                                Point scrollPos = CurrentRasterObj.rotation.SetScroolBarsToCurrentPoint(ref CurrentRasterObj);
+                                Point scrollPos = CurrentRasterObj.rotation.SetScrollBarsToCurrentPoint(ref CurrentRasterObj);
                                 // Values are kept one step inside Minimum and Maximum because
                                 // setting Value outside that range throws; for example a bar of
                                 // 0..1000 given 1200 is set to 999.

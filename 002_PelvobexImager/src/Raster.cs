@@ -335,8 +335,8 @@ namespace Pelvobex.Imager
                     // The rotation maps screen axes to data axes as it does for the scroll bars.
                     Raster raster = this;
                     CurrentPoint = viewCentre;
-                    Point bars = rotation.SetScroolBarsToCurrentPoint(ref raster);
-                    rotation.SetCurrentPointToScroolBars(ref raster, new Point(
+                    Point bars = rotation.SetScrollBarsToCurrentPoint(ref raster);
+                    rotation.SetCurrentPointToScrollBars(ref raster, new Point(
                         bars.Y + (int)((mousePoint.X - viewSize.Width / 2) * viewScale),
                         bars.X + (int)((mousePoint.Y - viewSize.Height / 2) * viewScale)));
                 }

@@ -310,7 +310,7 @@ namespace Pelvobex.Imager
         /// </summary>
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
         /// <param name="scrollBarValues">wartosci pasow przelozenia</param>
-        internal void SetCurrentPointToScroolBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scrollBarValues)
+        internal void SetCurrentPointToScrollBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scrollBarValues)
         {
             // System.Drawing.Point is a struct, so currPoint is a copy. It has to be written back
             // to the Raster at the end, or the change is lost.
@@ -319,7 +319,7 @@ namespace Pelvobex.Imager
             {
                 // Each group of cases shares a mapping because the two states show the same
                 // picture, such as None and OneEightyBoth, or Ninety and TwoSeventyBoth. The same
-                // pairings appear in SetScroolBarsToCurrentPoint and SetUpdownKeys.
+                // pairings appear in SetScrollBarsToCurrentPoint and SetUpdownKeys.
                 case RotationAngles.None:
                 case RotationAngles.OneEightyBoth:
                     currPoint.X = scrollBarValues.X;
@@ -382,9 +382,9 @@ namespace Pelvobex.Imager
         /// Ustawianie wartosci paskow posuwu wzgledem aktualnie wyswietlanego obrazu.
         /// </summary>
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
-        internal System.Drawing.Point SetScroolBarsToCurrentPoint(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj)
+        internal System.Drawing.Point SetScrollBarsToCurrentPoint(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj)
         {
-            // This is the reverse direction of SetCurrentPointToScroolBars and uses the same case
+            // This is the reverse direction of SetCurrentPointToScrollBars and uses the same case
             // groups. It returns the values without touching any scrollbar, so the caller has to
             // apply them.
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
@@ -447,7 +447,7 @@ namespace Pelvobex.Imager
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
         /// <param name="hScrollBar">wskanik na horytontalny pasek posuwu</param>
         /// <param name="vScrollBar">wskanik na wertykalny pasek posuwu</param>
-        internal void SetScroolBarsMinMax(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        internal void SetScrollBarsMinMax(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             // A separate helper sets the ranges and positions for each orientation. Several states
             // share a helper where the shown mapping is the same, for example TwoSeventyBoth and
