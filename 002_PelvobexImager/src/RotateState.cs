@@ -879,21 +879,21 @@ namespace Pelvobex.Imager
         /// <summary>
         /// Obsluga klawiszy "strzalki" 
         /// </summary>
-        /// <param name="currrentRasterObj">obecnie wyswielany obraz</param>
+        /// <param name="currentRasterObj">obecnie wyswielany obraz</param>
         /// <param name="fileScale">?</param>
         /// <param name="e">infromacja ktory przycisk zostal wcisniety</param>
         /// <returns></returns>
-        internal bool SetUpdownKeys(ref Pelvobex.Imager.Raster currrentRasterObj, double fileScale, System.Windows.Forms.KeyEventArgs e)
+        internal bool SetUpdownKeys(ref Pelvobex.Imager.Raster currentRasterObj, double fileScale, System.Windows.Forms.KeyEventArgs e)
         {
             // The pan starts from a copy of the current point. The copy is written back to the
             // Raster at the end, after clamping and stepping.
-            System.Drawing.Point currPoint = currrentRasterObj.CurrentPoint;
+            System.Drawing.Point currPoint = currentRasterObj.CurrentPoint;
 
             // These are half the window size. The centre point is kept at least this far from each
             // page edge so the view stays on the page. For example, an 800-pixel-wide window with
             // ppl 2000 limits X to the range 400 to 1600.
-            int temp = currrentRasterObj.windowSizeInfo.width / 2;
-            int tempy = currrentRasterObj.windowSizeInfo.height / 2;
+            int temp = currentRasterObj.windowSizeInfo.width / 2;
+            int tempy = currentRasterObj.windowSizeInfo.height / 2;
 
             // A scale below 1 is raised to 1, so one key press always moves at least 100 units.
             if (fileScale < 1)
@@ -905,9 +905,9 @@ namespace Pelvobex.Imager
             }
             // The upper bound is checked after the lower one. When the page is narrower than the
             // window, this bound is lower than the first one and so decides the result.
-            if (currPoint.X > (currrentRasterObj.ppl - temp))
+            if (currPoint.X > (currentRasterObj.ppl - temp))
             {
-                currPoint.X = currrentRasterObj.ppl - temp;
+                currPoint.X = currentRasterObj.ppl - temp;
             }
 
 
@@ -915,13 +915,13 @@ namespace Pelvobex.Imager
             {
                 currPoint.Y = tempy;
             }
-            if (currPoint.Y > (currrentRasterObj.numberOfLines - tempy))
+            if (currPoint.Y > (currentRasterObj.numberOfLines - tempy))
             {
-                currPoint.Y = currrentRasterObj.numberOfLines - tempy;
+                currPoint.Y = currentRasterObj.numberOfLines - tempy;
             }
 
             // MouseMove is set on the Raster on every call, before the point is changed.
-            currrentRasterObj.MouseMove = true;
+            currentRasterObj.MouseMove = true;
 
             // The offset is added after clamping, so the stored point can end up as much as one
             // step past the clamp range. The next call pulls it back before it moves again.
@@ -971,7 +971,7 @@ namespace Pelvobex.Imager
                     currPoint = setArrowOffsetHorizontal270(fileScale, e, currPoint);
                     break;
             }
-            currrentRasterObj.CurrentPoint = currPoint;
+            currentRasterObj.CurrentPoint = currPoint;
             // The method always returns true.
             return true;
         }
