@@ -106,7 +106,6 @@ namespace Pelvobex.Imager
                             // cycle returns to no rotation and keeps any flip bits.
                             case RotationAngles.TwoSeventy:
                                 displayRotation ^= RotationAngles.TwoSeventy;
-                                displayRotation = displayRotation;
                                 isDataRotated = false;
                                 break;
                         }
@@ -133,7 +132,6 @@ namespace Pelvobex.Imager
                                 break;
                             case RotationAngles.Ninety:
                                 displayRotation ^= RotationAngles.Ninety;
-                                displayRotation = displayRotation;
                                 isDataRotated = false;
                                 break;
                         }
