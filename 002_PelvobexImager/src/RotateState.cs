@@ -559,7 +559,7 @@ namespace Pelvobex.Imager
             vScrollBar.Maximum = pointerToCurrentRasterObj.ppl + 100;
             if (currPoint.X <= pointerToCurrentRasterObj.ppl && currPoint.X > 0)
             {
-                vScrollBar.Value = (int)currPoint.X;
+                vScrollBar.Value = currPoint.X;
             }
             else if (currPoint.X < 1)
             {
@@ -572,7 +572,7 @@ namespace Pelvobex.Imager
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
             if (currPoint.Y <= pointerToCurrentRasterObj.numberOfLines && currPoint.Y > 0)
             {
-                hScrollBar.Value = (int)currPoint.Y;
+                hScrollBar.Value = currPoint.Y;
             }
             else if (currPoint.Y < 1)
             {
