@@ -890,32 +890,32 @@ namespace Pelvobex.Imager
             // These are half the window size. The centre point is kept at least this far from each
             // page edge so the view stays on the page. For example, an 800-pixel-wide window with
             // ppl 2000 limits X to the range 400 to 1600.
-            int temp = currentRasterObj.windowSizeInfo.width / 2;
-            int tempy = currentRasterObj.windowSizeInfo.height / 2;
+            int halfWidth = currentRasterObj.windowSizeInfo.width / 2;
+            int halfHeight = currentRasterObj.windowSizeInfo.height / 2;
 
             // A scale below 1 is raised to 1, so one key press always moves at least 100 units.
             if (fileScale < 1)
                 fileScale = 1;
 
-            if (currPoint.X < temp)
+            if (currPoint.X < halfWidth)
             {
-                currPoint.X = temp;
+                currPoint.X = halfWidth;
             }
             // The upper bound is checked after the lower one. When the page is narrower than the
             // window, this bound is lower than the first one and so decides the result.
-            if (currPoint.X > (currentRasterObj.ppl - temp))
+            if (currPoint.X > (currentRasterObj.ppl - halfWidth))
             {
-                currPoint.X = currentRasterObj.ppl - temp;
+                currPoint.X = currentRasterObj.ppl - halfWidth;
             }
 
 
-            if (currPoint.Y < tempy)
+            if (currPoint.Y < halfHeight)
             {
-                currPoint.Y = tempy;
+                currPoint.Y = halfHeight;
             }
-            if (currPoint.Y > (currentRasterObj.numberOfLines - tempy))
+            if (currPoint.Y > (currentRasterObj.numberOfLines - halfHeight))
             {
-                currPoint.Y = currentRasterObj.numberOfLines - tempy;
+                currPoint.Y = currentRasterObj.numberOfLines - halfHeight;
             }
 
             // MouseMove is set on the Raster on every call, before the point is changed.
