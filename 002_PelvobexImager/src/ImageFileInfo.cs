@@ -7,7 +7,7 @@ namespace Pelvobex.Imager
     public class ImageFileInfo : System.Windows.Forms.Form
     {
         private Label FileInfoFileName;
-        private Label fileInfoFileCompession;
+        private Label fileInfoFileCompression;
         private Label fileInfoFileSize;
         private Label fileInfoModDate;
         private Label fileInfoPixelsPerScanline;
@@ -37,7 +37,7 @@ namespace Pelvobex.Imager
                     if (grt.rasterHeader != null)
                     {
                         fileInfoFileType.Text = grt.rasterHeader.infoRas.rfileType;
-                        fileInfoFileCompession.Text = grt.rasterHeader.infoRas.rfileCompression;
+                        fileInfoFileCompression.Text = grt.rasterHeader.infoRas.rfileCompression;
                         fileInfoFileSize.Text = grt.rasterHeader.infoRas.rfileSize;
                         fileInfoModDate.Text = grt.rasterHeader.infoRas.rmodDate;
                         // Pixel and line counts come from the Raster itself, not from the header
@@ -51,7 +51,7 @@ namespace Pelvobex.Imager
                     else
                     {
                         fileInfoFileType.Text = "";
-                        fileInfoFileCompession.Text = "";
+                        fileInfoFileCompression.Text = "";
                         fileInfoFileSize.Text = "";
                         fileInfoModDate.Text = "";
                         fileInfoPixelsPerScanline.Text = "";
@@ -74,7 +74,7 @@ namespace Pelvobex.Imager
                     fileInfoFileType.Text = "Text";
                     fileInfoFileSize.Text = tfi.tfileSize;
                     fileInfoModDate.Text = tfi.tmodDate;
-                    fileInfoFileCompession.Visible = false;
+                    fileInfoFileCompression.Visible = false;
                     fileInfoPixelsPerScanline.Visible = false;
                     fileInfoScanlines.Visible = false;
                     fileInfoDpi.Visible = false;
@@ -95,7 +95,7 @@ namespace Pelvobex.Imager
         private void InitializeComponent()
         {
             FileInfoFileName = new System.Windows.Forms.Label();
-            fileInfoFileCompession = new System.Windows.Forms.Label();
+            fileInfoFileCompression = new System.Windows.Forms.Label();
             fileInfoFileSize = new System.Windows.Forms.Label();
             fileInfoModDate = new System.Windows.Forms.Label();
             fileInfoPixelsPerScanline = new System.Windows.Forms.Label();
@@ -240,16 +240,16 @@ namespace Pelvobex.Imager
             FileInfoFileName.TabIndex = 1;
             FileInfoFileName.Text = "name";
             // 
-            // fileInfoFileCompession
+            // fileInfoFileCompression
             // 
-            fileInfoFileCompession.AutoSize = true;
-            fileInfoFileCompession.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            fileInfoFileCompession.Location = new System.Drawing.Point(212, 126);
-            fileInfoFileCompession.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            fileInfoFileCompession.Name = "fileInfoFileCompession";
-            fileInfoFileCompession.Size = new System.Drawing.Size(105, 20);
-            fileInfoFileCompession.TabIndex = 3;
-            fileInfoFileCompession.Text = "compression";
+            fileInfoFileCompression.AutoSize = true;
+            fileInfoFileCompression.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            fileInfoFileCompression.Location = new System.Drawing.Point(212, 126);
+            fileInfoFileCompression.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            fileInfoFileCompression.Name = "fileInfoFileCompression";
+            fileInfoFileCompression.Size = new System.Drawing.Size(105, 20);
+            fileInfoFileCompression.TabIndex = 3;
+            fileInfoFileCompression.Text = "compression";
             // 
             // fileInfoFileSize
             // 
@@ -375,7 +375,7 @@ namespace Pelvobex.Imager
             this.Controls.Add(labelModDate);
             this.Controls.Add(fileInfoFileSize);
             this.Controls.Add(labelFilesize);
-            this.Controls.Add(fileInfoFileCompession);
+            this.Controls.Add(fileInfoFileCompression);
             this.Controls.Add(labelFileCompression);
             this.Controls.Add(FileInfoFileName);
             this.Controls.Add(labelFileName);
