@@ -16,11 +16,11 @@ namespace Pelvobex.Imager
 
         internal bool NoExtraText { get; private set; }
         internal bool TimeStamp { get; private set; }
-        internal bool TwoLinetext { get; private set; }
+        internal bool TwoLineText { get; private set; }
         internal string ExtraText1 { get; private set; }
         internal string ExtraText2 { get; private set; }
         internal string ExtraTextOrigin { get; private set; }
-        internal Point ExtraTextPoS { get; private set; }
+        internal Point ExtraTextPos { get; private set; }
 
         private CheckBox timeStampBox;
         private Label text1Label;
@@ -43,18 +43,18 @@ namespace Pelvobex.Imager
                 ExtraText2 = reg.ReadProfileString("Printer Settings", "Extra Text", false) ?? "";
                 ExtraTextOrigin = (reg.ReadProfileString("Printer Settings", "Extra Text Origin", false) ?? "Top").ToUpper();
                 string[] xy = (reg.ReadProfileString("Printer Settings", "Extra Text X,Y", false) ?? "").Split(',');
-                ExtraTextPoS = xy.Length == 2 ? new Point(int.Parse(xy[0]), int.Parse(xy[1])) : Point.Empty;
+                ExtraTextPos = xy.Length == 2 ? new Point(int.Parse(xy[0]), int.Parse(xy[1])) : Point.Empty;
             }
             TimeStamp = ExtraText1 == TimeStampValue;
-            TwoLinetext = !TimeStamp && ExtraText1.Length > 0;
+            TwoLineText = !TimeStamp && ExtraText1.Length > 0;
             NoExtraText = ExtraText1.Length == 0 && ExtraText2.Length == 0;
 
             timeStampBox.Checked = TimeStamp;
             text1Box.Text = TimeStamp ? "" : ExtraText1;
             text2Box.Text = ExtraText2;
             originBox.SelectedIndex = ExtraTextOrigin == "BOTTOM" ? 1 : 0;
-            xBox.Value = ExtraTextPoS.X;
-            yBox.Value = ExtraTextPoS.Y;
+            xBox.Value = ExtraTextPos.X;
+            yBox.Value = ExtraTextPos.Y;
         }
 
         private void timeStampBox_CheckedChanged(object sender, EventArgs e)

@@ -160,7 +160,7 @@ namespace Pelvobex.Imager {
                     timeText = text.ToString();
                 }
                 else {
-                    if (printText.TwoLinetext)
+                    if (printText.TwoLineText)
                         timeText = printText.ExtraText1;
                     else
                         timeText = "";
@@ -248,21 +248,21 @@ namespace Pelvobex.Imager {
                 else
                     sz = TextRenderer.MeasureText(extraText, printFont);
                 // For BOTTOM, positions count upward from the page bottom and the extra line sits
-                // one line above the time line. Otherwise they count down from ExtraTextPoS, with
+                // one line above the time line. Otherwise they count down from ExtraTextPos, with
                 // the extra line one line below the time line.
                 if (printText.ExtraTextOrigin.Equals("BOTTOM")) {
                     if (!string.IsNullOrEmpty(timeText))
-                        e.Graphics.DrawString(timeText, printFont, Brushes.Red, (float)printText.ExtraTextPoS.X,
-                          (float)(e.PageBounds.Height - (printText.ExtraTextPoS.Y + sz.Height)));
-                    e.Graphics.DrawString(extraText, printFont, Brushes.Red, (float)printText.ExtraTextPoS.X,
-                      (float)(e.PageBounds.Height - (printText.ExtraTextPoS.Y + (sz.Height * 2))));
+                        e.Graphics.DrawString(timeText, printFont, Brushes.Red, (float)printText.ExtraTextPos.X,
+                          (float)(e.PageBounds.Height - (printText.ExtraTextPos.Y + sz.Height)));
+                    e.Graphics.DrawString(extraText, printFont, Brushes.Red, (float)printText.ExtraTextPos.X,
+                      (float)(e.PageBounds.Height - (printText.ExtraTextPos.Y + (sz.Height * 2))));
                 }
                 else {
                     if (!string.IsNullOrEmpty(timeText))
-                        e.Graphics.DrawString(timeText, printFont, Brushes.Red, (float)printText.ExtraTextPoS.X,
-                          (float)(printText.ExtraTextPoS.Y + (sz.Height * 2)));
-                    e.Graphics.DrawString(extraText, printFont, Brushes.Red, (float)printText.ExtraTextPoS.X,
-                      (float)(printText.ExtraTextPoS.Y + (sz.Height * 3)));
+                        e.Graphics.DrawString(timeText, printFont, Brushes.Red, (float)printText.ExtraTextPos.X,
+                          (float)(printText.ExtraTextPos.Y + (sz.Height * 2)));
+                    e.Graphics.DrawString(extraText, printFont, Brushes.Red, (float)printText.ExtraTextPos.X,
+                      (float)(printText.ExtraTextPos.Y + (sz.Height * 3)));
                 }
             }
         }
