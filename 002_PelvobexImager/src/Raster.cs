@@ -101,7 +101,7 @@ namespace Pelvobex.Imager
         /// <summary>
         /// ASCII text of one CALS header record, without NULs.
         /// </summary>
-        internal static string convertTostring(byte[] buf, int length, int offset)
+        internal static string convertToString(byte[] buf, int length, int offset)
         {
             return Encoding.ASCII.GetString(buf, offset, length).Replace("\0", "");
         }

@@ -624,7 +624,7 @@ namespace Pelvobex.Imager
             for (int i = 0; i < 16; i++)
             {
                 // Each 128-byte record is parsed on its own as a "key: value" line.
-                string szLine = Raster.convertTostring(szBuffer, RECORD_LENGTH, i * RECORD_LENGTH);
+                string szLine = Raster.convertToString(szBuffer, RECORD_LENGTH, i * RECORD_LENGTH);
 
                 int nsep = 0;
 
