@@ -621,7 +621,7 @@ namespace Pelvobex.Imager
             string szrtype = "rtype:";
             string szdtype = "dtype:";
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < HEADER_RECORDS; i++)
             {
                 // Each 128-byte record is parsed on its own as a "key: value" line.
                 string szLine = Raster.convertToString(szBuffer, RECORD_LENGTH, i * RECORD_LENGTH);
