@@ -151,7 +151,7 @@ namespace Pelvobex.Imager
             {
                 // The C4 header stores the line width in bytes at one bit per pixel, so 300 bytes
                 // gives 2400 pixels.
-                return (int)(hdr.dbytes * 8);
+                return hdr.dbytes * 8;
             }
             else if (type == RasterTypes.LEAD)
             {
@@ -175,7 +175,7 @@ namespace Pelvobex.Imager
             }
             else if (type == RasterTypes.EDMICS)
             {
-                return (int)(hdr.dlines);
+                return hdr.dlines;
             }
             else if (type == RasterTypes.LEAD)
             {
