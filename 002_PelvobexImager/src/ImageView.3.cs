@@ -910,7 +910,7 @@ namespace Pelvobex.Imager
                             }
                             // Flip states are read as bit flags from the display rotation, so both
                             // flips can be checked at once.
-                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & Rotation.Orient.Reversed) > 0)
+                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipVertical) > 0)
                             {
                                 imageContextMenuVerticalFlip.Checked = true;
                                 imageDropdownMenuVerticalFlip.Checked = true;
@@ -922,7 +922,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuVerticalFlip.Checked = false;
                                 toolStripButtonFlipVertical.Checked = false;
                             }
-                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & Rotation.Orient.FlippedRight) > 0)
+                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipHorizontal) > 0)
                             {
                                 imageContextMenuHorizontalFlip.Checked = true;
                                 imageDropdownMenuHorizontalFlip.Checked = true;

@@ -23,18 +23,6 @@ namespace Pelvobex.Imager
         ZOOMOUT = 2
     }
 
-    /// <summary>
-    /// Flip bits of RotateState.DisplayRotation under the names the menu code tests.
-    /// </summary>
-    internal static class Rotation
-    {
-        internal static class Orient
-        {
-            internal const RotateState.RotationAngles Reversed = RotateState.RotationAngles.FlipVertical;
-            internal const RotateState.RotationAngles FlippedRight = RotateState.RotationAngles.FlipHorizontal;
-        }
-    }
-
     internal static class RasterRotationFlags
     {
         internal const RotateState.RotationAngles FlipHorizontal = RotateState.RotationAngles.FlipHorizontal;
