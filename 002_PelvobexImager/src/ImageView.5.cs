@@ -652,7 +652,7 @@ namespace Pelvobex.Imager {
                         // A FlipHorizontal rotation checks the vertical-flip items, and
                         // FlipVertical checks the horizontal ones. The menu labels follow that
                         // mapping.
-                        if (((rasterObj.rotation.DisplayRotation & RasterRotationFlags.FlipHorizontal) > 0)) {
+                        if (((rasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipHorizontal) > 0)) {
                             imageDropdownMenuVerticalFlip.Checked = true;
                             imageContextMenuVerticalFlip.Checked = true;
                         }
@@ -661,7 +661,7 @@ namespace Pelvobex.Imager {
                             imageContextMenuVerticalFlip.Checked = false;
                         }
 
-                        if (((rasterObj.rotation.DisplayRotation & RasterRotationFlags.FlipVertical) > 0)) {
+                        if (((rasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipVertical) > 0)) {
                             imageDropdownMenuHorizontalFlip.Checked = true;
                             imageContextMenuHorizontalFlip.Checked = true;
                         }

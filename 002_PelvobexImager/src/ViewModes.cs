@@ -22,10 +22,4 @@ namespace Pelvobex.Imager
         ZOOMIN = 1,
         ZOOMOUT = 2
     }
-
-    internal static class RasterRotationFlags
-    {
-        internal const RotateState.RotationAngles FlipHorizontal = RotateState.RotationAngles.FlipHorizontal;
-        internal const RotateState.RotationAngles FlipVertical = RotateState.RotationAngles.FlipVertical;
-    }
 }
