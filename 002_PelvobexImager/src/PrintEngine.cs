@@ -341,7 +341,7 @@ namespace Pelvobex.Imager {
                     }
                     finally {
                         if (alignment != null)
-                            ((IDisposable)alignment).Dispose();
+                            alignment.Dispose();
                     }
                 }
             }
