@@ -7,7 +7,7 @@ namespace Pelvobex.Imager
         private System.ComponentModel.IContainer components;
 
         private System.Windows.Forms.ProgressBar progressBar;
-        private System.Windows.Forms.Button CancelButton1;
+        private System.Windows.Forms.Button cancelButton;
 
         protected override void Dispose(bool disposing)
         {
@@ -21,7 +21,7 @@ namespace Pelvobex.Imager
         private void InitializeComponent()
         {
             this.progressBar = new System.Windows.Forms.ProgressBar();
-            this.CancelButton1 = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // progressBar
@@ -34,24 +34,24 @@ namespace Pelvobex.Imager
             this.progressBar.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
             this.progressBar.TabIndex = 0;
             // 
-            // CancelButton1
+            // cancelButton
             // 
-            this.CancelButton1.Font = new System.Drawing.Font("Segoe UI", 10F);
-            this.CancelButton1.Location = new System.Drawing.Point(270, 69);
-            this.CancelButton1.Margin = new System.Windows.Forms.Padding(4);
-            this.CancelButton1.Name = "CancelButton1";
-            this.CancelButton1.Size = new System.Drawing.Size(94, 33);
-            this.CancelButton1.TabIndex = 1;
-            this.CancelButton1.Text = "Cancel";
-            this.CancelButton1.UseVisualStyleBackColor = true;
-            this.CancelButton1.Click += new System.EventHandler(this.CancelButton1_Click);
+            this.cancelButton.Font = new System.Drawing.Font("Segoe UI", 10F);
+            this.cancelButton.Location = new System.Drawing.Point(270, 69);
+            this.cancelButton.Margin = new System.Windows.Forms.Padding(4);
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.Size = new System.Drawing.Size(94, 33);
+            this.cancelButton.TabIndex = 1;
+            this.cancelButton.Text = "Cancel";
+            this.cancelButton.UseVisualStyleBackColor = true;
+            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
             // 
             // LoadProgressBar
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 20F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(420, 115);
-            this.Controls.Add(this.CancelButton1);
+            this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.progressBar);
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F);
             this.Margin = new System.Windows.Forms.Padding(4);

@@ -24,7 +24,7 @@ namespace Pelvobex.Imager
         {
             this.Show();           //Show loading bar form
             this.Focus();
-            this.CancelButton1.Focus();
+            this.cancelButton.Focus();
             this.Activate();
 
             this.Cursor = System.Windows.Forms.Cursors.Arrow;
@@ -43,7 +43,7 @@ namespace Pelvobex.Imager
             this.Close();
         }
 
-        private void CancelButton1_Click(object sender, EventArgs e)
+        private void cancelButton_Click(object sender, EventArgs e)
         {
             this.Close();
         }
