@@ -949,7 +949,7 @@ namespace Pelvobex.Imager
                     currPoint = setArrowOffset180(fileScale, e, currPoint);
                     break;
                 case RotationAngles.OneEightyBoth:
-                    currPoint = setArrowOffsetboth180(fileScale, e, currPoint);
+                    currPoint = setArrowOffsetBoth180(fileScale, e, currPoint);
                     break;
                 case RotationAngles.Ninety:
                 case RotationAngles.TwoSeventyBoth:
@@ -957,7 +957,7 @@ namespace Pelvobex.Imager
                     break;
                 case RotationAngles.TwoSeventy:
                 case RotationAngles.NinetyFlipBoth:
-                    currPoint = setArrowOffsetboth90(fileScale, e, currPoint);
+                    currPoint = setArrowOffsetBoth90(fileScale, e, currPoint);
                     break;
                 case RotationAngles.NinetyFlipVertical:
                     currPoint = setArrowOffsetVertical90(fileScale, e, currPoint);
@@ -1110,7 +1110,7 @@ namespace Pelvobex.Imager
             }
             return temp;
         }
-        private static System.Drawing.Point setArrowOffsetboth180(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
+        private static System.Drawing.Point setArrowOffsetBoth180(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
         {
             if (e.KeyCode == System.Windows.Forms.Keys.Up)
             {
@@ -1158,7 +1158,7 @@ namespace Pelvobex.Imager
         /// Up and Down change X with the sign reversed. Left and Right change Y with the normal
         /// sign.
         /// </summary>
-        private static System.Drawing.Point setArrowOffsetboth90(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
+        private static System.Drawing.Point setArrowOffsetBoth90(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
         {
             if (e.KeyCode == System.Windows.Forms.Keys.Up)
             {
