@@ -35,13 +35,13 @@ namespace Pelvobex.Imager
         {
             try
             {
-                bool isOver;
+                bool swapped;
                 // Bubble sort over adjacent pairs, repeated until a pass makes no swap. Only
                 // neighbours are compared, so pages of one group are ordered only within a
                 // contiguous run; other files keep their positions.
                 do
                 {
-                    isOver = false;
+                    swapped = false;
                     for (int i = 0; i < inputfiles.Count - 1; i++)
                     {
                         string filename = Path.GetFileName(inputfiles[i].ToString());
@@ -108,17 +108,17 @@ namespace Pelvobex.Imager
                                         if ( fOk && preFormating.Equals( postFormating ) && preBill_NO.Equals( postBill_NO ) && preSheet.Equals( postSheet ) && order > nextOrder )
                                         {
                                             // Reverse over two entries swaps this adjacent pair,
-                                            // moving the lower page number forward; setting isOver
+                                            // moving the lower page number forward; setting swapped
                                             // forces another full pass.
                                             inputfiles.Reverse( i, 2 );
-                                            isOver = true;
+                                            swapped = true;
                                         }
                                     }
                                 }
                             }
                         }
                     }
-                } while (isOver);
+                } while (swapped);
             }
             catch { }
             return inputfiles;
