@@ -45,10 +45,10 @@ namespace Pelvobex.Imager
                     for (int i = 0; i < inputfiles.Count - 1; i++)
                     {
                         string filename = Path.GetFileName(inputfiles[i].ToString());
-                        string preFormating;
+                        string preFormatting;
                         string preBill_NO;
                         string preSheet;
-                        string postFormating;
+                        string postFormatting;
                         string postBill_NO;
                         string postSheet;
                         // Names are read as underscore-separated fields: group, bill number,
@@ -58,7 +58,7 @@ namespace Pelvobex.Imager
                         int pos = filename.IndexOf( '_' );
                         if ( pos > 0 )
                         {
-                            preFormating = filename.Substring( 0, pos );
+                            preFormatting = filename.Substring( 0, pos );
                             int pos1 = filename.IndexOf( '_', pos + 1 );
                             if ( pos1 < 0 )
                                 continue;
@@ -86,7 +86,7 @@ namespace Pelvobex.Imager
                                     if ( pos < 0 )
                                         continue;
 
-                                    postFormating = nextname.Substring( 0, pos );
+                                    postFormatting = nextname.Substring( 0, pos );
                                     pos1 = nextname.IndexOf( '_', pos + 1 );
                                     if ( pos1 < 0 )
                                         continue;
@@ -105,7 +105,7 @@ namespace Pelvobex.Imager
                                         // A swap needs both page numbers parsed and equal group,
                                         // bill and sheet fields; equal page numbers never swap, so
                                         // their order is kept.
-                                        if ( fOk && preFormating.Equals( postFormating ) && preBill_NO.Equals( postBill_NO ) && preSheet.Equals( postSheet ) && order > nextOrder )
+                                        if ( fOk && preFormatting.Equals( postFormatting ) && preBill_NO.Equals( postBill_NO ) && preSheet.Equals( postSheet ) && order > nextOrder )
                                         {
                                             // Reverse over two entries swaps this adjacent pair,
                                             // moving the lower page number forward; setting swapped
