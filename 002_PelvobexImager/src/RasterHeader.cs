@@ -287,8 +287,7 @@ namespace Pelvobex.Imager
                             // The last byte is forced to zero before decoding, so only 79
                             // characters of the 80-byte field carry text.
                             hdr.hollerith[79] = 0;
-                            Encoding enc = Encoding.ASCII;
-                            infoRas.rhollerith = enc.GetString(hdr.hollerith);
+                            infoRas.rhollerith = Encoding.ASCII.GetString(hdr.hollerith);
                             type = RasterTypes.EDMICS;
                             br.Close();
                             return false;
