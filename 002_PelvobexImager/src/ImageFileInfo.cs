@@ -26,27 +26,27 @@ namespace Pelvobex.Imager
             // non-null Tag here.
             if (tabpage != null && tabpage.Tag.GetType() != typeof( txtfileinfo ))
             {
-                Raster grt = (Raster)tabpage.Tag;
+                Raster raster = (Raster)tabpage.Tag;
 
-                if (grt != null)
+                if (raster != null)
                 {
-                    FileInfoFileName.Text = grt.Filename;
+                    FileInfoFileName.Text = raster.Filename;
 
                     // Without a header, every field except the name is blanked so the designer
                     // placeholders ("type", "size", …) never show.
-                    if (grt.rasterHeader != null)
+                    if (raster.rasterHeader != null)
                     {
-                        fileInfoFileType.Text = grt.rasterHeader.infoRas.rfileType;
-                        fileInfoFileCompression.Text = grt.rasterHeader.infoRas.rfileCompression;
-                        fileInfoFileSize.Text = grt.rasterHeader.infoRas.rfileSize;
-                        fileInfoModDate.Text = grt.rasterHeader.infoRas.rmodDate;
+                        fileInfoFileType.Text = raster.rasterHeader.infoRas.rfileType;
+                        fileInfoFileCompression.Text = raster.rasterHeader.infoRas.rfileCompression;
+                        fileInfoFileSize.Text = raster.rasterHeader.infoRas.rfileSize;
+                        fileInfoModDate.Text = raster.rasterHeader.infoRas.rmodDate;
                         // Pixel and line counts come from the Raster itself, not from the header
                         // strings.
-                        fileInfoPixelsPerScanline.Text = grt.ppl.ToString();
-                        fileInfoScanlines.Text = grt.numberOfLines.ToString();
-                        fileInfoDpi.Text = grt.rasterHeader.infoRas.rdots;
-                        fileInfoOrientation.Text = grt.rasterHeader.infoRas.rorientation;
-                        fileInfoHollerith.Text = grt.rasterHeader.infoRas.rhollerith;
+                        fileInfoPixelsPerScanline.Text = raster.ppl.ToString();
+                        fileInfoScanlines.Text = raster.numberOfLines.ToString();
+                        fileInfoDpi.Text = raster.rasterHeader.infoRas.rdots;
+                        fileInfoOrientation.Text = raster.rasterHeader.infoRas.rorientation;
+                        fileInfoHollerith.Text = raster.rasterHeader.infoRas.rhollerith;
                     }
                     else
                     {
@@ -60,7 +60,7 @@ namespace Pelvobex.Imager
                         fileInfoOrientation.Text = "";
                         fileInfoHollerith.Text = "";
                     }
-                } // end if ( grt ...
+                } // end if ( raster ...
             } // end if ( tabpage ...
             else
             {
