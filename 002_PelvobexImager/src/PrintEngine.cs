@@ -63,8 +63,8 @@ namespace Pelvobex.Imager {
                         if (pb != null)
                             currentView = pb.Image;
                         else {
-                            LeadRaster m = (LeadRaster)rasterObj;
-                            Leadtools.IRasterImage img = m.Viewer.Image;
+                            LeadRaster leadRaster = (LeadRaster)rasterObj;
+                            Leadtools.IRasterImage img = leadRaster.Viewer.Image;
                             currentView = img.ConvertToGdiPlusImage();
                         }
 
@@ -399,8 +399,8 @@ namespace Pelvobex.Imager {
 
         private void DrawLeadImage(PrintPageEventArgs e, ref float width, ref float height) {
             // use the sister object LeadRaster to get to the Image object.
-            LeadRaster m = (LeadRaster)rasterObj;
-            Leadtools.IRasterImage img = m.Viewer.Image;
+            LeadRaster leadRaster = (LeadRaster)rasterObj;
+            Leadtools.IRasterImage img = leadRaster.Viewer.Image;
 
             // use this gdi+ wrapper to produce the correct image to print
             imageToPrint = img.ConvertToGdiPlusImage();
