@@ -7,7 +7,7 @@ namespace Pelvobex.Imager
     public class ImageFileInfo : System.Windows.Forms.Form
     {
         private Label FileInfoFileName;
-        private Label fileInfoFileCompession;
+        private Label fileInfoFileCompression;
         private Label fileInfoFileSize;
         private Label fileInfoModDate;
         private Label fileInfoPixelsPerScanline;
@@ -26,32 +26,32 @@ namespace Pelvobex.Imager
             // non-null Tag here.
             if (tabpage != null && tabpage.Tag.GetType() != typeof( txtfileinfo ))
             {
-                Raster grt = (Raster)tabpage.Tag;
+                Raster raster = (Raster)tabpage.Tag;
 
-                if (grt != null)
+                if (raster != null)
                 {
-                    FileInfoFileName.Text = grt.Filename;
+                    FileInfoFileName.Text = raster.Filename;
 
                     // Without a header, every field except the name is blanked so the designer
                     // placeholders ("type", "size", …) never show.
-                    if (grt.rasterHeader != null)
+                    if (raster.rasterHeader != null)
                     {
-                        fileInfoFileType.Text = grt.rasterHeader.infoRas.rfileType;
-                        fileInfoFileCompession.Text = grt.rasterHeader.infoRas.rfileCompression;
-                        fileInfoFileSize.Text = grt.rasterHeader.infoRas.rfileSize;
-                        fileInfoModDate.Text = grt.rasterHeader.infoRas.rmodDate;
+                        fileInfoFileType.Text = raster.rasterHeader.infoRas.rfileType;
+                        fileInfoFileCompression.Text = raster.rasterHeader.infoRas.rfileCompression;
+                        fileInfoFileSize.Text = raster.rasterHeader.infoRas.rfileSize;
+                        fileInfoModDate.Text = raster.rasterHeader.infoRas.rmodDate;
                         // Pixel and line counts come from the Raster itself, not from the header
                         // strings.
-                        fileInfoPixelsPerScanline.Text = grt.ppl.ToString();
-                        fileInfoScanlines.Text = grt.numberOfLines.ToString();
-                        fileInfoDpi.Text = grt.rasterHeader.infoRas.rdots;
-                        fileInfoOrientation.Text = grt.rasterHeader.infoRas.rorientation;
-                        fileInfoHollerith.Text = grt.rasterHeader.infoRas.rhollerith;
+                        fileInfoPixelsPerScanline.Text = raster.ppl.ToString();
+                        fileInfoScanlines.Text = raster.numberOfLines.ToString();
+                        fileInfoDpi.Text = raster.rasterHeader.infoRas.rdots;
+                        fileInfoOrientation.Text = raster.rasterHeader.infoRas.rorientation;
+                        fileInfoHollerith.Text = raster.rasterHeader.infoRas.rhollerith;
                     }
                     else
                     {
                         fileInfoFileType.Text = "";
-                        fileInfoFileCompession.Text = "";
+                        fileInfoFileCompression.Text = "";
                         fileInfoFileSize.Text = "";
                         fileInfoModDate.Text = "";
                         fileInfoPixelsPerScanline.Text = "";
@@ -60,7 +60,7 @@ namespace Pelvobex.Imager
                         fileInfoOrientation.Text = "";
                         fileInfoHollerith.Text = "";
                     }
-                } // end if ( grt ...
+                } // end if ( raster ...
             } // end if ( tabpage ...
             else
             {
@@ -74,7 +74,7 @@ namespace Pelvobex.Imager
                     fileInfoFileType.Text = "Text";
                     fileInfoFileSize.Text = tfi.tfileSize;
                     fileInfoModDate.Text = tfi.tmodDate;
-                    fileInfoFileCompession.Visible = false;
+                    fileInfoFileCompression.Visible = false;
                     fileInfoPixelsPerScanline.Visible = false;
                     fileInfoScanlines.Visible = false;
                     fileInfoDpi.Visible = false;
@@ -95,7 +95,7 @@ namespace Pelvobex.Imager
         private void InitializeComponent()
         {
             FileInfoFileName = new System.Windows.Forms.Label();
-            fileInfoFileCompession = new System.Windows.Forms.Label();
+            fileInfoFileCompression = new System.Windows.Forms.Label();
             fileInfoFileSize = new System.Windows.Forms.Label();
             fileInfoModDate = new System.Windows.Forms.Label();
             fileInfoPixelsPerScanline = new System.Windows.Forms.Label();
@@ -240,16 +240,16 @@ namespace Pelvobex.Imager
             FileInfoFileName.TabIndex = 1;
             FileInfoFileName.Text = "name";
             // 
-            // fileInfoFileCompession
+            // fileInfoFileCompression
             // 
-            fileInfoFileCompession.AutoSize = true;
-            fileInfoFileCompession.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            fileInfoFileCompession.Location = new System.Drawing.Point(212, 126);
-            fileInfoFileCompession.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            fileInfoFileCompession.Name = "fileInfoFileCompession";
-            fileInfoFileCompession.Size = new System.Drawing.Size(105, 20);
-            fileInfoFileCompession.TabIndex = 3;
-            fileInfoFileCompession.Text = "compression";
+            fileInfoFileCompression.AutoSize = true;
+            fileInfoFileCompression.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            fileInfoFileCompression.Location = new System.Drawing.Point(212, 126);
+            fileInfoFileCompression.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            fileInfoFileCompression.Name = "fileInfoFileCompression";
+            fileInfoFileCompression.Size = new System.Drawing.Size(105, 20);
+            fileInfoFileCompression.TabIndex = 3;
+            fileInfoFileCompression.Text = "compression";
             // 
             // fileInfoFileSize
             // 
@@ -375,7 +375,7 @@ namespace Pelvobex.Imager
             this.Controls.Add(labelModDate);
             this.Controls.Add(fileInfoFileSize);
             this.Controls.Add(labelFilesize);
-            this.Controls.Add(fileInfoFileCompession);
+            this.Controls.Add(fileInfoFileCompression);
             this.Controls.Add(labelFileCompression);
             this.Controls.Add(FileInfoFileName);
             this.Controls.Add(labelFileName);

@@ -371,7 +371,7 @@ namespace Pelvobex.Imager
                         Point p = new Point();
                         p.X = hScrollBar.Value;
                         p.Y = vScrollBar.Value;
-                        CurrentRasterObj.rotation.SetCurrentPointToScroolBars(ref CurrentRasterObj, p);
+                        CurrentRasterObj.rotation.SetCurrentPointToScrollBars(ref CurrentRasterObj, p);
                         CurrentRasterObj.MouseMove = true;
                         CurrentRasterObj.ScaleBarMove = true;
                         pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
@@ -412,7 +412,7 @@ namespace Pelvobex.Imager
                 }
                 if (hScrollBar != null && vScrollBar != null)
                 {
-                    CurrentRasterObj.rotation.SetScroolBarsMinMax(CurrentRasterObj,
+                    CurrentRasterObj.rotation.SetScrollBarsMinMax(CurrentRasterObj,
                         ref hScrollBar, ref vScrollBar);
                     hScrollBar.Visible = true;
                     vScrollBar.Visible = true;
@@ -910,7 +910,7 @@ namespace Pelvobex.Imager
                             }
                             // Flip states are read as bit flags from the display rotation, so both
                             // flips can be checked at once.
-                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & Rotation.Orient.Reversed) > 0)
+                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipVertical) > 0)
                             {
                                 imageContextMenuVerticalFlip.Checked = true;
                                 imageDropdownMenuVerticalFlip.Checked = true;
@@ -922,7 +922,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuVerticalFlip.Checked = false;
                                 toolStripButtonFlipVertical.Checked = false;
                             }
-                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & Rotation.Orient.FlippedRight) > 0)
+                            if (CurrentRasterObj.rotation != null && (CurrentRasterObj.rotation.DisplayRotation & RotateState.RotationAngles.FlipHorizontal) > 0)
                             {
                                 imageContextMenuHorizontalFlip.Checked = true;
                                 imageDropdownMenuHorizontalFlip.Checked = true;

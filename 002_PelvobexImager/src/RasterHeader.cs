@@ -151,7 +151,7 @@ namespace Pelvobex.Imager
             {
                 // The C4 header stores the line width in bytes at one bit per pixel, so 300 bytes
                 // gives 2400 pixels.
-                return (int)(hdr.dbytes * 8);
+                return hdr.dbytes * 8;
             }
             else if (type == RasterTypes.LEAD)
             {
@@ -175,7 +175,7 @@ namespace Pelvobex.Imager
             }
             else if (type == RasterTypes.EDMICS)
             {
-                return (int)(hdr.dlines);
+                return hdr.dlines;
             }
             else if (type == RasterTypes.LEAD)
             {
@@ -287,8 +287,7 @@ namespace Pelvobex.Imager
                             // The last byte is forced to zero before decoding, so only 79
                             // characters of the 80-byte field carry text.
                             hdr.hollerith[79] = 0;
-                            Encoding enc = Encoding.ASCII;
-                            infoRas.rhollerith = enc.GetString(hdr.hollerith);
+                            infoRas.rhollerith = Encoding.ASCII.GetString(hdr.hollerith);
                             type = RasterTypes.EDMICS;
                             br.Close();
                             return false;
@@ -621,10 +620,10 @@ namespace Pelvobex.Imager
             string szrtype = "rtype:";
             string szdtype = "dtype:";
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < HEADER_RECORDS; i++)
             {
                 // Each 128-byte record is parsed on its own as a "key: value" line.
-                string szLine = Raster.convertTostring(szBuffer, RECORD_LENGTH, i * RECORD_LENGTH);
+                string szLine = Raster.convertToString(szBuffer, RECORD_LENGTH, i * RECORD_LENGTH);
 
                 int nsep = 0;
 

@@ -106,7 +106,6 @@ namespace Pelvobex.Imager
                             // cycle returns to no rotation and keeps any flip bits.
                             case RotationAngles.TwoSeventy:
                                 displayRotation ^= RotationAngles.TwoSeventy;
-                                displayRotation = displayRotation;
                                 isDataRotated = false;
                                 break;
                         }
@@ -133,7 +132,6 @@ namespace Pelvobex.Imager
                                 break;
                             case RotationAngles.Ninety:
                                 displayRotation ^= RotationAngles.Ninety;
-                                displayRotation = displayRotation;
                                 isDataRotated = false;
                                 break;
                         }
@@ -309,8 +307,8 @@ namespace Pelvobex.Imager
         /// Ustawianei obecnej wspolrzednej aktualnie wyswietlanego obrazu.
         /// </summary>
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
-        /// <param name="scroolBarValues">wartosci pasow przelozenia</param>
-        internal void SetCurrentPointToScroolBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scroolBarValues)
+        /// <param name="scrollBarValues">wartosci pasow przelozenia</param>
+        internal void SetCurrentPointToScrollBars(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj, System.Drawing.Point scrollBarValues)
         {
             // System.Drawing.Point is a struct, so currPoint is a copy. It has to be written back
             // to the Raster at the end, or the change is lost.
@@ -319,11 +317,11 @@ namespace Pelvobex.Imager
             {
                 // Each group of cases shares a mapping because the two states show the same
                 // picture, such as None and OneEightyBoth, or Ninety and TwoSeventyBoth. The same
-                // pairings appear in SetScroolBarsToCurrentPoint and SetUpdownKeys.
+                // pairings appear in SetScrollBarsToCurrentPoint and SetUpdownKeys.
                 case RotationAngles.None:
                 case RotationAngles.OneEightyBoth:
-                    currPoint.X = scroolBarValues.X;
-                    currPoint.Y = scroolBarValues.Y;
+                    currPoint.X = scrollBarValues.X;
+                    currPoint.Y = scrollBarValues.Y;
                     break;
                 case RotationAngles.Ninety:
                 case RotationAngles.TwoSeventyBoth:
@@ -331,46 +329,46 @@ namespace Pelvobex.Imager
                     // ppl for X. For example, with numberOfLines 3000 and a horizontal bar at 500,
                     // Y becomes 2500. The bars are swapped as well, because the picture is turned
                     // a quarter.
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.OneEighty:  
                 case RotationAngles.FlipBoth:
                     // At a half turn both axes run backwards. With ppl 2000 and numberOfLines
                     // 3000, bars at (500, 700) give the page point (1500, 2300).
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.X;
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.Y;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.X;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.Y;
                     break;
                 case RotationAngles.TwoSeventy:
                 case RotationAngles.NinetyFlipBoth:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.Y;;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.Y;;
                     
                     break;
                 // This state and NinetyFlipHorizontal only swap the bars, with no mirroring,
                 // because in these cases the turn and the flip cancel each other's reversal.
                 case RotationAngles.TwoSeventyFlipVertical:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.FlipHorizontal:
                 case RotationAngles.OneEightyFlipVertical:
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.X;
-                    currPoint.Y = scroolBarValues.Y;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.X;
+                    currPoint.Y = scrollBarValues.Y;
                     break;
                 case RotationAngles.OneEightyFlipHorizontal:
                 case RotationAngles.FlipVertical:
-                    currPoint.X = scroolBarValues.X;
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.Y;
+                    currPoint.X = scrollBarValues.X;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.Y;
                     break;
                 case RotationAngles.NinetyFlipHorizontal:
-                    currPoint.Y = scroolBarValues.X;
-                    currPoint.X = scroolBarValues.Y;
+                    currPoint.Y = scrollBarValues.X;
+                    currPoint.X = scrollBarValues.Y;
                     break;
                 case RotationAngles.TwoSeventyFlipHorizontal:
                 case RotationAngles.NinetyFlipVertical:
-                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scroolBarValues.X;
-                    currPoint.X = pointerToCurrentRasterObj.ppl - scroolBarValues.Y;
+                    currPoint.Y = pointerToCurrentRasterObj.numberOfLines - scrollBarValues.X;
+                    currPoint.X = pointerToCurrentRasterObj.ppl - scrollBarValues.Y;
                     break;
             }
             // The copy is stored back here. This is the only point where the Raster's current
@@ -382,9 +380,9 @@ namespace Pelvobex.Imager
         /// Ustawianie wartosci paskow posuwu wzgledem aktualnie wyswietlanego obrazu.
         /// </summary>
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
-        internal System.Drawing.Point SetScroolBarsToCurrentPoint(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj)
+        internal System.Drawing.Point SetScrollBarsToCurrentPoint(ref Pelvobex.Imager.Raster pointerToCurrentRasterObj)
         {
-            // This is the reverse direction of SetCurrentPointToScroolBars and uses the same case
+            // This is the reverse direction of SetCurrentPointToScrollBars and uses the same case
             // groups. It returns the values without touching any scrollbar, so the caller has to
             // apply them.
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
@@ -447,60 +445,60 @@ namespace Pelvobex.Imager
         /// <param name="pointerToCurrentRasterObj">wskanik na obiekt Raster</param>
         /// <param name="hScrollBar">wskanik na horytontalny pasek posuwu</param>
         /// <param name="vScrollBar">wskanik na wertykalny pasek posuwu</param>
-        internal void SetScroolBarsMinMax(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        internal void SetScrollBarsMinMax(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             // A separate helper sets the ranges and positions for each orientation. Several states
             // share a helper where the shown mapping is the same, for example TwoSeventyBoth and
-            // Ninety use rotated90ScroolBar.
+            // Ninety use rotated90ScrollBar.
             switch (displayRotation)
             {
                 case RotationAngles.None:
-                    normalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    normalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.Ninety:
-                    rotated90ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated90ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEighty:
-                    rotated180ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventy:
-                    rotated270ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipHorizontal:
-                    rotatedFlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotatedFlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipVertical:
-                    rotated180FlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipHorizontal:
-                    rotatedScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotatedScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipVertical:
-                    rotated270HorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270HorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.NinetyFlipBoth:
-                    rotated270ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyFlipHorizontal:
-                    rotated180FlipHorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipHorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyFlipVertical:
-                    rotated180FlipVerticalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated180FlipVerticalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.OneEightyBoth:
-                    normalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    normalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyFlipHorizontal:
-                    rotated270HorizontalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270HorizontalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyFlipVertical:
-                    rotated270VerticalScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated270VerticalScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.TwoSeventyBoth:
-                    rotated90ScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    rotated90ScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 case RotationAngles.FlipBoth:
-                    FlipBothScroolBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
+                    FlipBothScrollBar(pointerToCurrentRasterObj, ref hScrollBar, ref vScrollBar);
                     break;
                 default:
                     break;
@@ -512,7 +510,7 @@ namespace Pelvobex.Imager
         /// afterwards is inside the range. WinForms throws ArgumentOutOfRangeException when Value
         /// falls outside Minimum to Maximum.
         /// </summary>
-        private static void normalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void normalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             // Maximum is the page extent plus a margin, so the bar can move a little past the last
@@ -554,14 +552,14 @@ namespace Pelvobex.Imager
         /// At a quarter turn the page width runs down the vertical bar and the line count runs
         /// along the horizontal bar, so the two bars trade extents.
         /// </summary>
-        private static void rotatedScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotatedScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
             vScrollBar.Maximum = pointerToCurrentRasterObj.ppl + 100;
             if (currPoint.X <= pointerToCurrentRasterObj.ppl && currPoint.X > 0)
             {
-                vScrollBar.Value = (int)currPoint.X;
+                vScrollBar.Value = currPoint.X;
             }
             else if (currPoint.X < 1)
             {
@@ -574,7 +572,7 @@ namespace Pelvobex.Imager
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
             if (currPoint.Y <= pointerToCurrentRasterObj.numberOfLines && currPoint.Y > 0)
             {
-                hScrollBar.Value = (int)currPoint.Y;
+                hScrollBar.Value = currPoint.Y;
             }
             else if (currPoint.Y < 1)
             {
@@ -586,7 +584,7 @@ namespace Pelvobex.Imager
             }
             
         }
-        private static void FlipBothScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void FlipBothScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
@@ -622,7 +620,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated90ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated90ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             // The page width goes on the vertical bar because the picture is turned a quarter.
@@ -655,7 +653,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.numberOfLines - 10;
             }
         }
-        private static void rotated180ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
 
@@ -688,7 +686,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated180FlipHorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180FlipHorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -718,7 +716,7 @@ namespace Pelvobex.Imager
                 hScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotated180FlipVerticalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated180FlipVerticalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -749,7 +747,7 @@ namespace Pelvobex.Imager
             }
         }
 
-        private static void rotated270ScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270ScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.ppl + 100;
@@ -783,7 +781,7 @@ namespace Pelvobex.Imager
             }
            
         }
-        private static void rotated270HorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270HorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -815,7 +813,7 @@ namespace Pelvobex.Imager
             }
     
         }
-        private static void rotated270VerticalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotated270VerticalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             hScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -845,7 +843,7 @@ namespace Pelvobex.Imager
                 vScrollBar.Value = pointerToCurrentRasterObj.ppl - 10;
             }
         }
-        private static void rotatedFlipHorizontalScroolBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
+        private static void rotatedFlipHorizontalScrollBar(Raster pointerToCurrentRasterObj, ref System.Windows.Forms.HScrollBar hScrollBar, ref System.Windows.Forms.VScrollBar vScrollBar)
         {
             System.Drawing.Point currPoint = pointerToCurrentRasterObj.CurrentPoint;
             vScrollBar.Maximum = pointerToCurrentRasterObj.numberOfLines + 100;
@@ -879,49 +877,49 @@ namespace Pelvobex.Imager
         /// <summary>
         /// Obsluga klawiszy "strzalki" 
         /// </summary>
-        /// <param name="currrentRasterObj">obecnie wyswielany obraz</param>
+        /// <param name="currentRasterObj">obecnie wyswielany obraz</param>
         /// <param name="fileScale">?</param>
         /// <param name="e">infromacja ktory przycisk zostal wcisniety</param>
         /// <returns></returns>
-        internal bool SetUpdownKeys(ref Pelvobex.Imager.Raster currrentRasterObj, double fileScale, System.Windows.Forms.KeyEventArgs e)
+        internal bool SetUpdownKeys(ref Pelvobex.Imager.Raster currentRasterObj, double fileScale, System.Windows.Forms.KeyEventArgs e)
         {
             // The pan starts from a copy of the current point. The copy is written back to the
             // Raster at the end, after clamping and stepping.
-            System.Drawing.Point currPoint = currrentRasterObj.CurrentPoint;
+            System.Drawing.Point currPoint = currentRasterObj.CurrentPoint;
 
             // These are half the window size. The centre point is kept at least this far from each
             // page edge so the view stays on the page. For example, an 800-pixel-wide window with
             // ppl 2000 limits X to the range 400 to 1600.
-            int temp = currrentRasterObj.windowSizeInfo.width / 2;
-            int tempy = currrentRasterObj.windowSizeInfo.height / 2;
+            int halfWidth = currentRasterObj.windowSizeInfo.width / 2;
+            int halfHeight = currentRasterObj.windowSizeInfo.height / 2;
 
             // A scale below 1 is raised to 1, so one key press always moves at least 100 units.
             if (fileScale < 1)
                 fileScale = 1;
 
-            if (currPoint.X < temp)
+            if (currPoint.X < halfWidth)
             {
-                currPoint.X = temp;
+                currPoint.X = halfWidth;
             }
             // The upper bound is checked after the lower one. When the page is narrower than the
             // window, this bound is lower than the first one and so decides the result.
-            if (currPoint.X > (currrentRasterObj.ppl - temp))
+            if (currPoint.X > (currentRasterObj.ppl - halfWidth))
             {
-                currPoint.X = currrentRasterObj.ppl - temp;
+                currPoint.X = currentRasterObj.ppl - halfWidth;
             }
 
 
-            if (currPoint.Y < tempy)
+            if (currPoint.Y < halfHeight)
             {
-                currPoint.Y = tempy;
+                currPoint.Y = halfHeight;
             }
-            if (currPoint.Y > (currrentRasterObj.numberOfLines - tempy))
+            if (currPoint.Y > (currentRasterObj.numberOfLines - halfHeight))
             {
-                currPoint.Y = currrentRasterObj.numberOfLines - tempy;
+                currPoint.Y = currentRasterObj.numberOfLines - halfHeight;
             }
 
             // MouseMove is set on the Raster on every call, before the point is changed.
-            currrentRasterObj.MouseMove = true;
+            currentRasterObj.MouseMove = true;
 
             // The offset is added after clamping, so the stored point can end up as much as one
             // step past the clamp range. The next call pulls it back before it moves again.
@@ -951,7 +949,7 @@ namespace Pelvobex.Imager
                     currPoint = setArrowOffset180(fileScale, e, currPoint);
                     break;
                 case RotationAngles.OneEightyBoth:
-                    currPoint = setArrowOffsetboth180(fileScale, e, currPoint);
+                    currPoint = setArrowOffsetBoth180(fileScale, e, currPoint);
                     break;
                 case RotationAngles.Ninety:
                 case RotationAngles.TwoSeventyBoth:
@@ -959,7 +957,7 @@ namespace Pelvobex.Imager
                     break;
                 case RotationAngles.TwoSeventy:
                 case RotationAngles.NinetyFlipBoth:
-                    currPoint = setArrowOffsetboth90(fileScale, e, currPoint);
+                    currPoint = setArrowOffsetBoth90(fileScale, e, currPoint);
                     break;
                 case RotationAngles.NinetyFlipVertical:
                     currPoint = setArrowOffsetVertical90(fileScale, e, currPoint);
@@ -971,7 +969,7 @@ namespace Pelvobex.Imager
                     currPoint = setArrowOffsetHorizontal270(fileScale, e, currPoint);
                     break;
             }
-            currrentRasterObj.CurrentPoint = currPoint;
+            currentRasterObj.CurrentPoint = currPoint;
             // The method always returns true.
             return true;
         }
@@ -1112,7 +1110,7 @@ namespace Pelvobex.Imager
             }
             return temp;
         }
-        private static System.Drawing.Point setArrowOffsetboth180(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
+        private static System.Drawing.Point setArrowOffsetBoth180(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
         {
             if (e.KeyCode == System.Windows.Forms.Keys.Up)
             {
@@ -1160,7 +1158,7 @@ namespace Pelvobex.Imager
         /// Up and Down change X with the sign reversed. Left and Right change Y with the normal
         /// sign.
         /// </summary>
-        private static System.Drawing.Point setArrowOffsetboth90(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
+        private static System.Drawing.Point setArrowOffsetBoth90(double fileScale, System.Windows.Forms.KeyEventArgs e, System.Drawing.Point temp)
         {
             if (e.KeyCode == System.Windows.Forms.Keys.Up)
             {
