@@ -245,7 +245,7 @@ namespace Pelvobex.Imager
 
 	/** this is where the mouse and scroll bar events are set */
 		
-		private void setScroolBarMouseEvents(ref TabPage tabPage, ref PictureBox pictureBox1, Raster CurrentRasterObj)
+		private void setScrollBarMouseEvents(ref TabPage tabPage, ref PictureBox pictureBox1, Raster CurrentRasterObj)
         {
 
 			pictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -277,15 +277,15 @@ namespace Pelvobex.Imager
 
 			// The bars start hidden. Their range equals the image size in pixels, lines for
 			// vertical and pixels per line for horizontal.
-			hScrollBar1.Size = new System.Drawing.Size(pictureBox1.Height, scroolBarWidth);
-			vScrollBar1.Size = new System.Drawing.Size(scroolBarWidth, pictureBox1.Width);
+			hScrollBar1.Size = new System.Drawing.Size(pictureBox1.Height, scrollBarWidth);
+			vScrollBar1.Size = new System.Drawing.Size(scrollBarWidth, pictureBox1.Width);
 
 			vScrollBar1.Scroll += new ScrollEventHandler(handleScrollBars);
             hScrollBar1.Scroll += new ScrollEventHandler(handleScrollBars);
-			hScrollBar1.MouseEnter +=  new System.EventHandler(this.HScroolMouseEnter);
-			hScrollBar1.MouseLeave +=  new System.EventHandler(this.HScroolMouseLeave);
-			vScrollBar1.MouseEnter +=  new  System.EventHandler(this.VScroolMouseEnter);
-			vScrollBar1.MouseLeave +=  new  System.EventHandler(this.VScroolMouseLeave);
+			hScrollBar1.MouseEnter +=  new System.EventHandler(this.HScrollMouseEnter);
+			hScrollBar1.MouseLeave +=  new System.EventHandler(this.HScrollMouseLeave);
+			vScrollBar1.MouseEnter +=  new  System.EventHandler(this.VScrollMouseEnter);
+			vScrollBar1.MouseLeave +=  new  System.EventHandler(this.VScrollMouseLeave);
                
 			//set my two scroll bars
 			Raster obj = CurrentRasterObj;
@@ -319,29 +319,29 @@ namespace Pelvobex.Imager
 			}
 		}
 
-		private void VScroolMouseEnter(System.Object sender, System.EventArgs e)
+		private void VScrollMouseEnter(System.Object sender, System.EventArgs e)
 		{
 			VScrollBar vs = (VScrollBar)sender;
 			// The form cursor is saved on enter and restored on leave, so the hand cursor appears
 			// only over the bar.
-			lastScroolCursor = this.Cursor;
+			lastScrollCursor = this.Cursor;
 			vs.Cursor = Cursors.Hand;
 		}
-		private void VScroolMouseLeave(System.Object sender, System.EventArgs e)
+		private void VScrollMouseLeave(System.Object sender, System.EventArgs e)
 		{	
 			VScrollBar vs = (VScrollBar)sender;
-			vs.Cursor = lastScroolCursor;
+			vs.Cursor = lastScrollCursor;
 		}		
-		private void HScroolMouseEnter(System.Object sender, System.EventArgs e)
+		private void HScrollMouseEnter(System.Object sender, System.EventArgs e)
 		{
 			HScrollBar hs = (HScrollBar)sender;
-			lastScroolCursor = this.Cursor;
+			lastScrollCursor = this.Cursor;
 			hs.Cursor = Cursors.Hand;
 		}
-		private void HScroolMouseLeave(System.Object sender, System.EventArgs e)
+		private void HScrollMouseLeave(System.Object sender, System.EventArgs e)
 		{
 			HScrollBar hs = (HScrollBar)sender;
-			hs.Cursor =lastScroolCursor;
+			hs.Cursor =lastScrollCursor;
 		}
 		private void debounceTimerEvent(Object sender, EventArgs e)
 		{
@@ -609,13 +609,13 @@ namespace Pelvobex.Imager
 								   // When the image is not fitted the scroll bars are shown, so
 								   // their width is taken off the right and bottom edges to keep
 								   // the fence off the bars.
-								   if (img_base_pt.X > (img_sz.Width + width_offset- scroolBarWidth)) {
-									   img_base_pt.X = (img_sz.Width + width_offset- scroolBarWidth);
+								   if (img_base_pt.X > (img_sz.Width + width_offset- scrollBarWidth)) {
+									   img_base_pt.X = (img_sz.Width + width_offset- scrollBarWidth);
 								   } else if (img_base_pt.X < (width_offset)) {
 									   img_base_pt.X = (width_offset);
 								   }
-								   if(img_base_pt.Y > (img_sz.Height + heigth_offset- scroolBarWidth)){
-									   img_base_pt.Y = (img_sz.Height + heigth_offset- scroolBarWidth);
+								   if(img_base_pt.Y > (img_sz.Height + heigth_offset- scrollBarWidth)){
+									   img_base_pt.Y = (img_sz.Height + heigth_offset- scrollBarWidth);
 								   }
 								   if (img_base_pt.Y < (heigth_offset)) {
 									   img_base_pt.Y = (heigth_offset);
@@ -732,7 +732,7 @@ namespace Pelvobex.Imager
 						obj.ZoomMode = false;
 						obj.MouseMove = false;
 						cur = Cursors.Default;
-						resetScroolBars(pictureBox);
+						resetScrollBars(pictureBox);
 						setButtonState();
 					}
 					else
@@ -765,7 +765,7 @@ namespace Pelvobex.Imager
 				if(!fitOverRide)
 				{
 					obj.ZoomMode = true;
-					displayScroolBars(tabpage, obj);
+					displayScrollBars(tabpage, obj);
 				}
 				pictureBox.Cursor =  cur;	
 				fitOverRide = false;
@@ -999,13 +999,13 @@ namespace Pelvobex.Imager
 						//Focus point fix with scroolBar
 						if (my_obj.IsFit)
 						{
-							mousePoint.X -= this.scroolBarWidth;
-							mousePoint.Y -= this.scroolBarWidth;
+							mousePoint.X -= this.scrollBarWidth;
+							mousePoint.Y -= this.scrollBarWidth;
 						}
 						else
 						{
-							mousePoint.X += this.scroolBarWidth;
-							mousePoint.Y += this.scroolBarWidth;
+							mousePoint.X += this.scrollBarWidth;
+							mousePoint.Y += this.scrollBarWidth;
 						}
 						
 						double n;
@@ -1113,7 +1113,7 @@ namespace Pelvobex.Imager
 						my_box.Image = (Image)my_obj.scaleRleData(my_box.Width, my_box.Height, false);
 
 						//make sure we display the scroll bars
-						displayScroolBars(the_tab_page, my_obj);
+						displayScrollBars(the_tab_page, my_obj);
 						StatusText.Text = "Select a point to start a new fence ";
 						
 						if (my_obj.ZoomMode)

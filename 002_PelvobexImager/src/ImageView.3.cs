@@ -309,7 +309,7 @@ namespace Pelvobex.Imager
         /// <summary>
         /// Hides the picture box scroll bars. They are only touched when both bars exist.
         /// </summary>
-        static void resetScroolBars(PictureBox pictureBox)
+        static void resetScrollBars(PictureBox pictureBox)
         {
             IEnumerator ienum = pictureBox.Controls.GetEnumerator();
             VScrollBar vScrollBar = null;
@@ -385,7 +385,7 @@ namespace Pelvobex.Imager
         /// Sets the scroll bar ranges from the raster and its rotation, then shows the bars. The
         /// bars are left unchanged unless both exist.
         /// </summary>
-        static void displayScroolBars(TabPage tabpage, Raster CurrentRasterObj)
+        static void displayScrollBars(TabPage tabpage, Raster CurrentRasterObj)
         {
             // GetPictureBox returns null for a null tab page. This method is therefore only safe
             // when the tab page and its Tag are set.

@@ -159,7 +159,7 @@ namespace Pelvobex.Imager
                         // are recomputed for the new orientation; true renders the whole image fit
                         // to the picture box.
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                        displayScroolBars(tabPage, cRaster);
+                        displayScrollBars(tabPage, cRaster);
                     }
                     else
                     {
@@ -197,7 +197,7 @@ namespace Pelvobex.Imager
                     {
                         cRaster.MouseMove = true;
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                        displayScroolBars(tabPage, cRaster);
+                        displayScrollBars(tabPage, cRaster);
                     }
                     else
                     {
@@ -402,7 +402,7 @@ namespace Pelvobex.Imager
                             {
                                 cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                                 cPictureBox.Refresh();
-                                resetScroolBars(cPictureBox);
+                                resetScrollBars(cPictureBox);
                             }
                         }
                     }
@@ -545,7 +545,7 @@ namespace Pelvobex.Imager
                     if (cRaster.LastActionType == ActionTypes.NoAction)
                     {
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
-                        resetScroolBars(cPictureBox);
+                        resetScrollBars(cPictureBox);
                         cPictureBox.Refresh();
                     }
                     else if (cRaster.LastActionType == ActionTypes.FlipHorizontal)
@@ -605,13 +605,13 @@ namespace Pelvobex.Imager
                                 cRaster.FenceFileScale = cRaster.lastPoint[pointType].fileScale;
                                 cRaster.MouseMove = true;
                                 cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                                displayScroolBars(tabPage, cRaster);
+                                displayScrollBars(tabPage, cRaster);
                             }
                         }
                         else
                         {
                             cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
-                            resetScroolBars(cPictureBox);
+                            resetScrollBars(cPictureBox);
                         }
                         cPictureBox.Refresh();
                     }
@@ -676,7 +676,7 @@ namespace Pelvobex.Imager
                     {
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                         cPictureBox.Refresh();
-                        resetScroolBars(cPictureBox);
+                        resetScrollBars(cPictureBox);
                     }
                 }
                 this.Cursor = Cursors.Default;

@@ -60,7 +60,7 @@ namespace Pelvobex.Imager
         private readonly string[] commandLineArgs;
         private MruManager mruManager;
         private CodecsImageInfo info;
-        private int zoomMode, displayScale, scroolBarWidth, rotateC4File, rotateCalFile, rotateTifFile, filterIndex, remoteFileCount;
+        private int zoomMode, displayScale, scrollBarWidth, rotateC4File, rotateCalFile, rotateTifFile, filterIndex, remoteFileCount;
         private double fileScale;
         private float _minimumScaleFactor = 0.05f, _maximumScaleFactor = 11f;
         private bool isInFenceMode, firstPoint, fenceStarted, fitOverRide, antiAlias, filterBlack, isTopWindow, debounceTimerFlag;
@@ -71,7 +71,7 @@ namespace Pelvobex.Imager
         private Point mousePoint, rubberBandPoint;
         private Color pageLineColor = Color.Yellow;
         private TabPage _sourceTabPage;
-        private Cursor lastScroolCursor;
+        private Cursor lastScrollCursor;
         private string lastStatusText, lastDir, PrintToPrinterName;
         private List<string> copyFileNameList = new List<string>();
         #endregion
@@ -91,7 +91,7 @@ namespace Pelvobex.Imager
             zoomIn = new Cursor(GetType(), "Resources.ZoomIn.cur");
             zoomOut = new Cursor(GetType(), "Resources.ZoomOut.cur");
             mruManager = new MruManager(fileMenuRecentFileList, reg, OpenMruFile);
-            scroolBarWidth = SystemInformation.VerticalScrollBarWidth;
+            scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 
             antiAlias = reg.ReadProfileInt("Settings", "antiAlias", 0, true) == 1;
             isAdminOnly = reg.ReadProfileInt("Settings", "AdminOnly", 0, false) == 1;

@@ -552,7 +552,7 @@ namespace Pelvobex.Imager
                                 else
                                 {
                                     PictureBox pictureBox1 = new PictureBox();
-                                    setScroolBarMouseEvents(ref tabPage, ref pictureBox1, CurrentRasterObj);
+                                    setScrollBarMouseEvents(ref tabPage, ref pictureBox1, CurrentRasterObj);
                                     if (loadImageIntoPictureBox(fileName, ref tabPage, ref pictureBox1, ref CurrentRasterObj))
                                         continue;
                                 }
