@@ -491,7 +491,7 @@ namespace Pelvobex.Imager
                 Cursor = originalCursor;
             }
         }//flipHorizontal_Click
-        private void flipViritical_Click(object sender, EventArgs e)
+        private void flipVertical_Click(object sender, EventArgs e)
         {
             TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null && tabPage.Tag.GetType() != typeof(txtfileinfo))
@@ -521,8 +521,8 @@ namespace Pelvobex.Imager
                             cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                         }
                         cPictureBox.Refresh();
-                        cRaster.LastActionType = ActionTypes.FlipVirtical;
-                        cRaster.CurrentActionType = ActionTypes.FlipVirtical;
+                        cRaster.LastActionType = ActionTypes.FlipVertical;
+                        cRaster.CurrentActionType = ActionTypes.FlipVertical;
                         setButtonState();
                         Cursor = originalCursor;
                     }
@@ -552,9 +552,9 @@ namespace Pelvobex.Imager
                     {
                         flipHorizontal_Click(this, null);
                     }
-                    else if (cRaster.LastActionType == ActionTypes.FlipVirtical)
+                    else if (cRaster.LastActionType == ActionTypes.FlipVertical)
                     {
-                        flipViritical_Click(this, null);
+                        flipVertical_Click(this, null);
                     }
                     else if (cRaster.LastActionType == ActionTypes.RotateLeft)
                     {

@@ -274,7 +274,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonFlipVertical.Text = "Flip";
             this.toolStripButtonFlipVertical.TextImageRelation = System.Windows.Forms.TextImageRelation.TextAboveImage;
             this.toolStripButtonFlipVertical.ToolTipText = "Flip Image Vertical";
-            this.toolStripButtonFlipVertical.Click += new EventHandler(this.flipViritical_Click);
+            this.toolStripButtonFlipVertical.Click += new EventHandler(this.flipVertical_Click);
             this.toolStripInvertButton.Image = (System.Drawing.Image)Resources.EditBrightContrastHS;
             this.toolStripInvertButton.ImageTransparentColor = Color.Magenta;
             this.toolStripInvertButton.Name = "toolStripInvertButton";
@@ -630,7 +630,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuVerticalFlip.Size = new System.Drawing.Size(200, 22);
             this.imageContextMenuVerticalFlip.Text = "&Vertical Flip";
             this.imageContextMenuVerticalFlip.ToolTipText = "Flip Image Vertical.";
-            this.imageContextMenuVerticalFlip.Click += new EventHandler(this.flipViritical_Click);
+            this.imageContextMenuVerticalFlip.Click += new EventHandler(this.flipVertical_Click);
             this.toolStripSeparator13.Name = "toolStripSeparator13";
             this.toolStripSeparator13.Size = new System.Drawing.Size(197, 6);
             this.imageContextMenutTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
@@ -1005,7 +1005,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuVerticalFlip.Size = new System.Drawing.Size(264, 22);
             this.imageDropdownMenuVerticalFlip.Text = "&Vertical Flip";
             this.imageDropdownMenuVerticalFlip.ToolTipText = "Flip Image Vertical.";
-            this.imageDropdownMenuVerticalFlip.Click += new EventHandler(this.flipViritical_Click);
+            this.imageDropdownMenuVerticalFlip.Click += new EventHandler(this.flipVertical_Click);
             this.toolStripSeparator21.Name = "toolStripSeparator21";
             this.toolStripSeparator21.Size = new System.Drawing.Size(261, 6);
             this.imageDropdownMenuTimeStamp.Name = "imageDropdownMenuTimeStamp";

@@ -32,7 +32,7 @@ namespace Pelvobex.Imager {
             RotateLeft = 2,
             RotateRight = 3,
             FlipHorizontal = 4,
-            FlipVirtical = 5,
+            FlipVertical = 5,
             Invert = 6,
             NoAction = 7
         }
