@@ -572,7 +572,7 @@ namespace Pelvobex.Imager
 						{
                                System.Drawing.Size img_sz = my_box.Image.Size;
 							   int width_offset = (my_box.Width - img_sz.Width)/2;
-							   int heigth_offset = (my_box.Height - img_sz.Height)/2;
+							   int height_offset = (my_box.Height - img_sz.Height)/2;
 
 							   // When the image is larger than the box it fills the box, so the
 							   // offset is 0 and the usable size is the box size. Without this the
@@ -582,8 +582,8 @@ namespace Pelvobex.Imager
 								   img_sz.Width = my_box.Width;
 							   }
 
-							   if (heigth_offset < 0) {
-								   heigth_offset = 0;
+							   if (height_offset < 0) {
+								   height_offset = 0;
 								   img_sz.Height = my_box.Height;
 							   }
 
@@ -597,11 +597,11 @@ namespace Pelvobex.Imager
 								   } else if (img_base_pt.X < (width_offset)) {
 									   img_base_pt.X = width_offset;
 								   }
-								   if(img_base_pt.Y > (img_sz.Height+ heigth_offset)){
-									   img_base_pt.Y = (img_sz.Height + heigth_offset);
+								   if(img_base_pt.Y > (img_sz.Height+ height_offset)){
+									   img_base_pt.Y = (img_sz.Height + height_offset);
 								   }
-								   if (img_base_pt.Y < (heigth_offset)) {
-									   img_base_pt.Y = (heigth_offset);
+								   if (img_base_pt.Y < (height_offset)) {
+									   img_base_pt.Y = (height_offset);
 								   }
 							   }
 							   else
@@ -614,11 +614,11 @@ namespace Pelvobex.Imager
 								   } else if (img_base_pt.X < (width_offset)) {
 									   img_base_pt.X = (width_offset);
 								   }
-								   if(img_base_pt.Y > (img_sz.Height + heigth_offset- scrollBarWidth)){
-									   img_base_pt.Y = (img_sz.Height + heigth_offset- scrollBarWidth);
+								   if(img_base_pt.Y > (img_sz.Height + height_offset- scrollBarWidth)){
+									   img_base_pt.Y = (img_sz.Height + height_offset- scrollBarWidth);
 								   }
-								   if (img_base_pt.Y < (heigth_offset)) {
-									   img_base_pt.Y = (heigth_offset);
+								   if (img_base_pt.Y < (height_offset)) {
+									   img_base_pt.Y = (height_offset);
 								   }
 							   }
 							   //sstart and stop points are equal at this point.
