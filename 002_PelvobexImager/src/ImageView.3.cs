@@ -1044,14 +1044,14 @@ namespace Pelvobex.Imager
                     if (timeStampOn == true)
                     {
                         imageDropdownMenuTimeStamp.Checked = true;
-                        imageContextMenutTimeStamp.Checked = true;
+                        imageContextMenuTimeStamp.Checked = true;
                         textContextTimeStamp.Checked = true;
                         toolStripButtonTimeStamp.Checked = true;
                     }
                     else
                     {
                         imageDropdownMenuTimeStamp.Checked = false;
-                        imageContextMenutTimeStamp.Checked = false;
+                        imageContextMenuTimeStamp.Checked = false;
                         textContextTimeStamp.Checked = false;
                         toolStripButtonTimeStamp.Checked = false;
                     }

@@ -77,7 +77,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuHorizontalFlip = new System.Windows.Forms.ToolStripMenuItem();
             this.imageContextMenuVerticalFlip = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator13 = new System.Windows.Forms.ToolStripSeparator();
-            this.imageContextMenutTimeStamp = new System.Windows.Forms.ToolStripMenuItem();
+            this.imageContextMenuTimeStamp = new System.Windows.Forms.ToolStripMenuItem();
             this.imageContextMenuDisplayFileName = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator14 = new System.Windows.Forms.ToolStripSeparator();
             this.imageContextMenuCloseTab = new System.Windows.Forms.ToolStripMenuItem();
@@ -489,7 +489,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuHorizontalFlip,
             this.imageContextMenuVerticalFlip,
             this.toolStripSeparator13,
-            this.imageContextMenutTimeStamp,
+            this.imageContextMenuTimeStamp,
             this.imageContextMenuDisplayFileName,
             this.toolStripSeparator14,
             this.imageContextMenuCloseTab,
@@ -633,16 +633,16 @@ namespace Pelvobex.Imager
             this.imageContextMenuVerticalFlip.Click += new EventHandler(this.flipVertical_Click);
             this.toolStripSeparator13.Name = "toolStripSeparator13";
             this.toolStripSeparator13.Size = new System.Drawing.Size(197, 6);
-            this.imageContextMenutTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenutTimeStamp.Image = (System.Drawing.Image)Resources.TimeStamp;
-            this.imageContextMenutTimeStamp.ImageTransparentColor = Color.Magenta;
-            this.imageContextMenutTimeStamp.Name = "imageContextMenutTimeStamp";
-            this.imageContextMenutTimeStamp.ShortcutKeys = Keys.T | Keys.Control;
-            this.imageContextMenutTimeStamp.ShowShortcutKeys = false;
-            this.imageContextMenutTimeStamp.Size = new System.Drawing.Size(200, 22);
-            this.imageContextMenutTimeStamp.Text = "&Time Stamp";
-            this.imageContextMenutTimeStamp.ToolTipText = "TimeStamp Display On/Off.";
-            this.imageContextMenutTimeStamp.Click += new EventHandler(this.timeStampToolStripMenuItem_Click);
+            this.imageContextMenuTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.imageContextMenuTimeStamp.Image = (System.Drawing.Image)Resources.TimeStamp;
+            this.imageContextMenuTimeStamp.ImageTransparentColor = Color.Magenta;
+            this.imageContextMenuTimeStamp.Name = "imageContextMenuTimeStamp";
+            this.imageContextMenuTimeStamp.ShortcutKeys = Keys.T | Keys.Control;
+            this.imageContextMenuTimeStamp.ShowShortcutKeys = false;
+            this.imageContextMenuTimeStamp.Size = new System.Drawing.Size(200, 22);
+            this.imageContextMenuTimeStamp.Text = "&Time Stamp";
+            this.imageContextMenuTimeStamp.ToolTipText = "TimeStamp Display On/Off.";
+            this.imageContextMenuTimeStamp.Click += new EventHandler(this.timeStampToolStripMenuItem_Click);
             this.imageContextMenuDisplayFileName.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.imageContextMenuDisplayFileName.Name = "imageContextMenuDisplayFileName";
             this.imageContextMenuDisplayFileName.Size = new System.Drawing.Size(200, 22);

@@ -24,7 +24,7 @@ namespace Pelvobex.Imager
         private ToolStripMenuItem imageContextToolStripDeselect, imageContextMenuFileInfo, imageContextMenuFit,
             imageContextMenuBack, imageContextMenuWindowArea, imageContextMenuZoomIn, imageContextMenuZoomOut,
             imageContextMenuAntiAlias, imageContextMenuInvert, imageContextMenuRotateRight, imageContextMenuRotateLeft,
-            imageContextMenuHorizontalFlip, imageContextMenuVerticalFlip, imageContextMenutTimeStamp,
+            imageContextMenuHorizontalFlip, imageContextMenuVerticalFlip, imageContextMenuTimeStamp,
             imageContextMenuDisplayFileName, imageContextMenuCloseTab, imageContextMenuPrintFont, imageContextMenuPrintText,
             textContextTimeStamp, textContextPrintFileName, textContextCloseTab, textContextMenuPrintFont,
             textContextMenuExtraText, copyToolStripMenuItem, toolStripMenuItem1, openToolStripMenuItem, fileMenuClose,
