@@ -101,7 +101,7 @@ namespace Pelvobex.Imager
             this.copyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.fileMenuClose = new System.Windows.Forms.ToolStripMenuItem();
             this.fileMenuCloseAll = new System.Windows.Forms.ToolStripMenuItem();
@@ -148,7 +148,7 @@ namespace Pelvobex.Imager
             this.toolStripMenuDefaultRotation = new System.Windows.Forms.ToolStripMenuItem();
             this.autoSortTabsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripHelpDropDownMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.helpToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutImageViewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.debounceTimer = new System.Windows.Forms.Timer(this.components);
             this.openFileTimer = new System.Windows.Forms.Timer(this.components);
@@ -748,7 +748,7 @@ namespace Pelvobex.Imager
             this.copyToolStripMenuItem.Click += new EventHandler(this.copyToolStripMenuItem_Click);
             this.saveFileDialog1.FileOk += new CancelEventHandler(this.saveFileDialog1_FileOk);
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
+            this.fileToolStripMenuItem,
             this.toolStripImageDropDownMenu,
             this.ToolBoxDropDownMenu,
             this.toolStripHelpDropDownMenu});
@@ -760,7 +760,7 @@ namespace Pelvobex.Imager
             this.menuStrip1.TabIndex = 2;
             this.menuStrip1.Text = "menuStrip1";
             this.menuStrip1.DragDrop += new DragEventHandler(this.tabControl_DragDrop);
-            this.toolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.openToolStripMenuItem,
             this.fileMenuClose,
             this.fileMenuCloseAll,
@@ -777,13 +777,13 @@ namespace Pelvobex.Imager
             this.sendToolStripMenuItem,
             this.fileMenuRecentFileList,
             this.exitToolStripMenuItem});
-            this.toolStripMenuItem1.Font = new System.Drawing.Font("Tahoma", 9F);
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.ShowShortcutKeys = false;
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(36, 22);
-            this.toolStripMenuItem1.Text = "File";
-            this.toolStripMenuItem1.ToolTipText = "File menu options.";
-            this.toolStripMenuItem1.DropDownOpening += new EventHandler(this.OnfileDropDownCommand);
+            this.fileToolStripMenuItem.Font = new System.Drawing.Font("Tahoma", 9F);
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            this.fileToolStripMenuItem.ShowShortcutKeys = false;
+            this.fileToolStripMenuItem.Size = new System.Drawing.Size(36, 22);
+            this.fileToolStripMenuItem.Text = "File";
+            this.fileToolStripMenuItem.ToolTipText = "File menu options.";
+            this.fileToolStripMenuItem.DropDownOpening += new EventHandler(this.OnfileDropDownCommand);
             this.openToolStripMenuItem.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.openToolStripMenuItem.Image = (System.Drawing.Image)Resources.openHS;
             this.openToolStripMenuItem.ImageTransparentColor = Color.Black;
@@ -1115,7 +1115,7 @@ namespace Pelvobex.Imager
             this.autoSortTabsToolStripMenuItem.Click += new EventHandler(this.autoSortTabsToolStripMenuItem_Click);
             this.toolStripHelpDropDownMenu.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this.toolStripHelpDropDownMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.helpToolStripMenuItem1,
+            this.helpToolStripMenuItem,
             this.aboutImageViewToolStripMenuItem});
             this.toolStripHelpDropDownMenu.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.toolStripHelpDropDownMenu.Image = (System.Drawing.Image)resources.GetObject("toolStripHelpDropDownMenu.Image");
@@ -1123,13 +1123,13 @@ namespace Pelvobex.Imager
             this.toolStripHelpDropDownMenu.Size = new System.Drawing.Size(62, 22);
             this.toolStripHelpDropDownMenu.Text = "Help";
             this.toolStripHelpDropDownMenu.ToolTipText = "Help Menu.";
-            this.helpToolStripMenuItem1.Name = "helpToolStripMenuItem1";
-            this.helpToolStripMenuItem1.ShortcutKeys = Keys.H | Keys.Control;
-            this.helpToolStripMenuItem1.ShowShortcutKeys = false;
-            this.helpToolStripMenuItem1.Size = new System.Drawing.Size(174, 22);
-            this.helpToolStripMenuItem1.Text = "&Help";
-            this.helpToolStripMenuItem1.ToolTipText = "Displays ImageView's Online Help.";
-            this.helpToolStripMenuItem1.Click += new EventHandler(this.toolStripHelpMenu_Click);
+            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+            this.helpToolStripMenuItem.ShortcutKeys = Keys.H | Keys.Control;
+            this.helpToolStripMenuItem.ShowShortcutKeys = false;
+            this.helpToolStripMenuItem.Size = new System.Drawing.Size(174, 22);
+            this.helpToolStripMenuItem.Text = "&Help";
+            this.helpToolStripMenuItem.ToolTipText = "Displays ImageView's Online Help.";
+            this.helpToolStripMenuItem.Click += new EventHandler(this.toolStripHelpMenu_Click);
             this.aboutImageViewToolStripMenuItem.Name = "aboutImageViewToolStripMenuItem";
             this.aboutImageViewToolStripMenuItem.ShortcutKeys = Keys.G | Keys.Control;
             this.aboutImageViewToolStripMenuItem.ShowShortcutKeys = false;

@@ -27,7 +27,7 @@ namespace Pelvobex.Imager
             imageContextMenuHorizontalFlip, imageContextMenuVerticalFlip, imageContextMenuTimeStamp,
             imageContextMenuDisplayFileName, imageContextMenuCloseTab, imageContextMenuPrintFont, imageContextMenuPrintText,
             textContextTimeStamp, textContextPrintFileName, textContextCloseTab, textContextMenuPrintFont,
-            textContextMenuExtraText, copyToolStripMenuItem, toolStripMenuItem1, openToolStripMenuItem, fileMenuClose,
+            textContextMenuExtraText, copyToolStripMenuItem, fileToolStripMenuItem, openToolStripMenuItem, fileMenuClose,
             fileMenuCloseAll, saveAsToolStripMenuItem, fileMenuFileInfo, fileMenuSetFileAssociations, fileMenuAutoOrient,
             fileMenuPrint, fileMenuPrintPreview, printSetupToolStripMenuItem, sendToolStripMenuItem, fileMenuRecentFileList,
             exitToolStripMenuItem, toolStripImageDropDownMenu, fitToolStripMenuItem, backToolStripMenuItem,
@@ -36,7 +36,7 @@ namespace Pelvobex.Imager
             imageDropdownMenuHorizontalFlip, imageDropdownMenuVerticalFlip, imageDropdownMenuTimeStamp,
             imageDropdownMenuScaleImage, imageDropdownMenuDisplayFileName, ToolBoxDropDownMenu, toolBoxMenuLineOnOff,
             toolBoxMenuColorBars, toolBoxMenuLineRotation, toolBoxMenuColorPicker, toolBoxMenuPrintFont, toolBoxMenuPrintText,
-            toolStripMenuDefaultRotation, toolStripHelpDropDownMenu, helpToolStripMenuItem1, aboutImageViewToolStripMenuItem;
+            toolStripMenuDefaultRotation, toolStripHelpDropDownMenu, helpToolStripMenuItem, aboutImageViewToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator1, toolStripSeparator2, toolStripSeparator3, toolStripSeparator4,
             toolStripSeparator5, toolStripSeparator6, toolStripSeparator7, toolStripSeparator8, toolStripSeparator9,
             toolStripSeparator10, toolStripSeparator13, toolStripSeparator14, toolStripSeparator15, toolStripSeparator17,

@@ -320,7 +320,7 @@ namespace Pelvobex.Tests
                 {
                     ImageView view = Ui.Open();
                     ImageHelper._helpWindow = null;
-                    Ui.Click(view, "helpToolStripMenuItem1");
+                    Ui.Click(view, "helpToolStripMenuItem");
                     Assert.NotNull(ImageHelper._helpWindow);
                     view.Close();
                 }

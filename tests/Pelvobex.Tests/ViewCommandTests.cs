@@ -435,7 +435,7 @@ namespace Pelvobex.Tests
                 view.AutoOrient = true;
                 ToolStripMenuItem auto = Ui.Get<ToolStripMenuItem>(view, "fileMenuAutoOrient");
                 auto.Checked = false;
-                ToolStripMenuItem file = Ui.Get<ToolStripMenuItem>(view, "toolStripMenuItem1");
+                ToolStripMenuItem file = Ui.Get<ToolStripMenuItem>(view, "fileToolStripMenuItem");
                 file.ShowDropDown();
                 file.HideDropDown();
                 Assert.True(auto.Checked);
