@@ -489,7 +489,7 @@ namespace Pelvobex.Imager
             {
                 return;
             }
-            MouseEventArgs m = (MouseEventArgs)e;
+            MouseEventArgs m = e;
 
             // set the debounce timer and flag 
             this.debounceTimerFlag = true;
@@ -514,7 +514,7 @@ namespace Pelvobex.Imager
 						break;
 					}
 				}
-				System.Windows.Forms.TabPage tabPage = (TabPage)tabControl1.TabPages[tabPageIndex];
+				System.Windows.Forms.TabPage tabPage = tabControl1.TabPages[tabPageIndex];
 
 				if (tabPage != null)
 				{
@@ -656,7 +656,7 @@ namespace Pelvobex.Imager
 
 				PictureBox pictureBox = null;
 				Raster obj = null;
-				System.Windows.Forms.TabPage tabpage = (TabPage)tabControl.SelectedTab;
+				System.Windows.Forms.TabPage tabpage = tabControl.SelectedTab;
 
 				if (tabpage != null)
 				{
@@ -728,7 +728,7 @@ namespace Pelvobex.Imager
 				{
 					if(fitOverRide)
 					{
-						pictureBox.Image = (Image)obj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
+						pictureBox.Image = obj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
 						obj.ZoomMode = false;
 						obj.MouseMove = false;
 						cur = Cursors.Default;
@@ -737,7 +737,7 @@ namespace Pelvobex.Imager
 					}
 					else
 					{
-						pictureBox.Image = (Image)obj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
+						pictureBox.Image = obj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
 					}
 				}
 				catch
@@ -1110,7 +1110,7 @@ namespace Pelvobex.Imager
 						my_obj.mousePoint = new System.Drawing.Point(mousePoint.X - x_offset, mousePoint.Y - y_offset);
                             
 						//scale the data which will give us a new image
-						my_box.Image = (Image)my_obj.scaleRleData(my_box.Width, my_box.Height, false);
+						my_box.Image = my_obj.scaleRleData(my_box.Width, my_box.Height, false);
 
 						//make sure we display the scroll bars
 						displayScrollBars(the_tab_page, my_obj);

@@ -135,7 +135,7 @@ namespace Pelvobex.Imager
         }
         private void rotateLeft_Click(object sender, EventArgs e)
         {
-            TabPage tabPage = (TabPage)tabControl.SelectedTab;
+            TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null)
             {
                 Raster cRaster = (Raster)tabPage.Tag;
@@ -177,7 +177,7 @@ namespace Pelvobex.Imager
 
         private void rotateRight_Click(object sender, EventArgs e)
         {
-            TabPage tabPage = (TabPage)tabControl.SelectedTab;
+            TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null)
             {
                 Raster cRaster = (Raster)tabPage.Tag;

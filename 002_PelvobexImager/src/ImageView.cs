@@ -53,7 +53,7 @@ namespace Pelvobex.Imager
                             // current point moved, so a key press at the edge does not redraw.
                             if (CurrentRasterObj.rotation.SetUpdownKeys(ref CurrentRasterObj, fileScale, keyArrowEvent))
                             {
-                                pictureBox1.Image = (Image)CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, false);
+                                pictureBox1.Image = CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, false);
                             }
 
                             // The scroll bars are child controls of the picture box, so they are
@@ -288,7 +288,7 @@ namespace Pelvobex.Imager
         public void OpenMruFile(string fileName)
         {
             string[] args = new string[1];
-            args[0] = (string)fileName;
+            args[0] = fileName;
             ParseCommandLine(args);
         }
         private void toolStripButtonOpen_Click(object sender, System.EventArgs e)
@@ -715,33 +715,33 @@ namespace Pelvobex.Imager
         /// </summary>
         static void defaultOpenRotation(Raster CurrentRasterObj)
         {
-            if (CurrentRasterObj.orientation == (int)0)
+            if (CurrentRasterObj.orientation == 0)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
-            else if (CurrentRasterObj.orientation == (int)1)
+            else if (CurrentRasterObj.orientation == 1)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateRight;
             }
-            else if (CurrentRasterObj.orientation == (int)2)
+            else if (CurrentRasterObj.orientation == 2)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
-            else if (CurrentRasterObj.orientation == (int)3)
+            else if (CurrentRasterObj.orientation == 3)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)5)
+            else if (CurrentRasterObj.orientation == 5)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEighty;
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)6)
+            else if (CurrentRasterObj.orientation == 6)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)7)
+            else if (CurrentRasterObj.orientation == 7)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEighty;
             }
@@ -1031,7 +1031,7 @@ namespace Pelvobex.Imager
             displayScale = 1;
             // Zoom starts at the image centre; for 2000 pixels per line and 1000 lines the point
             // is (1000, 500).
-            CurrentRasterObj.CurrentPoint = new Point((int)CurrentRasterObj.ppl / 2, (int)CurrentRasterObj.numberOfLines / 2);
+            CurrentRasterObj.CurrentPoint = new Point(CurrentRasterObj.ppl / 2, CurrentRasterObj.numberOfLines / 2);
             CurrentRasterObj.AntiAlias = antiAlias;
             CurrentRasterObj.DisplayScale = displayScale;
             // A box of 30 pixels or less in either size is treated as a failed load and nothing is
@@ -1040,7 +1040,7 @@ namespace Pelvobex.Imager
             {
                 try
                 {
-                    pictureBox1.Image = (Image)CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, true);
+                    pictureBox1.Image = CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, true);
                     // A null image from scaleRleData means the data could not be drawn.
                     if (pictureBox1.Image == null)
                     {
