@@ -828,14 +828,14 @@ namespace Pelvobex.Imager
 				// zoom-in and zoom-out limits below are compared against this whole number.
 				double maxFileScale =  fileWidth / this.Width;
 				
-				// zoomMode 0 restores the stored scales, 1 zooms out, and 2 zooms in.
-				if(this.zoomMode == 0)
+				// zoomMode NONE restores the stored scales, ZOOMIN zooms in, and ZOOMOUT zooms out.
+				if(this.zoomMode == (int)ZOOM_MODE.NONE)
 				{
 					//resets scales back to original
 					this.fileScale = pointerToCurrentRasterObj.FileScale;
 					this.displayScale = pointerToCurrentRasterObj.DisplayScale;
 				}
-				else if(this.zoomMode == 1)
+				else if(this.zoomMode == (int)ZOOM_MODE.ZOOMIN)
 				{
 					this.toolStripButtonZoomOut.Enabled = true;
 					
@@ -882,9 +882,9 @@ namespace Pelvobex.Imager
 						}
 					}
 				}
-				else if(this.zoomMode == 2)
+				else if(this.zoomMode == (int)ZOOM_MODE.ZOOMOUT)
 				{
-						// Zooming in first undoes any display magnification, one step per click.
+						// Zooming out first undoes any display magnification, one step per click.
 						// Only when DisplayScale is back at 1 does it raise the file level.
 						if (pointerToCurrentRasterObj.CurrentZoomLevel > 1 ||
 							 pointerToCurrentRasterObj.DisplayScale == 1)

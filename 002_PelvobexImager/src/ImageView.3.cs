@@ -36,7 +36,7 @@ namespace Pelvobex.Imager
                 {
                     // zoomMode 0 is the fixed-scale single-point zoom. It jumps straight to a
                     // preset scale instead of stepping.
-                    if (!isInFenceMode && zoomMode == 0)
+                    if (!isInFenceMode && zoomMode == (int)ZOOM_MODE.NONE)
                     {
                         // Only the part of the image actually visible in the client area is used,
                         // so the point kept centred is the middle of what the user sees.
@@ -67,7 +67,7 @@ namespace Pelvobex.Imager
                     }
                     // zoomMode 1 zooms in and any other positive mode zooms out, by a factor of
                     // 1.2 per click.
-                    if (zoomMode > 0)
+                    if (zoomMode > (int)ZOOM_MODE.NONE)
                     {
                         toolStripButtonZoomOut.Enabled = true;
                         Rectangle viewRect = Rectangle.Intersect(viewer.PhysicalViewRectangle, viewer.ClientRectangle);
@@ -75,7 +75,7 @@ namespace Pelvobex.Imager
                         Transformer transformer = new Transformer(viewer.Transform);
                         center = transformer.PointToLogical(center);
                         float scaleFactor = viewer.ScaleFactor;
-                        if (zoomMode == 1)
+                        if (zoomMode == (int)ZOOM_MODE.ZOOMIN)
                         {
                             // One click multiplies the scale by 1.2, for example 1.0 to 1.2 to
                             // 1.44.
@@ -896,7 +896,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuWindowArea.Checked = false;
                                 imageContextMenuWindowArea.Checked = false;
                                 toolStripButtonFenceMode.Checked = false;
-                                if (zoomMode == 0)
+                                if (zoomMode == (int)ZOOM_MODE.NONE)
                                 {
                                     if (!groupProcessingInProgress) {
                                         lastStatusText = "Fixed scale single point zoom mode.";
@@ -954,7 +954,7 @@ namespace Pelvobex.Imager
                             {
                                 toolStripButtonFilterblack.Checked = false;
                             }
-                            if (zoomMode == 0)
+                            if (zoomMode == (int)ZOOM_MODE.NONE)
                             {
                                 imageDropdownMenuZoomIn.Checked = false;
                                 imageContextMenuZoomIn.Checked = false;
@@ -963,7 +963,7 @@ namespace Pelvobex.Imager
                                 toolStripButtonZoomIn.Checked = false;
                                 toolStripButtonZoomOut.Checked = false;
                             }
-                            else if (zoomMode == 1)
+                            else if (zoomMode == (int)ZOOM_MODE.ZOOMIN)
                             {
                                 imageDropdownMenuZoomIn.Checked = true;
                                 imageContextMenuZoomIn.Checked = true;
@@ -974,7 +974,7 @@ namespace Pelvobex.Imager
                                 if (pictureBox != null) pictureBox.Cursor = zoomIn;
                                 lastStatusText = "Zoom in mode.";
                             }
-                            else if (zoomMode == 2)
+                            else if (zoomMode == (int)ZOOM_MODE.ZOOMOUT)
                             {
                                 imageDropdownMenuZoomIn.Checked = false;
                                 imageContextMenuZoomIn.Checked = false;

@@ -657,9 +657,9 @@ namespace Pelvobex.Imager
                     cRaster.AntiAlias = antiAlias;
                     // Zoom-out mode (2) is cancelled because a fit image cannot be zoomed out
                     // further; zoom-in mode (1) is left active.
-                    if (zoomMode == 2)
+                    if (zoomMode == (int)ZOOM_MODE.ZOOMOUT)
                     {
-                        zoomMode = 0;
+                        zoomMode = (int)ZOOM_MODE.NONE;
                         cPictureBox.Cursor = Cursors.Default;
                     }
                     if (cRaster.IsLead)
@@ -703,7 +703,7 @@ namespace Pelvobex.Imager
                 StatusText.Text = "click on first point";
                 // Fence mode and click zoom are mutually exclusive, so any zoom mode is cleared
                 // when fencing starts.
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 // The cursor is first built from the embedded resource, and then its native handle
                 // is replaced through reflection with the cursor file loaded from the Resources
                 // folder beside the executable.
@@ -726,15 +726,15 @@ namespace Pelvobex.Imager
             PictureBox cPictureBox = GetPictureBox(tabPage);
             // The button toggles: a second click while zoom-in mode (1) is active returns to no
             // zoom mode (0). It also leaves fence mode.
-            if (zoomMode != 1)
+            if (zoomMode != (int)ZOOM_MODE.ZOOMIN)
             {
-                zoomMode = 1;
+                zoomMode = (int)ZOOM_MODE.ZOOMIN;
                 if (cPictureBox != null) cPictureBox.Cursor = zoomIn;
                 isInFenceMode = false;
             }
             else
             {
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
@@ -751,15 +751,15 @@ namespace Pelvobex.Imager
             PictureBox cPictureBox = GetPictureBox(tabPage);
             // Zoom-out mode is 2; clicking again while active returns to mode 0, and starting it
             // leaves fence mode.
-            if (zoomMode != 2)
+            if (zoomMode != (int)ZOOM_MODE.ZOOMOUT)
             {
-                zoomMode = 2;
+                zoomMode = (int)ZOOM_MODE.ZOOMOUT;
                 if (cPictureBox != null) cPictureBox.Cursor = zoomOut;
                 isInFenceMode = false;
             }
             else
             {
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
@@ -773,7 +773,7 @@ namespace Pelvobex.Imager
                 if (cRaster == null) { return; }
             }
             PictureBox cPictureBox = GetPictureBox(tabPage);
-            zoomMode = 0;
+            zoomMode = (int)ZOOM_MODE.NONE;
             isInFenceMode = false;
             if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             setButtonState();
