@@ -285,11 +285,11 @@ namespace Pelvobex.Imager {
             }
 
             log.LogStatus("call to OpenImagerFile with file -> " + cLine[0]);
-            ShowImager(1);
+            ShowImager((short)ShowImagerMode.SHOW_NORMAL);
             NativeMethods.SetForegroundWindow(this.Handle); // bring this window to front
 
             ParseCommandLine(cLine);
-            ShowImager(1);
+            ShowImager((short)ShowImagerMode.SHOW_NORMAL);
             NativeMethods.SetForegroundWindow(this.Handle); // bring this window to front
             return 0;
         }
