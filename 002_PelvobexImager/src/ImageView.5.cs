@@ -29,9 +29,9 @@ namespace Pelvobex.Imager {
             // DefaultExt is appended.
             if (ext == null || ext.Length < 2)
                 cFilename = cFilename + saveFileDialog1.DefaultExt;
-            Raster Oldfilename = tabControl.SelectedTab.Tag as Raster;
+            Raster raster = tabControl.SelectedTab.Tag as Raster;
             // A text tab carries no Raster: its file is the tab's ToolTipText.
-            string source = Oldfilename != null ? Oldfilename.Filename : tabControl.SelectedTab.ToolTipText;
+            string source = raster != null ? raster.Filename : tabControl.SelectedTab.ToolTipText;
             // Saved onto its own file, the file is kept as it is: deleting it first would lose it.
             bool sameFile = System.IO.Path.GetFullPath(source).Equals(cFilename, StringComparison.OrdinalIgnoreCase);
             try {
@@ -45,8 +45,8 @@ namespace Pelvobex.Imager {
             try {
                 if (!sameFile)
                     System.IO.File.Copy(source, cFilename);
-                if (Oldfilename != null)
-                    Oldfilename.Filename = cFilename;
+                if (raster != null)
+                    raster.Filename = cFilename;
                 tabControl.SelectedTab.Text = System.IO.Path.GetFileName(cFilename);
             }
             catch {
@@ -346,17 +346,17 @@ namespace Pelvobex.Imager {
         /// range.
         /// </summary>
         internal void CloseImagerFile(string fileName) {
-            TabPage tagToDelete;
+            TabPage tabToDelete;
             foreach (Control obj in tabControl.Controls) {
                 if (obj.GetType().Equals(typeof(TabPage))) {
-                    tagToDelete = (TabPage)obj;
-                    if (tagToDelete.ToolTipText.Equals(fileName)) {
+                    tabToDelete = (TabPage)obj;
+                    if (tabToDelete.ToolTipText.Equals(fileName)) {
                         if (tabControl.SelectedIndex > 0)
                             tabControl.SelectedIndex--;
                         else
                             tabControl.SelectedIndex = 0;
-                        tagToDelete.Dispose();
-                        tabControl.TabPages.Remove(tagToDelete);
+                        tabToDelete.Dispose();
+                        tabControl.TabPages.Remove(tabToDelete);
                         return;
                     }
                 }
@@ -368,13 +368,13 @@ namespace Pelvobex.Imager {
         /// </summary>
         public short PrintImagerFile(string fileName) {
             bool bPrintStatus = false;
-            TabPage tagToPrint;
+            TabPage tabToPrint;
             foreach (Control obj in tabControl.Controls) {
                 if (obj.GetType().Equals(typeof(TabPage))) {
-                    tagToPrint = (TabPage)obj;
-                    if (tagToPrint.ToolTipText.Equals(fileName)) {
-                        tabControl.SelectedTab = tagToPrint;    // PrintFile prints the selected tab
-                        bPrintStatus = PrintFile(tagToPrint.ToolTipText);
+                    tabToPrint = (TabPage)obj;
+                    if (tabToPrint.ToolTipText.Equals(fileName)) {
+                        tabControl.SelectedTab = tabToPrint;    // PrintFile prints the selected tab
+                        bPrintStatus = PrintFile(tabToPrint.ToolTipText);
                     }
                 }
             }
@@ -600,29 +600,29 @@ namespace Pelvobex.Imager {
         /// <summary>
         /// Looks for the tab showing the given file. Raster tabs are matched by exact,
         /// case-sensitive Filename. A txtfileinfo tab whose name matches ignoring case ends the
-        /// search, setting index and returning null.
+        /// search, setting tabPage and returning null.
         /// </summary>
-        private Raster findRasterObj(string filename, ref TabPage index) {
-            TabPage tagtofind;
+        private Raster findRasterObj(string filename, ref TabPage tabPage) {
+            TabPage tabToFind;
             txtfileinfo txtFileinfo;
             foreach (Control obj in tabControl.Controls) {
                 if (obj.GetType().Equals(typeof(TabPage))) {
-                    tagtofind = (TabPage)obj;
+                    tabToFind = (TabPage)obj;
                     // Tag.GetType() is called before the null check, so every TabPage reached here
                     // needs a non-null Tag.
-                    if (tagtofind.Tag.GetType() != typeof(txtfileinfo)) {
-                        if (tagtofind.Tag != null) {
-                            Raster tagRC = (Raster)tagtofind.Tag;
+                    if (tabToFind.Tag.GetType() != typeof(txtfileinfo)) {
+                        if (tabToFind.Tag != null) {
+                            Raster tagRC = (Raster)tabToFind.Tag;
                             if (tagRC.Filename.Equals(filename)) {
-                                index = (TabPage)obj;
+                                tabPage = (TabPage)obj;
                                 return tagRC;
                             }
                         }
                     }
                     else {
-                        txtFileinfo = (txtfileinfo)tagtofind.Tag;
+                        txtFileinfo = (txtfileinfo)tabToFind.Tag;
                         if (txtFileinfo.tfileName.Equals(filename, StringComparison.OrdinalIgnoreCase)) {
-                            index = (TabPage)obj;
+                            tabPage = (TabPage)obj;
                             return null;
                         }
                     }
@@ -797,10 +797,10 @@ namespace Pelvobex.Imager {
                 this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
                 try {
                     openFileTimer.Stop();
-                    string cLine2 = reg.ReadLocalProfileString("Command Line", "Filename");
-                    if (cLine2 != null) {
+                    string remoteFileName = reg.ReadLocalProfileString("Command Line", "Filename");
+                    if (remoteFileName != null) {
                         remoteFileCount++;
-                        copyFileNameList.Add(cLine2);
+                        copyFileNameList.Add(remoteFileName);
                         // The first file of a group records where the group starts. That is index
                         // 0 when this is the first instance, which also asks for a tab sort, and
                         // otherwise the current tab count. It also shows the Cancel button.
