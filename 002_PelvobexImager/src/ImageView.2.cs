@@ -188,13 +188,13 @@ namespace Pelvobex.Imager
 				statusStrip.Refresh();
 				// The tag holds a txtfileinfo rather than a Raster, which distinguishes text tabs
 				// from image tabs.
-				txtfileinfo tif = default(txtfileinfo);
-				tif.tfileName = fileName;
+				txtfileinfo textInfo = default(txtfileinfo);
+				textInfo.tfileName = fileName;
 	
 				FileInfo fileInfo = new FileInfo(fileName); 
-				tif.tfileSize = fileInfo.Length.ToString();
-				tif.tmodDate = fileInfo.LastWriteTime.ToLongDateString();
-				tp.Tag = tif;	
+				textInfo.tfileSize = fileInfo.Length.ToString();
+				textInfo.tmodDate = fileInfo.LastWriteTime.ToLongDateString();
+				tp.Tag = textInfo;	
 				checkIfPlotFile(fileName);
 			}
 			catch

@@ -592,11 +592,11 @@ namespace Pelvobex.Imager
                             // The security text is placed against the bottom right of the tab
                             // control. It sits 30 pixels from the right edge and 40 pixels from
                             // the bottom, measured from the text size.
-                            Size settingsForm = this.tabControl.Size;
+                            Size tabSize = this.tabControl.Size;
                             Size textSize = TextRenderer.MeasureText(displayText, fontToUse);
                             e.Graphics.DrawString(displayText.ToString(), fontToUse, Brushes.Red,
-                                settingsForm.Width - (textSize.Width + 30),
-                                settingsForm.Height - (textSize.Height + 40));
+                                tabSize.Width - (textSize.Width + 30),
+                                tabSize.Height - (textSize.Height + 40));
                         }
                     }
                 }
@@ -643,11 +643,11 @@ namespace Pelvobex.Imager
                 }
                 if (bDisplaySecurityText)
                 {
-                    Size settingsForm = this.tabControl.Size;
+                    Size tabSize = this.tabControl.Size;
                     Size textSize = TextRenderer.MeasureText(displayText, fontToUse);
                     e.Graphics.DrawString(displayText.ToString(), fontToUse, Brushes.Red,
-                        settingsForm.Width - (textSize.Width + 30),
-                        settingsForm.Height - (textSize.Height + 40));
+                        tabSize.Width - (textSize.Width + 30),
+                        tabSize.Height - (textSize.Height + 40));
                 }
             }
         }

@@ -754,11 +754,11 @@ namespace Pelvobex.Imager
         /// </summary>
         static bool readFileHeaderInfo(string fileName, ref RasterHeader rasterHeader)
         {
-            bool fileread = false;
+            bool formatUnknown = false;
 
             try
             {
-                fileread = rasterHeader.GetFileType(fileName);
+                formatUnknown = rasterHeader.GetFileType(fileName);
             }
             catch
             {
@@ -768,14 +768,14 @@ namespace Pelvobex.Imager
                 return true;
             }
 
-            if (fileread)
+            if (formatUnknown)
             {
                 StringBuilder msg = new StringBuilder();
                 msg.AppendFormat("Error opening {0}", fileName);
                 MessageBox.Show(msg.ToString(), "Unable to determine file format", MessageBoxButtons.OK);
                 return true;
             }
-            return fileread;
+            return formatUnknown;
         }
 
         /// <summary>
