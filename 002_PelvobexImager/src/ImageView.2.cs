@@ -1008,68 +1008,68 @@ namespace Pelvobex.Imager
 							mousePoint.Y += this.scrollBarWidth;
 						}
 						
-						double n;
-						double n2;
-						double preFileScale;
+						double widthScale;
+						double heightScale;
+						double scaledFenceHeight;
 
 						if(my_obj.ZoomMode)
 						{
-							double active_scale;
+							double scaledFenceWidth;
 							if(my_obj.DisplayScale > 1)
 							{
-								active_scale = fence_width/my_obj.DisplayScale;
-								preFileScale = fence_height/my_obj.DisplayScale;
+								scaledFenceWidth = fence_width/my_obj.DisplayScale;
+								scaledFenceHeight = fence_height/my_obj.DisplayScale;
 							}
 							else
 							{
-								active_scale = my_obj.windowSizeInfo.fileScale * fence_width;
-								preFileScale =my_obj.windowSizeInfo.fileScale * fence_height;
+								scaledFenceWidth = my_obj.windowSizeInfo.fileScale * fence_width;
+								scaledFenceHeight =my_obj.windowSizeInfo.fileScale * fence_height;
 							}
 
-							if(active_scale < my_box.Width)
+							if(scaledFenceWidth < my_box.Width)
 							{
 								// Example: a fence that is 50 pixels wide after scaling, in an
 								// 800-pixel box, gives 800/50 = 16, stored as -16 to mean magnify.
-								n = my_box.Width/active_scale;
-								n *= -1;
+								widthScale = my_box.Width/scaledFenceWidth;
+								widthScale *= -1;
 							}
 							else
 							{
 								// Adding 0.5 lets a later conversion round the reduction factor
 								// instead of truncating it.
-								n = active_scale/my_box.Width + 0.5;
+								widthScale = scaledFenceWidth/my_box.Width + 0.5;
 							}
-							if(preFileScale < my_box.Height)
+							if(scaledFenceHeight < my_box.Height)
 							{
-								n2 = my_box.Height/preFileScale;
-								n2 *=-1;
+								heightScale = my_box.Height/scaledFenceHeight;
+								heightScale *=-1;
 							}
 							else
 							{
-								n2 =preFileScale/ my_box.Height + .5;
+								heightScale =scaledFenceHeight/ my_box.Height + .5;
 							}
 
 						}
 						else
 						{
-                            n = my_obj.windowSizeInfo.trueFitScale * fence_width;
-                            n2 = my_obj.windowSizeInfo.trueFitScale * fence_height;
-                            n /= (double)my_box.Width;
-                            n2 /=  ((double)my_box.Height);
+                            widthScale = my_obj.windowSizeInfo.trueFitScale * fence_width;
+                            heightScale = my_obj.windowSizeInfo.trueFitScale * fence_height;
+                            widthScale /= (double)my_box.Width;
+                            heightScale /=  ((double)my_box.Height);
 						}
 	
 						
 						//Do not allow negative values below -100
-						if(n < -100)
+						if(widthScale < -100)
 						{
-							n = -100;
+							widthScale = -100;
 						}
-                        if (n2 < -100.0)
+                        if (heightScale < -100.0)
                         {
-                            n2 = -100.0;
+                            heightScale = -100.0;
                         }
 						//pick the larger scale
-						fileScale = System.Math.Max(n, n2);
+						fileScale = System.Math.Max(widthScale, heightScale);
 
 						// Values from -0.5 to 0.5 round to zero under banker's rounding. They are
 						// treated as a plain 2x magnification at file scale 1.
