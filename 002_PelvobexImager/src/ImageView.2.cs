@@ -288,10 +288,9 @@ namespace Pelvobex.Imager
 			vScrollBar1.MouseLeave +=  new  System.EventHandler(this.VScrollMouseLeave);
                
 			//set my two scroll bars
-			Raster obj = CurrentRasterObj;
-			vScrollBar1.Maximum = obj.numberOfLines;
+			vScrollBar1.Maximum = CurrentRasterObj.numberOfLines;
 			vScrollBar1.Minimum = 0;
-			hScrollBar1.Maximum = obj.ppl;
+			hScrollBar1.Maximum = CurrentRasterObj.ppl;
 			hScrollBar1.Minimum = 0;
 			hScrollBar1.LargeChange = 100;
 			hScrollBar1.SmallChange = 20;

@@ -88,9 +88,8 @@ namespace Pelvobex.Imager
             if (tabControl.TabCount > 0)
             {
                 fileMenuFileInfo.Visible = true;
-                TabPage test = tabControl.SelectedTab;
                 // Print commands are shown only when there are tabs but none is selected.
-                if (test == null)
+                if (tabControl.SelectedTab == null)
                 {
                     fileMenuPrint.Visible = true;
                     fileMenuPrintPreview.Visible = true;

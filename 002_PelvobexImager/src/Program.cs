@@ -215,12 +215,11 @@ namespace Pelvobex.Imager {
                         if (w.Handle.Equals(myhwnd)) { continue; }
                         if (!w.Text.Equals("ImageView")) { continue; }
                         uint id = 999999; // Known to be not zero or master instance
-                        uint retval = NativeMethods.GetWindowThreadProcessId(w.Handle, out id);
+                        NativeMethods.GetWindowThreadProcessId(w.Handle, out id);
                         if (id != masterId) { continue; }
 
                         // get window handle from enum object, then convert to type handleRef to be consistent
-                        IntPtr ptr = w.Handle;
-                        HandleRef hwnd = new HandleRef(w, ptr);
+                        HandleRef hwnd = new HandleRef(w, w.Handle);
 
                         // send message/event to MainForm that we need to open a new image.
                         NativeMethods.SendMessage(hwnd, (int)WM.APP, IntPtr.Zero, IntPtr.Zero);
