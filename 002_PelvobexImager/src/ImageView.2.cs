@@ -654,24 +654,24 @@ namespace Pelvobex.Imager
             }
 
 				PictureBox pictureBox = null;
-				Raster obj = null;
+				Raster CurrentRasterObj = null;
 				System.Windows.Forms.TabPage tabpage = tabControl.SelectedTab;
 
 				if (tabpage != null)
 				{
-					obj = (Raster)tabpage.Tag;
-					if (obj == null)
+					CurrentRasterObj = (Raster)tabpage.Tag;
+					if (CurrentRasterObj == null)
 					{
 						return;
 					}
 					pictureBox = GetPictureBox(tabpage);
-					if (obj.ZoomMode)
+					if (CurrentRasterObj.ZoomMode)
 					{
-						obj.inZoomedImage = true;
+						CurrentRasterObj.inZoomedImage = true;
 					}
 					else
 					{
-						obj.inZoomedImage = false;
+						CurrentRasterObj.inZoomedImage = false;
 					}
 				}
 				else
@@ -703,40 +703,40 @@ namespace Pelvobex.Imager
 				
                 // A true result means zooming out has reached the fit size. The image is then
                 // rescaled to fit and the scroll bars are reset instead of shown.
-                fitOverRide = this.setZoomDisplayScale(obj);
+                fitOverRide = this.setZoomDisplayScale(CurrentRasterObj);
 
 				mousePoint = new System.Drawing.Point(p.X - offSetX, p.Y - offSetY);
-				obj.AntiAlias = antiAlias;
-				obj.MouseMove = false;
-				obj.FenceMode = this.isInFenceMode;
+				CurrentRasterObj.AntiAlias = antiAlias;
+				CurrentRasterObj.MouseMove = false;
+				CurrentRasterObj.FenceMode = this.isInFenceMode;
 
 				//if we are in fit mode, our offset is just a little off.
-				if(obj.IsFit)
+				if(CurrentRasterObj.IsFit)
 				{
                     // A fitted image uses a fixed 16-pixel correction to the click point.
-                    obj.mousePoint.Y = mousePoint.Y -16;
-                    obj.mousePoint.X = mousePoint.X -16;
+                    CurrentRasterObj.mousePoint.Y = mousePoint.Y -16;
+                    CurrentRasterObj.mousePoint.X = mousePoint.X -16;
 				}
 				else
 				{
-					obj.mousePoint.Y  = mousePoint.Y;
-					obj.mousePoint.X  = mousePoint.X;
+					CurrentRasterObj.mousePoint.Y  = mousePoint.Y;
+					CurrentRasterObj.mousePoint.X  = mousePoint.X;
 				}
 
 				try
 				{
 					if(fitOverRide)
 					{
-						pictureBox.Image = obj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
-						obj.ZoomMode = false;
-						obj.MouseMove = false;
+						pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
+						CurrentRasterObj.ZoomMode = false;
+						CurrentRasterObj.MouseMove = false;
 						cur = Cursors.Default;
 						resetScrollBars(pictureBox);
 						setButtonState();
 					}
 					else
 					{
-						pictureBox.Image = obj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
+						pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
 					}
 				}
 				catch
@@ -745,26 +745,26 @@ namespace Pelvobex.Imager
 					return;
 				}
 			
-				if (obj.ZoomMode)
+				if (CurrentRasterObj.ZoomMode)
 				{
-					obj.LastActionType = ActionTypes.Zoom;
+					CurrentRasterObj.LastActionType = ActionTypes.Zoom;
 				}
 				else
 				{
-					obj.LastActionType = ActionTypes.Fit;
+					CurrentRasterObj.LastActionType = ActionTypes.Fit;
 				}
 
 				// ZoomMode is set only when the result is not a fit, so the next click keeps
 				// zooming from the current level.
 				if(!fitOverRide)
 				{
-					obj.ZoomMode = true;
+					CurrentRasterObj.ZoomMode = true;
 				}
-				obj.CurrentActionType = ActionTypes.Zoom;
+				CurrentRasterObj.CurrentActionType = ActionTypes.Zoom;
 				if(!fitOverRide)
 				{
-					obj.ZoomMode = true;
-					displayScrollBars(tabpage, obj);
+					CurrentRasterObj.ZoomMode = true;
+					displayScrollBars(tabpage, CurrentRasterObj);
 				}
 				pictureBox.Cursor =  cur;	
 				fitOverRide = false;
