@@ -613,13 +613,13 @@ namespace Pelvobex.Imager
             String destFile = Path.GetFileNameWithoutExtension(bptiFilename);
             String dirPath = Path.Combine(Path.GetTempPath(), "ImageView");
 
-            String destinatedDir = Path.Combine(dirPath, destFile);
+            String destinationDir = Path.Combine(dirPath, destFile);
             // Any earlier extraction is deleted first, since ExtractToDirectory throws when a file
             // it writes already exists.
-            if (Directory.Exists(destinatedDir))
-                Directory.Delete(destinatedDir, true);
-            ZipFile.ExtractToDirectory(bptiFilename, destinatedDir);
-            String[] destFileArray = Directory.GetFiles(destinatedDir, "*.*", SearchOption.TopDirectoryOnly);
+            if (Directory.Exists(destinationDir))
+                Directory.Delete(destinationDir, true);
+            ZipFile.ExtractToDirectory(bptiFilename, destinationDir);
+            String[] destFileArray = Directory.GetFiles(destinationDir, "*.*", SearchOption.TopDirectoryOnly);
             String[] cloneDestFileArray = new string[destFileArray.Length];
             int count = 0;
             foreach (String s in destFileArray)
