@@ -390,9 +390,7 @@ namespace Pelvobex.Imager
                         break;
                     }
 
-                    Process proc = Process.GetCurrentProcess();
-                    long eph = proc.NonpagedSystemMemorySize64;
-                    long tmem = GC.GetTotalMemory(true);
+                    GC.GetTotalMemory(true);
 
                     // firstOfGroup adds one to both numbers, so the count includes a file handled
                     // before this call; for 3 names the first shows "Loading file 2 of 4".

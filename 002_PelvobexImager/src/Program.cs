@@ -24,9 +24,8 @@ namespace Pelvobex.Imager {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            Process cur = Process.GetCurrentProcess();
             // Pins this process to the first processor only.
-            cur.ProcessorAffinity = (IntPtr)1; // move to first core
+            Process.GetCurrentProcess().ProcessorAffinity = (IntPtr)1; // move to first core
 
             ImageViewRegistry reg = new ImageViewRegistry();
 
