@@ -204,7 +204,7 @@ namespace Pelvobex.Imager
             this.mainToolStrip.TabStop = true;
             this.toolStripButtonOpen.AutoToolTip = false;
             this.toolStripButtonOpen.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonOpen.Image = (System.Drawing.Image)Resources.openHS;
+            this.toolStripButtonOpen.Image = Resources.openHS;
             this.toolStripButtonOpen.ImageTransparentColor = Color.Black;
             this.toolStripButtonOpen.Name = "toolStripButtonOpen";
             this.toolStripButtonOpen.Size = new System.Drawing.Size(45, 41);
@@ -214,7 +214,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonOpen.Click += new EventHandler(this.toolStripButtonOpen_Click);
             this.toolStripButtonPrint.AutoToolTip = false;
             this.toolStripButtonPrint.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonPrint.Image = (System.Drawing.Image)Resources.PrintHS;
+            this.toolStripButtonPrint.Image = Resources.PrintHS;
             this.toolStripButtonPrint.ImageTransparentColor = Color.Black;
             this.toolStripButtonPrint.Name = "toolStripButtonPrint";
             this.toolStripButtonPrint.Size = new System.Drawing.Size(52, 41);
@@ -225,7 +225,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonClose.AutoToolTip = false;
             this.toolStripButtonClose.Font = new System.Drawing.Font("Tahoma", 10F);
             this.toolStripButtonClose.ForeColor = SystemColors.ControlText;
-            this.toolStripButtonClose.Image = (System.Drawing.Image)Resources.CloseOne;
+            this.toolStripButtonClose.Image = Resources.CloseOne;
             this.toolStripButtonClose.ImageTransparentColor = Color.Black;
             this.toolStripButtonClose.Name = "toolStripButtonClose";
             this.toolStripButtonClose.Size = new System.Drawing.Size(44, 41);
@@ -237,7 +237,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator7.Size = new System.Drawing.Size(6, 44);
             this.toolStripButtonRotateLeft.AutoToolTip = false;
             this.toolStripButtonRotateLeft.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonRotateLeft.Image = (System.Drawing.Image)Resources.Rotate90Left;
+            this.toolStripButtonRotateLeft.Image = Resources.Rotate90Left;
             this.toolStripButtonRotateLeft.ImageTransparentColor = Color.Black;
             this.toolStripButtonRotateLeft.Name = "toolStripButtonRotateLeft";
             this.toolStripButtonRotateLeft.Size = new System.Drawing.Size(53, 41);
@@ -247,7 +247,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonRotateLeft.Click += new EventHandler(this.rotateLeft_Click);
             this.toolStripButtonRotateRight.AutoToolTip = false;
             this.toolStripButtonRotateRight.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonRotateRight.Image = (System.Drawing.Image)Resources.Rotate90Right;
+            this.toolStripButtonRotateRight.Image = Resources.Rotate90Right;
             this.toolStripButtonRotateRight.ImageTransparentColor = Color.Black;
             this.toolStripButtonRotateRight.Name = "toolStripButtonRotateRight";
             this.toolStripButtonRotateRight.Size = new System.Drawing.Size(53, 41);
@@ -257,7 +257,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonRotateRight.Click += new EventHandler(this.rotateRight_Click);
             this.toolStripButtonFlipHorizontal.AutoToolTip = false;
             this.toolStripButtonFlipHorizontal.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonFlipHorizontal.Image = (System.Drawing.Image)Resources.FlipHorizontalHS;
+            this.toolStripButtonFlipHorizontal.Image = Resources.FlipHorizontalHS;
             this.toolStripButtonFlipHorizontal.ImageTransparentColor = Color.Black;
             this.toolStripButtonFlipHorizontal.Name = "toolStripButtonFlipHorizontal";
             this.toolStripButtonFlipHorizontal.Size = new System.Drawing.Size(31, 41);
@@ -267,7 +267,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonFlipHorizontal.Click += new EventHandler(this.flipHorizontal_Click);
             this.toolStripButtonFlipVertical.AutoToolTip = false;
             this.toolStripButtonFlipVertical.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonFlipVertical.Image = (System.Drawing.Image)Resources.FlipVerticalHS;
+            this.toolStripButtonFlipVertical.Image = Resources.FlipVerticalHS;
             this.toolStripButtonFlipVertical.ImageTransparentColor = Color.Black;
             this.toolStripButtonFlipVertical.Name = "toolStripButtonFlipVertical";
             this.toolStripButtonFlipVertical.Size = new System.Drawing.Size(31, 41);
@@ -275,7 +275,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonFlipVertical.TextImageRelation = System.Windows.Forms.TextImageRelation.TextAboveImage;
             this.toolStripButtonFlipVertical.ToolTipText = "Flip Image Vertical";
             this.toolStripButtonFlipVertical.Click += new EventHandler(this.flipVertical_Click);
-            this.toolStripInvertButton.Image = (System.Drawing.Image)Resources.EditBrightContrastHS;
+            this.toolStripInvertButton.Image = Resources.EditBrightContrastHS;
             this.toolStripInvertButton.ImageTransparentColor = Color.Magenta;
             this.toolStripInvertButton.Name = "toolStripInvertButton";
             this.toolStripInvertButton.Size = new System.Drawing.Size(49, 41);
@@ -286,7 +286,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator8.Size = new System.Drawing.Size(6, 44);
             this.toolStripButtonFit.AutoSize = false;
             this.toolStripButtonFit.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonFit.Image = (System.Drawing.Image)Resources.FitToWindow;
+            this.toolStripButtonFit.Image = Resources.FitToWindow;
             this.toolStripButtonFit.ImageTransparentColor = Color.Black;
             this.toolStripButtonFit.Name = "toolStripButtonFit";
             this.toolStripButtonFit.Overflow = System.Windows.Forms.ToolStripItemOverflow.Never;
@@ -298,7 +298,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonFit.Click += new EventHandler(this.OnFit_Click);
             this.toolStripButtonFenceMode.AutoToolTip = false;
             this.toolStripButtonFenceMode.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonFenceMode.Image = (System.Drawing.Image)Resources.FenceMode;
+            this.toolStripButtonFenceMode.Image = Resources.FenceMode;
             this.toolStripButtonFenceMode.ImageTransparentColor = Color.Black;
             this.toolStripButtonFenceMode.Name = "toolStripButtonFenceMode";
             this.toolStripButtonFenceMode.Size = new System.Drawing.Size(62, 41);
@@ -307,7 +307,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonFenceMode.ToolTipText = "Toggle window fence mode on/off";
             this.toolStripButtonFenceMode.Click += new EventHandler(this.fenceMode_Click);
             this.toolStripButtonZoomIn.AutoToolTip = false;
-            this.toolStripButtonZoomIn.Image = (System.Drawing.Image)Resources.ZoomIn;
+            this.toolStripButtonZoomIn.Image = Resources.ZoomIn;
             this.toolStripButtonZoomIn.ImageTransparentColor = Color.Magenta;
             this.toolStripButtonZoomIn.Name = "toolStripButtonZoomIn";
             this.toolStripButtonZoomIn.Size = new System.Drawing.Size(62, 41);
@@ -316,7 +316,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonZoomIn.ToolTipText = "Zoom Image In.";
             this.toolStripButtonZoomIn.Click += new EventHandler(this.zoomIn_Click);
             this.toolStripButtonZoomOut.AutoToolTip = false;
-            this.toolStripButtonZoomOut.Image = (System.Drawing.Image)Resources.ZoomOut;
+            this.toolStripButtonZoomOut.Image = Resources.ZoomOut;
             this.toolStripButtonZoomOut.ImageTransparentColor = Color.Magenta;
             this.toolStripButtonZoomOut.Name = "toolStripButtonZoomOut";
             this.toolStripButtonZoomOut.Size = new System.Drawing.Size(57, 41);
@@ -326,7 +326,7 @@ namespace Pelvobex.Imager
             this.toolStripButtonZoomOut.Click += new EventHandler(this.zoomOut_Click);
             this.toolStripButtonUnDo.AutoToolTip = false;
             this.toolStripButtonUnDo.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonUnDo.Image = (System.Drawing.Image)Resources.DoubleLeftArrowHS;
+            this.toolStripButtonUnDo.Image = Resources.DoubleLeftArrowHS;
             this.toolStripButtonUnDo.ImageTransparentColor = Color.Black;
             this.toolStripButtonUnDo.Name = "toolStripButtonUnDo";
             this.toolStripButtonUnDo.Size = new System.Drawing.Size(41, 41);
@@ -338,7 +338,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator10.Size = new System.Drawing.Size(6, 44);
             this.toolStripButtonAntiAlias.AutoToolTip = false;
             this.toolStripButtonAntiAlias.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonAntiAlias.Image = (System.Drawing.Image)Resources.Antialias;
+            this.toolStripButtonAntiAlias.Image = Resources.Antialias;
             this.toolStripButtonAntiAlias.ImageTransparentColor = Color.Black;
             this.toolStripButtonAntiAlias.Name = "toolStripButtonAntiAlias";
             this.toolStripButtonAntiAlias.Size = new System.Drawing.Size(65, 41);
@@ -366,7 +366,7 @@ namespace Pelvobex.Imager
             this.toolStripSortButton.ToolTipText = "Sort tabs";
             this.toolStripSortButton.Click += new EventHandler(this.toolStripSortButton_Click);
             this.toolStripButtonTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F);
-            this.toolStripButtonTimeStamp.Image = (System.Drawing.Image)Resources.TimeStamp;
+            this.toolStripButtonTimeStamp.Image = Resources.TimeStamp;
             this.toolStripButtonTimeStamp.ImageTransparentColor = Color.Magenta;
             this.toolStripButtonTimeStamp.Name = "toolStripButtonTimeStamp";
             this.toolStripButtonTimeStamp.Size = new System.Drawing.Size(41, 41);
@@ -519,7 +519,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator5.Name = "toolStripSeparator5";
             this.toolStripSeparator5.Size = new System.Drawing.Size(197, 6);
             this.imageContextMenuFit.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            this.imageContextMenuFit.Image = (System.Drawing.Image)Resources.FitToWindow;
+            this.imageContextMenuFit.Image = Resources.FitToWindow;
             this.imageContextMenuFit.ImageTransparentColor = Color.Black;
             this.imageContextMenuFit.Name = "imageContextMenuFit";
             this.imageContextMenuFit.ShortcutKeys = Keys.F | Keys.Control;
@@ -529,7 +529,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuFit.ToolTipText = "Fit the current image to the tab window.";
             this.imageContextMenuFit.Click += new EventHandler(this.OnFit_Click);
             this.imageContextMenuBack.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuBack.Image = (System.Drawing.Image)Resources.DoubleLeftArrowHS;
+            this.imageContextMenuBack.Image = Resources.DoubleLeftArrowHS;
             this.imageContextMenuBack.ImageTransparentColor = Color.Black;
             this.imageContextMenuBack.Name = "imageContextMenuBack";
             this.imageContextMenuBack.ShortcutKeys = Keys.B | Keys.Control;
@@ -539,7 +539,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuBack.ToolTipText = "Back to Previous view.";
             this.imageContextMenuBack.Click += new EventHandler(this.UnDo_Click);
             this.imageContextMenuWindowArea.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuWindowArea.Image = (System.Drawing.Image)Resources.PrintSetupHS;
+            this.imageContextMenuWindowArea.Image = Resources.PrintSetupHS;
             this.imageContextMenuWindowArea.ImageTransparentColor = Color.Black;
             this.imageContextMenuWindowArea.Name = "imageContextMenuWindowArea";
             this.imageContextMenuWindowArea.ShortcutKeys = Keys.W | Keys.Control;
@@ -549,7 +549,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuWindowArea.ToolTipText = "Toggle window fence mode on/off.";
             this.imageContextMenuWindowArea.Click += new EventHandler(this.fenceMode_Click);
             this.imageContextMenuZoomIn.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuZoomIn.Image = (System.Drawing.Image)Resources.ZoomIn;
+            this.imageContextMenuZoomIn.Image = Resources.ZoomIn;
             this.imageContextMenuZoomIn.ImageTransparentColor = Color.Black;
             this.imageContextMenuZoomIn.Name = "imageContextMenuZoomIn";
             this.imageContextMenuZoomIn.ShortcutKeys = Keys.Z | Keys.Control;
@@ -559,7 +559,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuZoomIn.ToolTipText = "Zoom Image In.";
             this.imageContextMenuZoomIn.Click += new EventHandler(this.zoomIn_Click);
             this.imageContextMenuZoomOut.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuZoomOut.Image = (System.Drawing.Image)Resources.ZoomOut;
+            this.imageContextMenuZoomOut.Image = Resources.ZoomOut;
             this.imageContextMenuZoomOut.ImageTransparentColor = Color.Black;
             this.imageContextMenuZoomOut.Name = "imageContextMenuZoomOut";
             this.imageContextMenuZoomOut.ShortcutKeys = (Keys)(Keys.Z | Keys.Alt);
@@ -572,7 +572,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator6.Size = new System.Drawing.Size(197, 6);
             this.imageContextMenuAntiAlias.BackColor = SystemColors.Control;
             this.imageContextMenuAntiAlias.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuAntiAlias.Image = (System.Drawing.Image)Resources.Antialias;
+            this.imageContextMenuAntiAlias.Image = Resources.Antialias;
             this.imageContextMenuAntiAlias.ImageTransparentColor = Color.Black;
             this.imageContextMenuAntiAlias.Name = "imageContextMenuAntiAlias";
             this.imageContextMenuAntiAlias.ShortcutKeys = Keys.N | Keys.Control;
@@ -582,7 +582,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuAntiAlias.ToolTipText = "Toggles Anti-Alias filter on/off.";
             this.imageContextMenuAntiAlias.Click += new EventHandler(this.antiAlias_Click);
             this.imageContextMenuInvert.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuInvert.Image = (System.Drawing.Image)Resources.EditBrightContrastHS;
+            this.imageContextMenuInvert.Image = Resources.EditBrightContrastHS;
             this.imageContextMenuInvert.ImageTransparentColor = Color.Black;
             this.imageContextMenuInvert.Name = "imageContextMenuInvert";
             this.imageContextMenuInvert.ShortcutKeys = (Keys)(Keys.I | Keys.Alt);
@@ -592,7 +592,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuInvert.ToolTipText = "Invert Image.";
             this.imageContextMenuInvert.Click += new EventHandler(this.invert_Click);
             this.imageContextMenuRotateRight.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuRotateRight.Image = (System.Drawing.Image)Resources.Rotate90Right;
+            this.imageContextMenuRotateRight.Image = Resources.Rotate90Right;
             this.imageContextMenuRotateRight.ImageTransparentColor = Color.Black;
             this.imageContextMenuRotateRight.Name = "imageContextMenuRotateRight";
             this.imageContextMenuRotateRight.ShortcutKeys = Keys.R | Keys.Control;
@@ -602,7 +602,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuRotateRight.ToolTipText = "Rotate the Displayed Image 90 Degrees to the Right.";
             this.imageContextMenuRotateRight.Click += new EventHandler(this.rotateRight_Click);
             this.imageContextMenuRotateLeft.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuRotateLeft.Image = (System.Drawing.Image)Resources.Rotate90Left;
+            this.imageContextMenuRotateLeft.Image = Resources.Rotate90Left;
             this.imageContextMenuRotateLeft.ImageTransparentColor = Color.Black;
             this.imageContextMenuRotateLeft.Name = "imageContextMenuRotateLeft";
             this.imageContextMenuRotateLeft.ShortcutKeys = (Keys)(Keys.R | Keys.Alt);
@@ -612,7 +612,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuRotateLeft.ToolTipText = "Rotate the Displayed Image 90 Degrees to the Left.";
             this.imageContextMenuRotateLeft.Click += new EventHandler(this.rotateLeft_Click);
             this.imageContextMenuHorizontalFlip.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuHorizontalFlip.Image = (System.Drawing.Image)Resources.FlipHorizontalHS;
+            this.imageContextMenuHorizontalFlip.Image = Resources.FlipHorizontalHS;
             this.imageContextMenuHorizontalFlip.ImageTransparentColor = Color.Black;
             this.imageContextMenuHorizontalFlip.Name = "imageContextMenuHorizontalFlip";
             this.imageContextMenuHorizontalFlip.ShortcutKeys = (Keys)(Keys.V | Keys.Alt);
@@ -622,7 +622,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuHorizontalFlip.ToolTipText = "Flip Image Horizontal.";
             this.imageContextMenuHorizontalFlip.Click += new EventHandler(this.flipHorizontal_Click);
             this.imageContextMenuVerticalFlip.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuVerticalFlip.Image = (System.Drawing.Image)Resources.FlipVerticalHS;
+            this.imageContextMenuVerticalFlip.Image = Resources.FlipVerticalHS;
             this.imageContextMenuVerticalFlip.ImageTransparentColor = Color.Black;
             this.imageContextMenuVerticalFlip.Name = "imageContextMenuVerticalFlip";
             this.imageContextMenuVerticalFlip.ShortcutKeys = Keys.V | Keys.Control;
@@ -634,7 +634,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator13.Name = "toolStripSeparator13";
             this.toolStripSeparator13.Size = new System.Drawing.Size(197, 6);
             this.imageContextMenuTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuTimeStamp.Image = (System.Drawing.Image)Resources.TimeStamp;
+            this.imageContextMenuTimeStamp.Image = Resources.TimeStamp;
             this.imageContextMenuTimeStamp.ImageTransparentColor = Color.Magenta;
             this.imageContextMenuTimeStamp.Name = "imageContextMenuTimeStamp";
             this.imageContextMenuTimeStamp.ShortcutKeys = Keys.T | Keys.Control;
@@ -654,7 +654,7 @@ namespace Pelvobex.Imager
             this.imageContextMenuCloseTab.BackColor = SystemColors.Info;
             this.imageContextMenuCloseTab.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.imageContextMenuCloseTab.ForeColor = SystemColors.ControlText;
-            this.imageContextMenuCloseTab.Image = (System.Drawing.Image)Resources.CloseOne;
+            this.imageContextMenuCloseTab.Image = Resources.CloseOne;
             this.imageContextMenuCloseTab.ImageTransparentColor = Color.Black;
             this.imageContextMenuCloseTab.Name = "imageContextMenuCloseTab";
             this.imageContextMenuCloseTab.Size = new System.Drawing.Size(200, 22);
@@ -664,7 +664,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator18.Name = "toolStripSeparator18";
             this.toolStripSeparator18.Size = new System.Drawing.Size(197, 6);
             this.imageContextMenuPrintFont.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.imageContextMenuPrintFont.Image = (System.Drawing.Image)Resources.Color_fontHS;
+            this.imageContextMenuPrintFont.Image = Resources.Color_fontHS;
             this.imageContextMenuPrintFont.Name = "imageContextMenuPrintFont";
             this.imageContextMenuPrintFont.ShortcutKeys = (Keys)(Keys.P | Keys.Alt);
             this.imageContextMenuPrintFont.ShowShortcutKeys = false;
@@ -704,7 +704,7 @@ namespace Pelvobex.Imager
             this.textContextMenu.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
             this.textContextMenu.Size = new System.Drawing.Size(183, 148);
             this.textContextTimeStamp.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.textContextTimeStamp.Image = (System.Drawing.Image)Resources.TimeStamp;
+            this.textContextTimeStamp.Image = Resources.TimeStamp;
             this.textContextTimeStamp.Name = "textContextTimeStamp";
             this.textContextTimeStamp.ShortcutKeys = Keys.T | Keys.Control;
             this.textContextTimeStamp.ShowShortcutKeys = false;
@@ -721,7 +721,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator15.Name = "toolStripSeparator15";
             this.toolStripSeparator15.Size = new System.Drawing.Size(179, 6);
             this.textContextCloseTab.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.textContextCloseTab.Image = (System.Drawing.Image)Resources.CloseOne;
+            this.textContextCloseTab.Image = Resources.CloseOne;
             this.textContextCloseTab.Name = "textContextCloseTab";
             this.textContextCloseTab.Size = new System.Drawing.Size(182, 22);
             this.textContextCloseTab.Text = "Close Tab";
@@ -785,7 +785,7 @@ namespace Pelvobex.Imager
             this.fileToolStripMenuItem.ToolTipText = "File menu options.";
             this.fileToolStripMenuItem.DropDownOpening += new EventHandler(this.OnfileDropDownCommand);
             this.openToolStripMenuItem.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            this.openToolStripMenuItem.Image = (System.Drawing.Image)Resources.openHS;
+            this.openToolStripMenuItem.Image = Resources.openHS;
             this.openToolStripMenuItem.ImageTransparentColor = Color.Black;
             this.openToolStripMenuItem.Name = "openToolStripMenuItem";
             this.openToolStripMenuItem.ShortcutKeys = Keys.O | Keys.Control;
@@ -794,7 +794,7 @@ namespace Pelvobex.Imager
             this.openToolStripMenuItem.Text = "&Open";
             this.openToolStripMenuItem.ToolTipText = "Open Image File Dialog";
             this.openToolStripMenuItem.Click += new EventHandler(this.toolStripButtonOpen_Click);
-            this.fileMenuClose.Image = (System.Drawing.Image)Resources.CloseOne;
+            this.fileMenuClose.Image = Resources.CloseOne;
             this.fileMenuClose.Name = "fileMenuClose";
             this.fileMenuClose.Size = new System.Drawing.Size(189, 22);
             this.fileMenuClose.Text = "Close";
@@ -802,7 +802,7 @@ namespace Pelvobex.Imager
             this.fileMenuClose.Click += new EventHandler(this.buttonClose_Click);
             this.fileMenuCloseAll.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.fileMenuCloseAll.ForeColor = Color.FromArgb(192, 0, 0);
-            this.fileMenuCloseAll.Image = (System.Drawing.Image)Resources.CloseAll;
+            this.fileMenuCloseAll.Image = Resources.CloseAll;
             this.fileMenuCloseAll.Name = "fileMenuCloseAll";
             this.fileMenuCloseAll.Size = new System.Drawing.Size(189, 22);
             this.fileMenuCloseAll.Text = "Close All";
@@ -841,7 +841,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator3.Name = "toolStripSeparator3";
             this.toolStripSeparator3.Size = new System.Drawing.Size(186, 6);
             this.fileMenuPrint.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            this.fileMenuPrint.Image = (System.Drawing.Image)Resources.PrintHS;
+            this.fileMenuPrint.Image = Resources.PrintHS;
             this.fileMenuPrint.ImageTransparentColor = Color.Black;
             this.fileMenuPrint.Name = "fileMenuPrint";
             this.fileMenuPrint.ShortcutKeys = Keys.P | Keys.Control;
@@ -850,14 +850,14 @@ namespace Pelvobex.Imager
             this.fileMenuPrint.Text = "&Print...";
             this.fileMenuPrint.ToolTipText = "Print Current File";
             this.fileMenuPrint.Click += new EventHandler(this.printMenu_Click);
-            this.fileMenuPrintPreview.Image = (System.Drawing.Image)Resources.PrintPreviewHS;
+            this.fileMenuPrintPreview.Image = Resources.PrintPreviewHS;
             this.fileMenuPrintPreview.ImageTransparentColor = Color.Black;
             this.fileMenuPrintPreview.Name = "fileMenuPrintPreview";
             this.fileMenuPrintPreview.Size = new System.Drawing.Size(189, 22);
             this.fileMenuPrintPreview.Text = "Print Preview";
             this.fileMenuPrintPreview.ToolTipText = "Print Preview of the Current File.";
             this.fileMenuPrintPreview.Click += new EventHandler(this.fileMenuPrintPreview_Click);
-            this.printSetupToolStripMenuItem.Image = (System.Drawing.Image)Resources.PrintSetupHS;
+            this.printSetupToolStripMenuItem.Image = Resources.PrintSetupHS;
             this.printSetupToolStripMenuItem.ImageTransparentColor = Color.Black;
             this.printSetupToolStripMenuItem.Name = "printSetupToolStripMenuItem";
             this.printSetupToolStripMenuItem.Size = new System.Drawing.Size(189, 22);
@@ -911,7 +911,7 @@ namespace Pelvobex.Imager
             this.toolStripImageDropDownMenu.Text = "Image";
             this.toolStripImageDropDownMenu.ToolTipText = "Image Options.";
             this.toolStripImageDropDownMenu.DropDownOpening += new EventHandler(this.toolStripDropDownCommand_DropDownOpening);
-            this.fitToolStripMenuItem.Image = (System.Drawing.Image)Resources.FitToWindow;
+            this.fitToolStripMenuItem.Image = Resources.FitToWindow;
             this.fitToolStripMenuItem.Name = "fitToolStripMenuItem";
             this.fitToolStripMenuItem.ShortcutKeys = Keys.F | Keys.Control;
             this.fitToolStripMenuItem.ShowShortcutKeys = false;
@@ -919,7 +919,7 @@ namespace Pelvobex.Imager
             this.fitToolStripMenuItem.Text = "&Fit";
             this.fitToolStripMenuItem.ToolTipText = "Fit the current image to the tab window.";
             this.fitToolStripMenuItem.Click += new EventHandler(this.OnFit_Click);
-            this.backToolStripMenuItem.Image = (System.Drawing.Image)Resources.DoubleLeftArrowHS;
+            this.backToolStripMenuItem.Image = Resources.DoubleLeftArrowHS;
             this.backToolStripMenuItem.ImageTransparentColor = Color.Black;
             this.backToolStripMenuItem.Name = "backToolStripMenuItem";
             this.backToolStripMenuItem.ShortcutKeys = Keys.B | Keys.Control;
@@ -928,7 +928,7 @@ namespace Pelvobex.Imager
             this.backToolStripMenuItem.Text = "&Back";
             this.backToolStripMenuItem.ToolTipText = "Back to Previous view.";
             this.backToolStripMenuItem.Click += new EventHandler(this.UnDo_Click);
-            this.imageDropdownMenuWindowArea.Image = (System.Drawing.Image)Resources.FenceMode;
+            this.imageDropdownMenuWindowArea.Image = Resources.FenceMode;
             this.imageDropdownMenuWindowArea.Name = "imageDropdownMenuWindowArea";
             this.imageDropdownMenuWindowArea.ShortcutKeys = Keys.W | Keys.Control;
             this.imageDropdownMenuWindowArea.ShowShortcutKeys = false;
@@ -936,7 +936,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuWindowArea.Text = "&Window Area";
             this.imageDropdownMenuWindowArea.ToolTipText = "Toggle window fence mode on/off.";
             this.imageDropdownMenuWindowArea.Click += new EventHandler(this.fenceMode_Click);
-            this.imageDropdownMenuZoomIn.Image = (System.Drawing.Image)Resources.ZoomIn;
+            this.imageDropdownMenuZoomIn.Image = Resources.ZoomIn;
             this.imageDropdownMenuZoomIn.Name = "imageDropdownMenuZoomIn";
             this.imageDropdownMenuZoomIn.ShortcutKeys = Keys.Z | Keys.Control;
             this.imageDropdownMenuZoomIn.ShowShortcutKeys = false;
@@ -944,7 +944,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuZoomIn.Text = "&Zoom In";
             this.imageDropdownMenuZoomIn.ToolTipText = "Zoom Image In.";
             this.imageDropdownMenuZoomIn.Click += new EventHandler(this.zoomIn_Click);
-            this.imageDropdownMenuZoomOut.Image = (System.Drawing.Image)Resources.ZoomOut;
+            this.imageDropdownMenuZoomOut.Image = Resources.ZoomOut;
             this.imageDropdownMenuZoomOut.Name = "imageDropdownMenuZoomOut";
             this.imageDropdownMenuZoomOut.ShortcutKeys = (Keys)(Keys.Z | Keys.Alt);
             this.imageDropdownMenuZoomOut.ShowShortcutKeys = false;
@@ -954,7 +954,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuZoomOut.Click += new EventHandler(this.zoomOut_Click);
             this.toolStripSeparator20.Name = "toolStripSeparator20";
             this.toolStripSeparator20.Size = new System.Drawing.Size(261, 6);
-            this.imageDropdownMenuAntiAlias.Image = (System.Drawing.Image)Resources.Antialias;
+            this.imageDropdownMenuAntiAlias.Image = Resources.Antialias;
             this.imageDropdownMenuAntiAlias.Name = "imageDropdownMenuAntiAlias";
             this.imageDropdownMenuAntiAlias.ShortcutKeys = (Keys)(Keys.N | Keys.Control);
             this.imageDropdownMenuAntiAlias.ShowShortcutKeys = false;
@@ -962,7 +962,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuAntiAlias.Text = "A&nti-Alias";
             this.imageDropdownMenuAntiAlias.ToolTipText = "Toggles Anti-Alias filter on/off.";
             this.imageDropdownMenuAntiAlias.Click += new EventHandler(this.antiAlias_Click);
-            this.imageDropdownMenuInvert.Image = (System.Drawing.Image)Resources.EditBrightContrastHS;
+            this.imageDropdownMenuInvert.Image = Resources.EditBrightContrastHS;
             this.imageDropdownMenuInvert.ImageTransparentColor = Color.Black;
             this.imageDropdownMenuInvert.Name = "imageDropdownMenuInvert";
             this.imageDropdownMenuInvert.ShortcutKeys = (Keys)(Keys.I | Keys.Alt);
@@ -971,7 +971,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuInvert.Text = "Invert";
             this.imageDropdownMenuInvert.ToolTipText = "Invert Image.";
             this.imageDropdownMenuInvert.Click += new EventHandler(this.invert_Click);
-            this.rotateRightToolStripMenuItem.Image = (System.Drawing.Image)Resources.Rotate90Right;
+            this.rotateRightToolStripMenuItem.Image = Resources.Rotate90Right;
             this.rotateRightToolStripMenuItem.Name = "rotateRightToolStripMenuItem";
             this.rotateRightToolStripMenuItem.ShortcutKeys = Keys.R | Keys.Control;
             this.rotateRightToolStripMenuItem.ShowShortcutKeys = false;
@@ -979,7 +979,7 @@ namespace Pelvobex.Imager
             this.rotateRightToolStripMenuItem.Text = "Rotate &Right";
             this.rotateRightToolStripMenuItem.ToolTipText = "Rotate the Displayed Image 90 Degrees to the Right.";
             this.rotateRightToolStripMenuItem.Click += new EventHandler(this.rotateRight_Click);
-            this.rotateLeftToolStripMenuItem.Image = (System.Drawing.Image)Resources.Rotate90Left;
+            this.rotateLeftToolStripMenuItem.Image = Resources.Rotate90Left;
             this.rotateLeftToolStripMenuItem.Name = "rotateLeftToolStripMenuItem";
             this.rotateLeftToolStripMenuItem.ShortcutKeys = (Keys)(Keys.R | Keys.Alt);
             this.rotateLeftToolStripMenuItem.ShowShortcutKeys = false;
@@ -988,7 +988,7 @@ namespace Pelvobex.Imager
             this.rotateLeftToolStripMenuItem.ToolTipText = "Rotate the Displayed Image 90 Degrees to the Left.";
             this.rotateLeftToolStripMenuItem.Click += new EventHandler(this.rotateLeft_Click);
             this.imageDropdownMenuHorizontalFlip.AccessibleRole = AccessibleRole.None;
-            this.imageDropdownMenuHorizontalFlip.Image = (System.Drawing.Image)Resources.FlipHorizontalHS;
+            this.imageDropdownMenuHorizontalFlip.Image = Resources.FlipHorizontalHS;
             this.imageDropdownMenuHorizontalFlip.ImageTransparentColor = Color.Black;
             this.imageDropdownMenuHorizontalFlip.Name = "imageDropdownMenuHorizontalFlip";
             this.imageDropdownMenuHorizontalFlip.ShortcutKeys = (Keys)(Keys.V | Keys.Alt);
@@ -997,7 +997,7 @@ namespace Pelvobex.Imager
             this.imageDropdownMenuHorizontalFlip.Text = "Horizontal Flip";
             this.imageDropdownMenuHorizontalFlip.ToolTipText = "Flip Image Horizontal.";
             this.imageDropdownMenuHorizontalFlip.Click += new EventHandler(this.flipHorizontal_Click);
-            this.imageDropdownMenuVerticalFlip.Image = (System.Drawing.Image)Resources.FlipVerticalHS;
+            this.imageDropdownMenuVerticalFlip.Image = Resources.FlipVerticalHS;
             this.imageDropdownMenuVerticalFlip.ImageTransparentColor = Color.Black;
             this.imageDropdownMenuVerticalFlip.Name = "imageDropdownMenuVerticalFlip";
             this.imageDropdownMenuVerticalFlip.ShortcutKeys = Keys.V | Keys.Control;
@@ -1044,7 +1044,7 @@ namespace Pelvobex.Imager
             this.ToolBoxDropDownMenu.ToolTipText = "Text Related Options.";
             this.ToolBoxDropDownMenu.DropDownOpening += new EventHandler(this.toolBoxMenu_DropDownOpening);
             this.toolBoxMenuLineOnOff.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.toolBoxMenuLineOnOff.Image = (System.Drawing.Image)Resources.ShowGuideLine;
+            this.toolBoxMenuLineOnOff.Image = Resources.ShowGuideLine;
             this.toolBoxMenuLineOnOff.Name = "toolBoxMenuLineOnOff";
             this.toolBoxMenuLineOnOff.ShortcutKeys = (Keys)(Keys.L | Keys.Alt);
             this.toolBoxMenuLineOnOff.ShowShortcutKeys = false;
@@ -1053,7 +1053,7 @@ namespace Pelvobex.Imager
             this.toolBoxMenuLineOnOff.ToolTipText = "Displays a Line To Help Read Raster Text Files. On/Off.";
             this.toolBoxMenuLineOnOff.Click += new EventHandler(this.lineOnOffButton_Click);
             this.toolBoxMenuColorBars.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.toolBoxMenuColorBars.Image = (System.Drawing.Image)Resources.ShowColorBars;
+            this.toolBoxMenuColorBars.Image = Resources.ShowColorBars;
             this.toolBoxMenuColorBars.Name = "toolBoxMenuColorBars";
             this.toolBoxMenuColorBars.ShortcutKeys = (Keys)(Keys.S | Keys.Control);
             this.toolBoxMenuColorBars.ShowShortcutKeys = false;
@@ -1064,7 +1064,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator22.Name = "toolStripSeparator22";
             this.toolStripSeparator22.Size = new System.Drawing.Size(195, 6);
             this.toolBoxMenuLineRotation.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.toolBoxMenuLineRotation.Image = (System.Drawing.Image)Resources.RotateGuides;
+            this.toolBoxMenuLineRotation.Image = Resources.RotateGuides;
             this.toolBoxMenuLineRotation.Name = "toolBoxMenuLineRotation";
             this.toolBoxMenuLineRotation.ShortcutKeys = Keys.L | Keys.Control;
             this.toolBoxMenuLineRotation.ShowShortcutKeys = false;
@@ -1073,7 +1073,7 @@ namespace Pelvobex.Imager
             this.toolBoxMenuLineRotation.ToolTipText = "Displays Line Rotation Dialog. Used to Help Align Guide line to Image Text.";
             this.toolBoxMenuLineRotation.Click += new EventHandler(this.toolboxTiltButton_Click);
             this.toolBoxMenuColorPicker.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.toolBoxMenuColorPicker.Image = (System.Drawing.Image)Resources.LineColorHS;
+            this.toolBoxMenuColorPicker.Image = Resources.LineColorHS;
             this.toolBoxMenuColorPicker.ImageTransparentColor = Color.Black;
             this.toolBoxMenuColorPicker.Name = "toolBoxMenuColorPicker";
             this.toolBoxMenuColorPicker.ShortcutKeys = Keys.C | Keys.Control;
@@ -1085,7 +1085,7 @@ namespace Pelvobex.Imager
             this.toolStripSeparator19.Name = "toolStripSeparator19";
             this.toolStripSeparator19.Size = new System.Drawing.Size(195, 6);
             this.toolBoxMenuPrintFont.Font = new System.Drawing.Font("Tahoma", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.toolBoxMenuPrintFont.Image = (System.Drawing.Image)Resources.Color_fontHS;
+            this.toolBoxMenuPrintFont.Image = Resources.Color_fontHS;
             this.toolBoxMenuPrintFont.Name = "toolBoxMenuPrintFont";
             this.toolBoxMenuPrintFont.ShortcutKeys = (Keys)(Keys.P | Keys.Alt);
             this.toolBoxMenuPrintFont.ShowShortcutKeys = false;
