@@ -129,8 +129,6 @@ namespace Pelvobex.Imager
                 string[] commandLine;
                 int i;
                 int fileCnt = 0;
-                StringBuilder strFilename = new StringBuilder();
-                int parmCnt = 0;
 
                 // Sized to the raw argument count, which is never less than the number of rebuilt
                 // file names, so each valid name fits.
