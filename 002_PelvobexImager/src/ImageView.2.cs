@@ -488,14 +488,13 @@ namespace Pelvobex.Imager
             {
                 return;
             }
-            MouseEventArgs m = e;
 
             // set the debounce timer and flag 
             this.debounceTimerFlag = true;
             this.debounceTimer.Interval = 3000;
             this.debounceTimer.Enabled = true;
 
-            if (m.Button.Equals(MouseButtons.Right) && tabControl.TabCount > 0)
+            if (e.Button.Equals(MouseButtons.Right) && tabControl.TabCount > 0)
             {
 
 				bool textFile = false;
@@ -507,8 +506,7 @@ namespace Pelvobex.Imager
 				for (int j=0; j<total; j++)
 				{
 					Rectangle r =  tabControl1.GetTabRect(j);
-					Boolean IsInRect = r.Contains(m.Location);
-					if(IsInRect) {
+					if(r.Contains(e.Location)) {
 						tabPageIndex = j;
 						break;
 					}
@@ -532,11 +530,11 @@ namespace Pelvobex.Imager
 				tabControl1.SelectedTab = tabPage;
 				if (textFile)
 				{
-					textContextMenu.Show((Control)sender, m.X, m.Y);
+					textContextMenu.Show((Control)sender, e.X, e.Y);
 				}
 				else
 				{
-					ImageContextMenu.Show((Control)sender, m.X, m.Y);
+					ImageContextMenu.Show((Control)sender, e.X, e.Y);
 				}
 
 			}
