@@ -188,13 +188,13 @@ namespace Pelvobex.Imager
 				statusStrip.Refresh();
 				// The tag holds a txtfileinfo rather than a Raster, which distinguishes text tabs
 				// from image tabs.
-				txtfileinfo tif = default(txtfileinfo);
-				tif.tfileName = fileName;
+				txtfileinfo textInfo = default(txtfileinfo);
+				textInfo.tfileName = fileName;
 	
 				FileInfo fileInfo = new FileInfo(fileName); 
-				tif.tfileSize = fileInfo.Length.ToString();
-				tif.tmodDate = fileInfo.LastWriteTime.ToLongDateString();
-				tp.Tag = tif;	
+				textInfo.tfileSize = fileInfo.Length.ToString();
+				textInfo.tmodDate = fileInfo.LastWriteTime.ToLongDateString();
+				tp.Tag = textInfo;	
 				checkIfPlotFile(fileName);
 			}
 			catch
@@ -245,7 +245,7 @@ namespace Pelvobex.Imager
 
 	/** this is where the mouse and scroll bar events are set */
 		
-		private void setScroolBarMouseEvents(ref TabPage tabPage, ref PictureBox pictureBox1, Raster CurrentRasterObj)
+		private void setScrollBarMouseEvents(ref TabPage tabPage, ref PictureBox pictureBox1, Raster CurrentRasterObj)
         {
 
 			pictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -277,21 +277,20 @@ namespace Pelvobex.Imager
 
 			// The bars start hidden. Their range equals the image size in pixels, lines for
 			// vertical and pixels per line for horizontal.
-			hScrollBar1.Size = new System.Drawing.Size(pictureBox1.Height, scroolBarWidth);
-			vScrollBar1.Size = new System.Drawing.Size(scroolBarWidth, pictureBox1.Width);
+			hScrollBar1.Size = new System.Drawing.Size(pictureBox1.Height, scrollBarWidth);
+			vScrollBar1.Size = new System.Drawing.Size(scrollBarWidth, pictureBox1.Width);
 
 			vScrollBar1.Scroll += new ScrollEventHandler(handleScrollBars);
             hScrollBar1.Scroll += new ScrollEventHandler(handleScrollBars);
-			hScrollBar1.MouseEnter +=  new System.EventHandler(this.HScroolMouseEnter);
-			hScrollBar1.MouseLeave +=  new System.EventHandler(this.HScroolMouseLeave);
-			vScrollBar1.MouseEnter +=  new  System.EventHandler(this.VScroolMouseEnter);
-			vScrollBar1.MouseLeave +=  new  System.EventHandler(this.VScroolMouseLeave);
+			hScrollBar1.MouseEnter +=  new System.EventHandler(this.HScrollMouseEnter);
+			hScrollBar1.MouseLeave +=  new System.EventHandler(this.HScrollMouseLeave);
+			vScrollBar1.MouseEnter +=  new  System.EventHandler(this.VScrollMouseEnter);
+			vScrollBar1.MouseLeave +=  new  System.EventHandler(this.VScrollMouseLeave);
                
 			//set my two scroll bars
-			Raster obj = CurrentRasterObj;
-			vScrollBar1.Maximum = obj.numberOfLines;
+			vScrollBar1.Maximum = CurrentRasterObj.numberOfLines;
 			vScrollBar1.Minimum = 0;
-			hScrollBar1.Maximum = obj.ppl;
+			hScrollBar1.Maximum = CurrentRasterObj.ppl;
 			hScrollBar1.Minimum = 0;
 			hScrollBar1.LargeChange = 100;
 			hScrollBar1.SmallChange = 20;
@@ -319,29 +318,29 @@ namespace Pelvobex.Imager
 			}
 		}
 
-		private void VScroolMouseEnter(System.Object sender, System.EventArgs e)
+		private void VScrollMouseEnter(System.Object sender, System.EventArgs e)
 		{
 			VScrollBar vs = (VScrollBar)sender;
 			// The form cursor is saved on enter and restored on leave, so the hand cursor appears
 			// only over the bar.
-			lastScroolCursor = this.Cursor;
+			lastScrollCursor = this.Cursor;
 			vs.Cursor = Cursors.Hand;
 		}
-		private void VScroolMouseLeave(System.Object sender, System.EventArgs e)
+		private void VScrollMouseLeave(System.Object sender, System.EventArgs e)
 		{	
 			VScrollBar vs = (VScrollBar)sender;
-			vs.Cursor = lastScroolCursor;
+			vs.Cursor = lastScrollCursor;
 		}		
-		private void HScroolMouseEnter(System.Object sender, System.EventArgs e)
+		private void HScrollMouseEnter(System.Object sender, System.EventArgs e)
 		{
 			HScrollBar hs = (HScrollBar)sender;
-			lastScroolCursor = this.Cursor;
+			lastScrollCursor = this.Cursor;
 			hs.Cursor = Cursors.Hand;
 		}
-		private void HScroolMouseLeave(System.Object sender, System.EventArgs e)
+		private void HScrollMouseLeave(System.Object sender, System.EventArgs e)
 		{
 			HScrollBar hs = (HScrollBar)sender;
-			hs.Cursor =lastScroolCursor;
+			hs.Cursor =lastScrollCursor;
 		}
 		private void debounceTimerEvent(Object sender, EventArgs e)
 		{
@@ -489,14 +488,13 @@ namespace Pelvobex.Imager
             {
                 return;
             }
-            MouseEventArgs m = (MouseEventArgs)e;
 
             // set the debounce timer and flag 
             this.debounceTimerFlag = true;
             this.debounceTimer.Interval = 3000;
             this.debounceTimer.Enabled = true;
 
-            if (m.Button.Equals(MouseButtons.Right) && tabControl.TabCount > 0)
+            if (e.Button.Equals(MouseButtons.Right) && tabControl.TabCount > 0)
             {
 
 				bool textFile = false;
@@ -508,13 +506,12 @@ namespace Pelvobex.Imager
 				for (int j=0; j<total; j++)
 				{
 					Rectangle r =  tabControl1.GetTabRect(j);
-					Boolean IsInRect = r.Contains(m.Location);
-					if(IsInRect) {
+					if(r.Contains(e.Location)) {
 						tabPageIndex = j;
 						break;
 					}
 				}
-				System.Windows.Forms.TabPage tabPage = (TabPage)tabControl1.TabPages[tabPageIndex];
+				System.Windows.Forms.TabPage tabPage = tabControl1.TabPages[tabPageIndex];
 
 				if (tabPage != null)
 				{
@@ -533,11 +530,11 @@ namespace Pelvobex.Imager
 				tabControl1.SelectedTab = tabPage;
 				if (textFile)
 				{
-					textContextMenu.Show((Control)sender, m.X, m.Y);
+					textContextMenu.Show((Control)sender, e.X, e.Y);
 				}
 				else
 				{
-					ImageContextMenu.Show((Control)sender, m.X, m.Y);
+					ImageContextMenu.Show((Control)sender, e.X, e.Y);
 				}
 
 			}
@@ -572,7 +569,7 @@ namespace Pelvobex.Imager
 						{
                                System.Drawing.Size img_sz = my_box.Image.Size;
 							   int width_offset = (my_box.Width - img_sz.Width)/2;
-							   int heigth_offset = (my_box.Height - img_sz.Height)/2;
+							   int height_offset = (my_box.Height - img_sz.Height)/2;
 
 							   // When the image is larger than the box it fills the box, so the
 							   // offset is 0 and the usable size is the box size. Without this the
@@ -582,8 +579,8 @@ namespace Pelvobex.Imager
 								   img_sz.Width = my_box.Width;
 							   }
 
-							   if (heigth_offset < 0) {
-								   heigth_offset = 0;
+							   if (height_offset < 0) {
+								   height_offset = 0;
 								   img_sz.Height = my_box.Height;
 							   }
 
@@ -597,11 +594,11 @@ namespace Pelvobex.Imager
 								   } else if (img_base_pt.X < (width_offset)) {
 									   img_base_pt.X = width_offset;
 								   }
-								   if(img_base_pt.Y > (img_sz.Height+ heigth_offset)){
-									   img_base_pt.Y = (img_sz.Height + heigth_offset);
+								   if(img_base_pt.Y > (img_sz.Height+ height_offset)){
+									   img_base_pt.Y = (img_sz.Height + height_offset);
 								   }
-								   if (img_base_pt.Y < (heigth_offset)) {
-									   img_base_pt.Y = (heigth_offset);
+								   if (img_base_pt.Y < (height_offset)) {
+									   img_base_pt.Y = (height_offset);
 								   }
 							   }
 							   else
@@ -609,16 +606,16 @@ namespace Pelvobex.Imager
 								   // When the image is not fitted the scroll bars are shown, so
 								   // their width is taken off the right and bottom edges to keep
 								   // the fence off the bars.
-								   if (img_base_pt.X > (img_sz.Width + width_offset- scroolBarWidth)) {
-									   img_base_pt.X = (img_sz.Width + width_offset- scroolBarWidth);
+								   if (img_base_pt.X > (img_sz.Width + width_offset- scrollBarWidth)) {
+									   img_base_pt.X = (img_sz.Width + width_offset- scrollBarWidth);
 								   } else if (img_base_pt.X < (width_offset)) {
 									   img_base_pt.X = (width_offset);
 								   }
-								   if(img_base_pt.Y > (img_sz.Height + heigth_offset- scroolBarWidth)){
-									   img_base_pt.Y = (img_sz.Height + heigth_offset- scroolBarWidth);
+								   if(img_base_pt.Y > (img_sz.Height + height_offset- scrollBarWidth)){
+									   img_base_pt.Y = (img_sz.Height + height_offset- scrollBarWidth);
 								   }
-								   if (img_base_pt.Y < (heigth_offset)) {
-									   img_base_pt.Y = (heigth_offset);
+								   if (img_base_pt.Y < (height_offset)) {
+									   img_base_pt.Y = (height_offset);
 								   }
 							   }
 							   //sstart and stop points are equal at this point.
@@ -655,24 +652,24 @@ namespace Pelvobex.Imager
             }
 
 				PictureBox pictureBox = null;
-				Raster obj = null;
-				System.Windows.Forms.TabPage tabpage = (TabPage)tabControl.SelectedTab;
+				Raster CurrentRasterObj = null;
+				System.Windows.Forms.TabPage tabpage = tabControl.SelectedTab;
 
 				if (tabpage != null)
 				{
-					obj = (Raster)tabpage.Tag;
-					if (obj == null)
+					CurrentRasterObj = (Raster)tabpage.Tag;
+					if (CurrentRasterObj == null)
 					{
 						return;
 					}
 					pictureBox = GetPictureBox(tabpage);
-					if (obj.ZoomMode)
+					if (CurrentRasterObj.ZoomMode)
 					{
-						obj.inZoomedImage = true;
+						CurrentRasterObj.inZoomedImage = true;
 					}
 					else
 					{
-						obj.inZoomedImage = false;
+						CurrentRasterObj.inZoomedImage = false;
 					}
 				}
 				else
@@ -704,40 +701,40 @@ namespace Pelvobex.Imager
 				
                 // A true result means zooming out has reached the fit size. The image is then
                 // rescaled to fit and the scroll bars are reset instead of shown.
-                fitOverRide = this.setZoomDisplayScale(obj);
+                fitOverRide = this.setZoomDisplayScale(CurrentRasterObj);
 
 				mousePoint = new System.Drawing.Point(p.X - offSetX, p.Y - offSetY);
-				obj.AntiAlias = antiAlias;
-				obj.MouseMove = false;
-				obj.FenceMode = this.isInFenceMode;
+				CurrentRasterObj.AntiAlias = antiAlias;
+				CurrentRasterObj.MouseMove = false;
+				CurrentRasterObj.FenceMode = this.isInFenceMode;
 
 				//if we are in fit mode, our offset is just a little off.
-				if(obj.IsFit)
+				if(CurrentRasterObj.IsFit)
 				{
                     // A fitted image uses a fixed 16-pixel correction to the click point.
-                    obj.mousePoint.Y = mousePoint.Y -16;
-                    obj.mousePoint.X = mousePoint.X -16;
+                    CurrentRasterObj.mousePoint.Y = mousePoint.Y -16;
+                    CurrentRasterObj.mousePoint.X = mousePoint.X -16;
 				}
 				else
 				{
-					obj.mousePoint.Y  = mousePoint.Y;
-					obj.mousePoint.X  = mousePoint.X;
+					CurrentRasterObj.mousePoint.Y  = mousePoint.Y;
+					CurrentRasterObj.mousePoint.X  = mousePoint.X;
 				}
 
 				try
 				{
 					if(fitOverRide)
 					{
-						pictureBox.Image = (Image)obj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
-						obj.ZoomMode = false;
-						obj.MouseMove = false;
+						pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, true);
+						CurrentRasterObj.ZoomMode = false;
+						CurrentRasterObj.MouseMove = false;
 						cur = Cursors.Default;
-						resetScroolBars(pictureBox);
+						resetScrollBars(pictureBox);
 						setButtonState();
 					}
 					else
 					{
-						pictureBox.Image = (Image)obj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
+						pictureBox.Image = CurrentRasterObj.scaleRleData(pictureBox.Width, pictureBox.Height, false);
 					}
 				}
 				catch
@@ -746,26 +743,26 @@ namespace Pelvobex.Imager
 					return;
 				}
 			
-				if (obj.ZoomMode)
+				if (CurrentRasterObj.ZoomMode)
 				{
-					obj.LastActionType = ActionTypes.Zoom;
+					CurrentRasterObj.LastActionType = ActionTypes.Zoom;
 				}
 				else
 				{
-					obj.LastActionType = ActionTypes.Fit;
+					CurrentRasterObj.LastActionType = ActionTypes.Fit;
 				}
 
 				// ZoomMode is set only when the result is not a fit, so the next click keeps
 				// zooming from the current level.
 				if(!fitOverRide)
 				{
-					obj.ZoomMode = true;
+					CurrentRasterObj.ZoomMode = true;
 				}
-				obj.CurrentActionType = ActionTypes.Zoom;
+				CurrentRasterObj.CurrentActionType = ActionTypes.Zoom;
 				if(!fitOverRide)
 				{
-					obj.ZoomMode = true;
-					displayScroolBars(tabpage, obj);
+					CurrentRasterObj.ZoomMode = true;
+					displayScrollBars(tabpage, CurrentRasterObj);
 				}
 				pictureBox.Cursor =  cur;	
 				fitOverRide = false;
@@ -828,14 +825,14 @@ namespace Pelvobex.Imager
 				// zoom-in and zoom-out limits below are compared against this whole number.
 				double maxFileScale =  fileWidth / this.Width;
 				
-				// zoomMode 0 restores the stored scales, 1 zooms out, and 2 zooms in.
-				if(this.zoomMode == 0)
+				// zoomMode NONE restores the stored scales, ZOOMIN zooms in, and ZOOMOUT zooms out.
+				if(this.zoomMode == (int)ZOOM_MODE.NONE)
 				{
 					//resets scales back to original
 					this.fileScale = pointerToCurrentRasterObj.FileScale;
 					this.displayScale = pointerToCurrentRasterObj.DisplayScale;
 				}
-				else if(this.zoomMode == 1)
+				else if(this.zoomMode == (int)ZOOM_MODE.ZOOMIN)
 				{
 					this.toolStripButtonZoomOut.Enabled = true;
 					
@@ -882,9 +879,9 @@ namespace Pelvobex.Imager
 						}
 					}
 				}
-				else if(this.zoomMode == 2)
+				else if(this.zoomMode == (int)ZOOM_MODE.ZOOMOUT)
 				{
-						// Zooming in first undoes any display magnification, one step per click.
+						// Zooming out first undoes any display magnification, one step per click.
 						// Only when DisplayScale is back at 1 does it raise the file level.
 						if (pointerToCurrentRasterObj.CurrentZoomLevel > 1 ||
 							 pointerToCurrentRasterObj.DisplayScale == 1)
@@ -999,77 +996,77 @@ namespace Pelvobex.Imager
 						//Focus point fix with scroolBar
 						if (my_obj.IsFit)
 						{
-							mousePoint.X -= this.scroolBarWidth;
-							mousePoint.Y -= this.scroolBarWidth;
+							mousePoint.X -= this.scrollBarWidth;
+							mousePoint.Y -= this.scrollBarWidth;
 						}
 						else
 						{
-							mousePoint.X += this.scroolBarWidth;
-							mousePoint.Y += this.scroolBarWidth;
+							mousePoint.X += this.scrollBarWidth;
+							mousePoint.Y += this.scrollBarWidth;
 						}
 						
-						double n;
-						double n2;
-						double preFileScale;
+						double widthScale;
+						double heightScale;
+						double scaledFenceHeight;
 
 						if(my_obj.ZoomMode)
 						{
-							double active_scale;
+							double scaledFenceWidth;
 							if(my_obj.DisplayScale > 1)
 							{
-								active_scale = fence_width/my_obj.DisplayScale;
-								preFileScale = fence_height/my_obj.DisplayScale;
+								scaledFenceWidth = fence_width/my_obj.DisplayScale;
+								scaledFenceHeight = fence_height/my_obj.DisplayScale;
 							}
 							else
 							{
-								active_scale = my_obj.windowSizeInfo.fileScale * fence_width;
-								preFileScale =my_obj.windowSizeInfo.fileScale * fence_height;
+								scaledFenceWidth = my_obj.windowSizeInfo.fileScale * fence_width;
+								scaledFenceHeight =my_obj.windowSizeInfo.fileScale * fence_height;
 							}
 
-							if(active_scale < my_box.Width)
+							if(scaledFenceWidth < my_box.Width)
 							{
 								// Example: a fence that is 50 pixels wide after scaling, in an
 								// 800-pixel box, gives 800/50 = 16, stored as -16 to mean magnify.
-								n = my_box.Width/active_scale;
-								n *= -1;
+								widthScale = my_box.Width/scaledFenceWidth;
+								widthScale *= -1;
 							}
 							else
 							{
 								// Adding 0.5 lets a later conversion round the reduction factor
 								// instead of truncating it.
-								n = active_scale/my_box.Width + 0.5;
+								widthScale = scaledFenceWidth/my_box.Width + 0.5;
 							}
-							if(preFileScale < my_box.Height)
+							if(scaledFenceHeight < my_box.Height)
 							{
-								n2 = my_box.Height/preFileScale;
-								n2 *=-1;
+								heightScale = my_box.Height/scaledFenceHeight;
+								heightScale *=-1;
 							}
 							else
 							{
-								n2 =preFileScale/ my_box.Height + .5;
+								heightScale =scaledFenceHeight/ my_box.Height + .5;
 							}
 
 						}
 						else
 						{
-                            n = my_obj.windowSizeInfo.trueFitScale * fence_width;
-                            n2 = my_obj.windowSizeInfo.trueFitScale * fence_height;
-                            n /= (double)my_box.Width;
-                            n2 /=  ((double)my_box.Height);
+                            widthScale = my_obj.windowSizeInfo.trueFitScale * fence_width;
+                            heightScale = my_obj.windowSizeInfo.trueFitScale * fence_height;
+                            widthScale /= (double)my_box.Width;
+                            heightScale /=  ((double)my_box.Height);
 						}
 	
 						
 						//Do not allow negative values below -100
-						if(n < -100)
+						if(widthScale < -100)
 						{
-							n = -100;
+							widthScale = -100;
 						}
-                        if (n2 < -100.0)
+                        if (heightScale < -100.0)
                         {
-                            n2 = -100.0;
+                            heightScale = -100.0;
                         }
 						//pick the larger scale
-						fileScale = System.Math.Max(n, n2);
+						fileScale = System.Math.Max(widthScale, heightScale);
 
 						// Values from -0.5 to 0.5 round to zero under banker's rounding. They are
 						// treated as a plain 2x magnification at file scale 1.
@@ -1110,10 +1107,10 @@ namespace Pelvobex.Imager
 						my_obj.mousePoint = new System.Drawing.Point(mousePoint.X - x_offset, mousePoint.Y - y_offset);
                             
 						//scale the data which will give us a new image
-						my_box.Image = (Image)my_obj.scaleRleData(my_box.Width, my_box.Height, false);
+						my_box.Image = my_obj.scaleRleData(my_box.Width, my_box.Height, false);
 
 						//make sure we display the scroll bars
-						displayScroolBars(the_tab_page, my_obj);
+						displayScrollBars(the_tab_page, my_obj);
 						StatusText.Text = "Select a point to start a new fence ";
 						
 						if (my_obj.ZoomMode)

@@ -36,7 +36,7 @@ namespace Pelvobex.Imager
                 {
                     // zoomMode 0 is the fixed-scale single-point zoom. It jumps straight to a
                     // preset scale instead of stepping.
-                    if (!isInFenceMode && zoomMode == 0)
+                    if (!isInFenceMode && zoomMode == (int)ZOOM_MODE.NONE)
                     {
                         // Only the part of the image actually visible in the client area is used,
                         // so the point kept centred is the middle of what the user sees.
@@ -67,7 +67,7 @@ namespace Pelvobex.Imager
                     }
                     // zoomMode 1 zooms in and any other positive mode zooms out, by a factor of
                     // 1.2 per click.
-                    if (zoomMode > 0)
+                    if (zoomMode > (int)ZOOM_MODE.NONE)
                     {
                         toolStripButtonZoomOut.Enabled = true;
                         Rectangle viewRect = Rectangle.Intersect(viewer.PhysicalViewRectangle, viewer.ClientRectangle);
@@ -75,7 +75,7 @@ namespace Pelvobex.Imager
                         Transformer transformer = new Transformer(viewer.Transform);
                         center = transformer.PointToLogical(center);
                         float scaleFactor = viewer.ScaleFactor;
-                        if (zoomMode == 1)
+                        if (zoomMode == (int)ZOOM_MODE.ZOOMIN)
                         {
                             // One click multiplies the scale by 1.2, for example 1.0 to 1.2 to
                             // 1.44.
@@ -309,7 +309,7 @@ namespace Pelvobex.Imager
         /// <summary>
         /// Hides the picture box scroll bars. They are only touched when both bars exist.
         /// </summary>
-        static void resetScroolBars(PictureBox pictureBox)
+        static void resetScrollBars(PictureBox pictureBox)
         {
             IEnumerator ienum = pictureBox.Controls.GetEnumerator();
             VScrollBar vScrollBar = null;
@@ -385,7 +385,7 @@ namespace Pelvobex.Imager
         /// Sets the scroll bar ranges from the raster and its rotation, then shows the bars. The
         /// bars are left unchanged unless both exist.
         /// </summary>
-        static void displayScroolBars(TabPage tabpage, Raster CurrentRasterObj)
+        static void displayScrollBars(TabPage tabpage, Raster CurrentRasterObj)
         {
             // GetPictureBox returns null for a null tab page. This method is therefore only safe
             // when the tab page and its Tag are set.
@@ -592,11 +592,11 @@ namespace Pelvobex.Imager
                             // The security text is placed against the bottom right of the tab
                             // control. It sits 30 pixels from the right edge and 40 pixels from
                             // the bottom, measured from the text size.
-                            Size settingsForm = this.tabControl.Size;
+                            Size tabSize = this.tabControl.Size;
                             Size textSize = TextRenderer.MeasureText(displayText, fontToUse);
                             e.Graphics.DrawString(displayText.ToString(), fontToUse, Brushes.Red,
-                                settingsForm.Width - (textSize.Width + 30),
-                                settingsForm.Height - (textSize.Height + 40));
+                                tabSize.Width - (textSize.Width + 30),
+                                tabSize.Height - (textSize.Height + 40));
                         }
                     }
                 }
@@ -643,11 +643,11 @@ namespace Pelvobex.Imager
                 }
                 if (bDisplaySecurityText)
                 {
-                    Size settingsForm = this.tabControl.Size;
+                    Size tabSize = this.tabControl.Size;
                     Size textSize = TextRenderer.MeasureText(displayText, fontToUse);
                     e.Graphics.DrawString(displayText.ToString(), fontToUse, Brushes.Red,
-                        settingsForm.Width - (textSize.Width + 30),
-                        settingsForm.Height - (textSize.Height + 40));
+                        tabSize.Width - (textSize.Width + 30),
+                        tabSize.Height - (textSize.Height + 40));
                 }
             }
         }
@@ -896,7 +896,7 @@ namespace Pelvobex.Imager
                                 imageDropdownMenuWindowArea.Checked = false;
                                 imageContextMenuWindowArea.Checked = false;
                                 toolStripButtonFenceMode.Checked = false;
-                                if (zoomMode == 0)
+                                if (zoomMode == (int)ZOOM_MODE.NONE)
                                 {
                                     if (!groupProcessingInProgress) {
                                         lastStatusText = "Fixed scale single point zoom mode.";
@@ -954,7 +954,7 @@ namespace Pelvobex.Imager
                             {
                                 toolStripButtonFilterblack.Checked = false;
                             }
-                            if (zoomMode == 0)
+                            if (zoomMode == (int)ZOOM_MODE.NONE)
                             {
                                 imageDropdownMenuZoomIn.Checked = false;
                                 imageContextMenuZoomIn.Checked = false;
@@ -963,7 +963,7 @@ namespace Pelvobex.Imager
                                 toolStripButtonZoomIn.Checked = false;
                                 toolStripButtonZoomOut.Checked = false;
                             }
-                            else if (zoomMode == 1)
+                            else if (zoomMode == (int)ZOOM_MODE.ZOOMIN)
                             {
                                 imageDropdownMenuZoomIn.Checked = true;
                                 imageContextMenuZoomIn.Checked = true;
@@ -974,7 +974,7 @@ namespace Pelvobex.Imager
                                 if (pictureBox != null) pictureBox.Cursor = zoomIn;
                                 lastStatusText = "Zoom in mode.";
                             }
-                            else if (zoomMode == 2)
+                            else if (zoomMode == (int)ZOOM_MODE.ZOOMOUT)
                             {
                                 imageDropdownMenuZoomIn.Checked = false;
                                 imageContextMenuZoomIn.Checked = false;
@@ -1044,14 +1044,14 @@ namespace Pelvobex.Imager
                     if (timeStampOn == true)
                     {
                         imageDropdownMenuTimeStamp.Checked = true;
-                        imageContextMenutTimeStamp.Checked = true;
+                        imageContextMenuTimeStamp.Checked = true;
                         textContextTimeStamp.Checked = true;
                         toolStripButtonTimeStamp.Checked = true;
                     }
                     else
                     {
                         imageDropdownMenuTimeStamp.Checked = false;
-                        imageContextMenutTimeStamp.Checked = false;
+                        imageContextMenuTimeStamp.Checked = false;
                         textContextTimeStamp.Checked = false;
                         toolStripButtonTimeStamp.Checked = false;
                     }

@@ -88,9 +88,8 @@ namespace Pelvobex.Imager
             if (tabControl.TabCount > 0)
             {
                 fileMenuFileInfo.Visible = true;
-                TabPage test = tabControl.SelectedTab;
                 // Print commands are shown only when there are tabs but none is selected.
-                if (test == null)
+                if (tabControl.SelectedTab == null)
                 {
                     fileMenuPrint.Visible = true;
                     fileMenuPrintPreview.Visible = true;
@@ -135,7 +134,7 @@ namespace Pelvobex.Imager
         }
         private void rotateLeft_Click(object sender, EventArgs e)
         {
-            TabPage tabPage = (TabPage)tabControl.SelectedTab;
+            TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null)
             {
                 Raster cRaster = (Raster)tabPage.Tag;
@@ -159,7 +158,7 @@ namespace Pelvobex.Imager
                         // are recomputed for the new orientation; true renders the whole image fit
                         // to the picture box.
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                        displayScroolBars(tabPage, cRaster);
+                        displayScrollBars(tabPage, cRaster);
                     }
                     else
                     {
@@ -177,7 +176,7 @@ namespace Pelvobex.Imager
 
         private void rotateRight_Click(object sender, EventArgs e)
         {
-            TabPage tabPage = (TabPage)tabControl.SelectedTab;
+            TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null)
             {
                 Raster cRaster = (Raster)tabPage.Tag;
@@ -197,7 +196,7 @@ namespace Pelvobex.Imager
                     {
                         cRaster.MouseMove = true;
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                        displayScroolBars(tabPage, cRaster);
+                        displayScrollBars(tabPage, cRaster);
                     }
                     else
                     {
@@ -402,7 +401,7 @@ namespace Pelvobex.Imager
                             {
                                 cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                                 cPictureBox.Refresh();
-                                resetScroolBars(cPictureBox);
+                                resetScrollBars(cPictureBox);
                             }
                         }
                     }
@@ -491,7 +490,7 @@ namespace Pelvobex.Imager
                 Cursor = originalCursor;
             }
         }//flipHorizontal_Click
-        private void flipViritical_Click(object sender, EventArgs e)
+        private void flipVertical_Click(object sender, EventArgs e)
         {
             TabPage tabPage = tabControl.SelectedTab;
             if (tabPage != null && tabPage.Tag.GetType() != typeof(txtfileinfo))
@@ -521,8 +520,8 @@ namespace Pelvobex.Imager
                             cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                         }
                         cPictureBox.Refresh();
-                        cRaster.LastActionType = ActionTypes.FlipVirtical;
-                        cRaster.CurrentActionType = ActionTypes.FlipVirtical;
+                        cRaster.LastActionType = ActionTypes.FlipVertical;
+                        cRaster.CurrentActionType = ActionTypes.FlipVertical;
                         setButtonState();
                         Cursor = originalCursor;
                     }
@@ -545,16 +544,16 @@ namespace Pelvobex.Imager
                     if (cRaster.LastActionType == ActionTypes.NoAction)
                     {
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
-                        resetScroolBars(cPictureBox);
+                        resetScrollBars(cPictureBox);
                         cPictureBox.Refresh();
                     }
                     else if (cRaster.LastActionType == ActionTypes.FlipHorizontal)
                     {
                         flipHorizontal_Click(this, null);
                     }
-                    else if (cRaster.LastActionType == ActionTypes.FlipVirtical)
+                    else if (cRaster.LastActionType == ActionTypes.FlipVertical)
                     {
-                        flipViritical_Click(this, null);
+                        flipVertical_Click(this, null);
                     }
                     else if (cRaster.LastActionType == ActionTypes.RotateLeft)
                     {
@@ -605,13 +604,13 @@ namespace Pelvobex.Imager
                                 cRaster.FenceFileScale = cRaster.lastPoint[pointType].fileScale;
                                 cRaster.MouseMove = true;
                                 cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, false);
-                                displayScroolBars(tabPage, cRaster);
+                                displayScrollBars(tabPage, cRaster);
                             }
                         }
                         else
                         {
                             cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
-                            resetScroolBars(cPictureBox);
+                            resetScrollBars(cPictureBox);
                         }
                         cPictureBox.Refresh();
                     }
@@ -657,9 +656,9 @@ namespace Pelvobex.Imager
                     cRaster.AntiAlias = antiAlias;
                     // Zoom-out mode (2) is cancelled because a fit image cannot be zoomed out
                     // further; zoom-in mode (1) is left active.
-                    if (zoomMode == 2)
+                    if (zoomMode == (int)ZOOM_MODE.ZOOMOUT)
                     {
-                        zoomMode = 0;
+                        zoomMode = (int)ZOOM_MODE.NONE;
                         cPictureBox.Cursor = Cursors.Default;
                     }
                     if (cRaster.IsLead)
@@ -676,7 +675,7 @@ namespace Pelvobex.Imager
                     {
                         cPictureBox.Image = cRaster.scaleRleData(cPictureBox.Width, cPictureBox.Height, true);
                         cPictureBox.Refresh();
-                        resetScroolBars(cPictureBox);
+                        resetScrollBars(cPictureBox);
                     }
                 }
                 this.Cursor = Cursors.Default;
@@ -703,7 +702,7 @@ namespace Pelvobex.Imager
                 StatusText.Text = "click on first point";
                 // Fence mode and click zoom are mutually exclusive, so any zoom mode is cleared
                 // when fencing starts.
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 // The cursor is first built from the embedded resource, and then its native handle
                 // is replaced through reflection with the cursor file loaded from the Resources
                 // folder beside the executable.
@@ -726,15 +725,15 @@ namespace Pelvobex.Imager
             PictureBox cPictureBox = GetPictureBox(tabPage);
             // The button toggles: a second click while zoom-in mode (1) is active returns to no
             // zoom mode (0). It also leaves fence mode.
-            if (zoomMode != 1)
+            if (zoomMode != (int)ZOOM_MODE.ZOOMIN)
             {
-                zoomMode = 1;
+                zoomMode = (int)ZOOM_MODE.ZOOMIN;
                 if (cPictureBox != null) cPictureBox.Cursor = zoomIn;
                 isInFenceMode = false;
             }
             else
             {
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
@@ -751,15 +750,15 @@ namespace Pelvobex.Imager
             PictureBox cPictureBox = GetPictureBox(tabPage);
             // Zoom-out mode is 2; clicking again while active returns to mode 0, and starting it
             // leaves fence mode.
-            if (zoomMode != 2)
+            if (zoomMode != (int)ZOOM_MODE.ZOOMOUT)
             {
-                zoomMode = 2;
+                zoomMode = (int)ZOOM_MODE.ZOOMOUT;
                 if (cPictureBox != null) cPictureBox.Cursor = zoomOut;
                 isInFenceMode = false;
             }
             else
             {
-                zoomMode = 0;
+                zoomMode = (int)ZOOM_MODE.NONE;
                 if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             }
             setButtonState();
@@ -773,7 +772,7 @@ namespace Pelvobex.Imager
                 if (cRaster == null) { return; }
             }
             PictureBox cPictureBox = GetPictureBox(tabPage);
-            zoomMode = 0;
+            zoomMode = (int)ZOOM_MODE.NONE;
             isInFenceMode = false;
             if (cPictureBox != null) cPictureBox.Cursor = Cursors.Default;
             setButtonState();

@@ -24,10 +24,10 @@ namespace Pelvobex.Imager
         private ToolStripMenuItem imageContextToolStripDeselect, imageContextMenuFileInfo, imageContextMenuFit,
             imageContextMenuBack, imageContextMenuWindowArea, imageContextMenuZoomIn, imageContextMenuZoomOut,
             imageContextMenuAntiAlias, imageContextMenuInvert, imageContextMenuRotateRight, imageContextMenuRotateLeft,
-            imageContextMenuHorizontalFlip, imageContextMenuVerticalFlip, imageContextMenutTimeStamp,
+            imageContextMenuHorizontalFlip, imageContextMenuVerticalFlip, imageContextMenuTimeStamp,
             imageContextMenuDisplayFileName, imageContextMenuCloseTab, imageContextMenuPrintFont, imageContextMenuPrintText,
             textContextTimeStamp, textContextPrintFileName, textContextCloseTab, textContextMenuPrintFont,
-            textContextMenuExtraText, copyToolStripMenuItem, toolStripMenuItem1, openToolStripMenuItem, fileMenuClose,
+            textContextMenuExtraText, copyToolStripMenuItem, fileToolStripMenuItem, openToolStripMenuItem, fileMenuClose,
             fileMenuCloseAll, saveAsToolStripMenuItem, fileMenuFileInfo, fileMenuSetFileAssociations, fileMenuAutoOrient,
             fileMenuPrint, fileMenuPrintPreview, printSetupToolStripMenuItem, sendToolStripMenuItem, fileMenuRecentFileList,
             exitToolStripMenuItem, toolStripImageDropDownMenu, fitToolStripMenuItem, backToolStripMenuItem,
@@ -36,7 +36,7 @@ namespace Pelvobex.Imager
             imageDropdownMenuHorizontalFlip, imageDropdownMenuVerticalFlip, imageDropdownMenuTimeStamp,
             imageDropdownMenuScaleImage, imageDropdownMenuDisplayFileName, ToolBoxDropDownMenu, toolBoxMenuLineOnOff,
             toolBoxMenuColorBars, toolBoxMenuLineRotation, toolBoxMenuColorPicker, toolBoxMenuPrintFont, toolBoxMenuPrintText,
-            toolStripMenuDefaultRotation, toolStripHelpDropDownMenu, helpToolStripMenuItem1, aboutImageViewToolStripMenuItem;
+            toolStripMenuDefaultRotation, toolStripHelpDropDownMenu, helpToolStripMenuItem, aboutImageViewToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator1, toolStripSeparator2, toolStripSeparator3, toolStripSeparator4,
             toolStripSeparator5, toolStripSeparator6, toolStripSeparator7, toolStripSeparator8, toolStripSeparator9,
             toolStripSeparator10, toolStripSeparator13, toolStripSeparator14, toolStripSeparator15, toolStripSeparator17,
@@ -60,7 +60,7 @@ namespace Pelvobex.Imager
         private readonly string[] commandLineArgs;
         private MruManager mruManager;
         private CodecsImageInfo info;
-        private int zoomMode, displayScale, scroolBarWidth, rotateC4File, rotateCalFile, rotateTifFile, filterIndex, remoteFileCount;
+        private int zoomMode, displayScale, scrollBarWidth, rotateC4File, rotateCalFile, rotateTifFile, filterIndex, remoteFileCount;
         private double fileScale;
         private float _minimumScaleFactor = 0.05f, _maximumScaleFactor = 11f;
         private bool isInFenceMode, firstPoint, fenceStarted, fitOverRide, antiAlias, filterBlack, isTopWindow, debounceTimerFlag;
@@ -71,7 +71,7 @@ namespace Pelvobex.Imager
         private Point mousePoint, rubberBandPoint;
         private Color pageLineColor = Color.Yellow;
         private TabPage _sourceTabPage;
-        private Cursor lastScroolCursor;
+        private Cursor lastScrollCursor;
         private string lastStatusText, lastDir, PrintToPrinterName;
         private List<string> copyFileNameList = new List<string>();
         #endregion
@@ -91,7 +91,7 @@ namespace Pelvobex.Imager
             zoomIn = new Cursor(GetType(), "Resources.ZoomIn.cur");
             zoomOut = new Cursor(GetType(), "Resources.ZoomOut.cur");
             mruManager = new MruManager(fileMenuRecentFileList, reg, OpenMruFile);
-            scroolBarWidth = SystemInformation.VerticalScrollBarWidth;
+            scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 
             antiAlias = reg.ReadProfileInt("Settings", "antiAlias", 0, true) == 1;
             isAdminOnly = reg.ReadProfileInt("Settings", "AdminOnly", 0, false) == 1;

@@ -53,7 +53,7 @@ namespace Pelvobex.Imager
                             // current point moved, so a key press at the edge does not redraw.
                             if (CurrentRasterObj.rotation.SetUpdownKeys(ref CurrentRasterObj, fileScale, keyArrowEvent))
                             {
-                                pictureBox1.Image = (Image)CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, false);
+                                pictureBox1.Image = CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, false);
                             }
 
                             // The scroll bars are child controls of the picture box, so they are
@@ -129,8 +129,6 @@ namespace Pelvobex.Imager
                 string[] commandLine;
                 int i;
                 int fileCnt = 0;
-                StringBuilder strFilename = new StringBuilder();
-                int parmCnt = 0;
 
                 // Sized to the raw argument count, which is never less than the number of rebuilt
                 // file names, so each valid name fits.
@@ -288,7 +286,7 @@ namespace Pelvobex.Imager
         public void OpenMruFile(string fileName)
         {
             string[] args = new string[1];
-            args[0] = (string)fileName;
+            args[0] = fileName;
             ParseCommandLine(args);
         }
         private void toolStripButtonOpen_Click(object sender, System.EventArgs e)
@@ -390,9 +388,7 @@ namespace Pelvobex.Imager
                         break;
                     }
 
-                    Process proc = Process.GetCurrentProcess();
-                    long eph = proc.NonpagedSystemMemorySize64;
-                    long tmem = GC.GetTotalMemory(true);
+                    GC.GetTotalMemory(true);
 
                     // firstOfGroup adds one to both numbers, so the count includes a file handled
                     // before this call; for 3 names the first shows "Loading file 2 of 4".
@@ -552,7 +548,7 @@ namespace Pelvobex.Imager
                                 else
                                 {
                                     PictureBox pictureBox1 = new PictureBox();
-                                    setScroolBarMouseEvents(ref tabPage, ref pictureBox1, CurrentRasterObj);
+                                    setScrollBarMouseEvents(ref tabPage, ref pictureBox1, CurrentRasterObj);
                                     if (loadImageIntoPictureBox(fileName, ref tabPage, ref pictureBox1, ref CurrentRasterObj))
                                         continue;
                                 }
@@ -613,13 +609,13 @@ namespace Pelvobex.Imager
             String destFile = Path.GetFileNameWithoutExtension(bptiFilename);
             String dirPath = Path.Combine(Path.GetTempPath(), "ImageView");
 
-            String destinatedDir = Path.Combine(dirPath, destFile);
+            String destinationDir = Path.Combine(dirPath, destFile);
             // Any earlier extraction is deleted first, since ExtractToDirectory throws when a file
             // it writes already exists.
-            if (Directory.Exists(destinatedDir))
-                Directory.Delete(destinatedDir, true);
-            ZipFile.ExtractToDirectory(bptiFilename, destinatedDir);
-            String[] destFileArray = Directory.GetFiles(destinatedDir, "*.*", SearchOption.TopDirectoryOnly);
+            if (Directory.Exists(destinationDir))
+                Directory.Delete(destinationDir, true);
+            ZipFile.ExtractToDirectory(bptiFilename, destinationDir);
+            String[] destFileArray = Directory.GetFiles(destinationDir, "*.*", SearchOption.TopDirectoryOnly);
             String[] cloneDestFileArray = new string[destFileArray.Length];
             int count = 0;
             foreach (String s in destFileArray)
@@ -715,33 +711,33 @@ namespace Pelvobex.Imager
         /// </summary>
         static void defaultOpenRotation(Raster CurrentRasterObj)
         {
-            if (CurrentRasterObj.orientation == (int)0)
+            if (CurrentRasterObj.orientation == 0)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
-            else if (CurrentRasterObj.orientation == (int)1)
+            else if (CurrentRasterObj.orientation == 1)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateRight;
             }
-            else if (CurrentRasterObj.orientation == (int)2)
+            else if (CurrentRasterObj.orientation == 2)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
             }
-            else if (CurrentRasterObj.orientation == (int)3)
+            else if (CurrentRasterObj.orientation == 3)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.RotateLeft;
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)5)
+            else if (CurrentRasterObj.orientation == 5)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEighty;
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)6)
+            else if (CurrentRasterObj.orientation == 6)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.FlipVertical;
             }
-            else if (CurrentRasterObj.orientation == (int)7)
+            else if (CurrentRasterObj.orientation == 7)
             {
                 CurrentRasterObj.rotation.DisplayRotation = RotateState.RotationAngles.OneEighty;
             }
@@ -754,11 +750,11 @@ namespace Pelvobex.Imager
         /// </summary>
         static bool readFileHeaderInfo(string fileName, ref RasterHeader rasterHeader)
         {
-            bool fileread = false;
+            bool formatUnknown = false;
 
             try
             {
-                fileread = rasterHeader.GetFileType(fileName);
+                formatUnknown = rasterHeader.GetFileType(fileName);
             }
             catch
             {
@@ -768,14 +764,14 @@ namespace Pelvobex.Imager
                 return true;
             }
 
-            if (fileread)
+            if (formatUnknown)
             {
                 StringBuilder msg = new StringBuilder();
                 msg.AppendFormat("Error opening {0}", fileName);
                 MessageBox.Show(msg.ToString(), "Unable to determine file format", MessageBoxButtons.OK);
                 return true;
             }
-            return fileread;
+            return formatUnknown;
         }
 
         /// <summary>
@@ -1031,7 +1027,7 @@ namespace Pelvobex.Imager
             displayScale = 1;
             // Zoom starts at the image centre; for 2000 pixels per line and 1000 lines the point
             // is (1000, 500).
-            CurrentRasterObj.CurrentPoint = new Point((int)CurrentRasterObj.ppl / 2, (int)CurrentRasterObj.numberOfLines / 2);
+            CurrentRasterObj.CurrentPoint = new Point(CurrentRasterObj.ppl / 2, CurrentRasterObj.numberOfLines / 2);
             CurrentRasterObj.AntiAlias = antiAlias;
             CurrentRasterObj.DisplayScale = displayScale;
             // A box of 30 pixels or less in either size is treated as a failed load and nothing is
@@ -1040,7 +1036,7 @@ namespace Pelvobex.Imager
             {
                 try
                 {
-                    pictureBox1.Image = (Image)CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, true);
+                    pictureBox1.Image = CurrentRasterObj.scaleRleData(pictureBox1.Width, pictureBox1.Height, true);
                     // A null image from scaleRleData means the data could not be drawn.
                     if (pictureBox1.Image == null)
                     {

@@ -24,9 +24,8 @@ namespace Pelvobex.Imager {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            Process cur = Process.GetCurrentProcess();
             // Pins this process to the first processor only.
-            cur.ProcessorAffinity = (IntPtr)1; // move to first core
+            Process.GetCurrentProcess().ProcessorAffinity = (IntPtr)1; // move to first core
 
             ImageViewRegistry reg = new ImageViewRegistry();
 
@@ -215,12 +214,11 @@ namespace Pelvobex.Imager {
                         if (w.Handle.Equals(myhwnd)) { continue; }
                         if (!w.Text.Equals("ImageView")) { continue; }
                         uint id = 999999; // Known to be not zero or master instance
-                        uint retval = NativeMethods.GetWindowThreadProcessId(w.Handle, out id);
+                        NativeMethods.GetWindowThreadProcessId(w.Handle, out id);
                         if (id != masterId) { continue; }
 
                         // get window handle from enum object, then convert to type handleRef to be consistent
-                        IntPtr ptr = w.Handle;
-                        HandleRef hwnd = new HandleRef(w, ptr);
+                        HandleRef hwnd = new HandleRef(w, w.Handle);
 
                         // send message/event to MainForm that we need to open a new image.
                         NativeMethods.SendMessage(hwnd, (int)WM.APP, IntPtr.Zero, IntPtr.Zero);
